@@ -1,0 +1,140 @@
+using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Service.Library.Common;
+using Velnonor.Licensing.Service.Library.ServerToApp;
+using Velnonor.Licensing.UI.ViewModels;
+using System;
+using System.Linq;
+using LicenseFeatureAccessibility = Velnonor.Licensing.Core.Infrastructure.LicenseFeatureAccessibility;
+using MessageType = Velnonor.Licensing.UI.ViewModels.MessageType;
+using ProgressMessageType = Velnonor.Licensing.Core.Infrastructure.ProgressMessageType;
+using ProgressState = Velnonor.Licensing.Core.Infrastructure.ProgressState;
+
+namespace Velnonor.Licensing.BackgroundApp.Converters
+{
+    /// <summary>
+    /// Extension methods translating gRPC server messages and enums into core and UI models.
+    /// </summary>
+    internal static class ModelConverter
+    {
+        internal static ProgressState Convert(this Service.Library.ServerToApp.ProgressState apiObject)
+        {
+            var type = ProgressMessageType.None;
+            // An unknown message type keeps the initial None instead of failing.
+            switch (apiObject.MessageType)
+            {
+                case Service.Library.ServerToApp.ProgressMessageType.None:
+                    type = ProgressMessageType.None;
+                    break;
+                case Service.Library.ServerToApp.ProgressMessageType.Info:
+                    type = ProgressMessageType.Info;
+                    break;
+                case Service.Library.ServerToApp.ProgressMessageType.Error:
+                    type = ProgressMessageType.Error;
+                    break;
+            }
+            // The last argument is always false for states coming from the server.
+            return new ProgressState(apiObject.Percentage, apiObject.Message, type, false);
+        }
+
+        internal static MessageType Convert(this Service.Library.ServerToApp.MessageType apiObject)
+        {
+            switch (apiObject)
+            {
+                case Service.Library.ServerToApp.MessageType.Success:
+                    return UI.ViewModels.MessageType.Success;
+                case Service.Library.ServerToApp.MessageType.None:
+                    return UI.ViewModels.MessageType.None;
+                case Service.Library.ServerToApp.MessageType.Info:
+                    return UI.ViewModels.MessageType.Info;
+                case Service.Library.ServerToApp.MessageType.Warning:
+                    return UI.ViewModels.MessageType.Warning;
+                // Unknown server message types fall back to None; only these four values are
+                // mapped.
+                default:
+                    return UI.ViewModels.MessageType.None;
+            }
+        }
+
+        internal static LicenseModel Convert(this LicenseMsg apiObject)
+        {
+            return new LicenseModel
+            {
+                Id = apiObject.Id,
+                Type = apiObject.Type,
+                IsLocked = apiObject.IsLocked,
+                IsRehostable = apiObject.IsRehostable,
+                HostName = apiObject.HostName,
+                Products = apiObject.Products.Select(x => Convert(x))
+            };
+        }
+
+        internal static LicenseProductModel Convert(this ProductMsg apiObject)
+        {
+            return new LicenseProductModel
+            {
+                Id = apiObject.Id,
+                Name = apiObject.Name,
+                IsCommuter = apiObject.IsCommuter,
+                MaxDetachDays = apiObject.MaxDetachDays,
+                ParentId = apiObject.ParentId,
+                ParentHostName = apiObject.ParentHostName,
+                Features = apiObject.Features.Select(x => Convert(x)),
+                SeatsFree = apiObject.SeatsFree
+            };
+        }
+
+        internal static LicenseFeatureModel Convert(this FeatureMsg apiObject)
+        {
+            return new LicenseFeatureModel
+            {
+                Id = apiObject.Id,
+                Name = apiObject.Name,
+                Concurrency = (apiObject.Concurrency >= 0) ? apiObject.Concurrency : null,
+                ExpirationDate = apiObject.ExpirationDate?.ToDateTime(),
+                Accessibility = (LicenseFeatureAccessibility)(int)apiObject.Accessibility,
+                LicenseType = Enum.Parse<LicenseModelType>(apiObject.LicenseType),
+                Detachable = apiObject.Detachable,
+                DetachEnabled = apiObject.DetachEnabled,
+                Usable = apiObject.Usable,
+                TrialDuration = (apiObject.TrialDuration >= 0) ? TimeSpan.FromSeconds(apiObject.TrialDuration) : null,
+            };
+        }
+
+        internal static LicenseUpdateResultStatus Convert(this Service.Library.Common.UpdateResultEnum item)
+        {
+            switch (item)
+            {
+                case Service.Library.Common.UpdateResultEnum.UpdateStatusSuccess:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateStatusSuccess;
+                case Service.Library.Common.UpdateResultEnum.UpdateStatusPartially:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateStatusPartially;
+                case Service.Library.Common.UpdateResultEnum.UpdateStatusFailed:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateStatusFailed;
+                case Service.Library.Common.UpdateResultEnum.ChecksumsMatching:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.ChecksumsMatching;
+                case Service.Library.Common.UpdateResultEnum.NoLicenseUpdatesAvailable:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.NoLicenseUpdatesAvailable;
+                default:
+                    // Unknown update results are reported as failed.
+                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateStatusFailed;
+            }
+        }
+
+        internal static Core.Infrastructure.LicenseUpdateStatus Convert(this LicenseUpdateStatusEnum item)
+        {
+            switch (item)
+            {
+                case LicenseUpdateStatusEnum.NoLicenseUpdatesAvailable:
+                    return Core.Infrastructure.LicenseUpdateStatus.NoLicenseUpdatesAvailable;
+                case LicenseUpdateStatusEnum.ChecksumsMatching:
+                    return Core.Infrastructure.LicenseUpdateStatus.ChecksumsMatching;
+                case LicenseUpdateStatusEnum.Updating:
+                    return Core.Infrastructure.LicenseUpdateStatus.Updating;
+                default:
+                    // Unknown update statuses are reported as having no updates.
+                    return Core.Infrastructure.LicenseUpdateStatus.NoLicenseUpdatesAvailable;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Velnonor.Licensing.BackgroundApp.Notifications.DataLayer.Converters;
+using Velnonor.Licensing.Core.Infrastructure;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Newtonsoft.Json;
+
+namespace Velnonor.Licensing.BackgroundApp.Notifications.DataLayer.Configurations
+{
+    internal partial class NotificationConfig : IEntityTypeConfiguration<Notification>
+    {
+    }
+}

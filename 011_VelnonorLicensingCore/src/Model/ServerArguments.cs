@@ -1,0 +1,17 @@
+using Velnonor.Licensing.Core.Helpers;
+
+namespace Velnonor.Licensing.Core.Model
+{
+    /// <summary>
+    /// Holds the vendor code type for server start.
+    /// </summary>
+    public class ServerArguments
+    {
+        public ServerArguments(VendorCodeType vendorCodeType)
+        {
+            VendorCodeType = vendorCodeType;
+        }
+
+        public VendorCodeType VendorCodeType { get; }
+    }
+}

@@ -1,0 +1,302 @@
+#pragma warning disable 1591, 0612, 3021
+#region Designer generated code
+
+using pb = global::Google.Protobuf;
+using pbc = global::Google.Protobuf.Collections;
+using pbr = global::Google.Protobuf.Reflection;
+using scg = global::System.Collections.Generic;
+namespace Velnonor.Licensing.Service.Library.AppToServer {
+
+  /// <summary>Holder for reflection information generated from AppToServer.proto</summary>
+  public static class AppToServerReflection {
+    #region Descriptor
+    /// <summary>File descriptor for AppToServer.proto</summary>
+    public static pbr::FileDescriptor Descriptor {
+      // Returns the descriptor shared by every message, enum and service in this file. Callers get
+      // the same instance each time, so it can be cached or compared by reference.
+      get { return descriptor; }
+    }
+    /// <summary>
+    /// The field is written only by the static constructor. Once type initialization completes it
+    /// is never null, and it is never reassigned afterwards.
+    /// </summary>
+    private static pbr::FileDescriptor descriptor;
+
+    /// <summary>
+    /// The static constructor runs once per application domain, before the first access to
+    /// Descriptor. The CLR guarantees that only one thread runs it, so the descriptor field is
+    /// assigned once and need not be locked. Every message class in this namespace reaches its own
+    /// descriptor through this holder. Any failure here therefore makes all AppToServer messages
+    /// and the service definition unusable for the life of the process, not just one call.
+    /// </summary>
+    static AppToServerReflection() {
+      // The serialized descriptor is kept as Base64 text split over many literals and joined with
+      // string.Concat. The split only keeps lines short: the pieces must be joined in exactly this
+      // order with nothing in between, or FromBase64String throws FormatException, or the decoded
+      // bytes no longer parse as a descriptor. The bytes must stay identical to the output of the
+      // protobuf compiler for AppToServer.proto. Client and server both encode and decode with the
+      // field numbers and types held in them, so any edit here without regenerating both sides
+      // breaks the wire contract.
+      byte[] descriptorData = global::System.Convert.FromBase64String(
+          string.Concat(
+            "ChFBcHBUb1NlcnZlci5wcm90bxIqRmFyby5MaWNlbnNpbmcuU2VydmljZS5M",
+            "aWJyYXJ5LkFwcFRvU2VydmVyGgxDb21tb24ucHJvdG8iEwoRSW5pdGlhbGl6",
+            "ZVJlcXVlc3QiIQoPSW5pdGlhbGl6ZVJlcGx5Eg4KBlN0YXR1cxgBIAEoCCIS",
+            "ChBIZWFydEJlYXRSZXF1ZXN0IiAKDkhlYXJ0QmVhdFJlcGx5Eg4KBlN0YXR1",
+            "cxgBIAEoCCIRCg9TaHV0ZG93blJlcXVlc3QiDwoNU2h1dGRvd25SZXBseSIY",
+            "ChZHZXRMaWNlbnNlc0xpc3RSZXF1ZXN0InsKFEdldExpY2Vuc2VzTGlzdFJl",
+            "cGx5EkMKCExpY2Vuc2VzGAEgAygLMjEuRmFyby5MaWNlbnNpbmcuU2Vydmlj",
+            "ZS5MaWJyYXJ5LkNvbW1vbi5MaWNlbnNlTXNnEh4KFkFyZUxpY2Vuc2VzSW5p",
+            "dGlhbGl6ZWQYAiABKAgiZQoVVXBkYXRlTGljZW5jZXNSZXF1ZXN0EkwKEUxp",
+            "Y2Vuc2VDb250YWluZXJzGAEgAygLMjEuRmFyby5MaWNlbnNpbmcuU2Vydmlj",
+            "ZS5MaWJyYXJ5LkNvbW1vbi5MaWNlbnNlTXNnImUKE1VwZGF0ZUxpY2VuY2Vz",
+            "UmVwbHkSTgoHUmVzdWx0cxgBIAMoCzI9LkZhcm8uTGljZW5zaW5nLlNlcnZp",
+            "Y2UuTGlicmFyeS5Db21tb24uTGljZW5zZVVwZGF0ZVJlc3VsdE1zZyIyChxV",
+            "cGRhdGVMaWNlbmNlRnJvbUZpbGVSZXF1ZXN0EhIKClYyY0NvbnRlbnQYASAB",
+            "KAkibAoaVXBkYXRlTGljZW5jZUZyb21GaWxlUmVwbHkSTgoHUmVzdWx0cxgB",
+            "IAMoCzI9LkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5Db21tb24u",
+            "TGljZW5zZVVwZGF0ZVJlc3VsdE1zZyIaChhVcGRhdGVBbGxMaWNlbmNlc1Jl",
+            "cXVlc3QiKQoWVXBkYXRlQWxsTGljZW5jZXNSZXBseRIPCgdTdWNjZXNzGAEg",
+            "ASgIIi8KGUFjdGl2YXRlUHJvZHVjdEtleVJlcXVlc3QSEgoKUHJvZHVjdEtl",
+            "eRgBIAEoCSIqChdBY3RpdmF0ZVByb2R1Y3RLZXlSZXBseRIPCgdTdWNjZXNz",
+            "GAEgASgIIigKFlRyYW5zZmVySGFzcEtleVJlcXVlc3QSDgoGSGFzcElkGAEg",
+            "ASgJIoQBChRUcmFuc2Zlckhhc3BLZXlSZXBseRIPCgdNZXNzYWdlGAEgASgJ",
+            "Eg8KB1N1Y2Nlc3MYAiABKAgSGQoRVXBkYXRlQWNrbm93bGVkZ2UYAyABKAkS",
+            "FwoPSGFzcFN0YXR1c0FzSW50GAQgASgFEhYKDlYyQ1JlY292ZXJGaWxlGAUg",
+            "ASgJIlAKFERldGFjaEhhc3BLZXlSZXF1ZXN0EhEKCVByb2R1Y3RJZBgBIAEo",
+            "BRIQCghEdXJhdGlvbhgCIAEoBRITCgtDb250YWluZXJJZBgDIAEoCSJHChJE",
+            "ZXRhY2hIYXNwS2V5UmVwbHkSDwoHU3VjY2VzcxgBIAEoCBIPCgdDb250ZW50",
+            "GAIgASgJEg8KB01lc3NhZ2UYAyABKAkiKwoUUmV0dXJuSGFzcEtleVJlcXVl",
+            "c3QSEwoLQ29udGFpbmVySWQYASABKAkiNgoSUmV0dXJuSGFzcEtleVJlcGx5",
+            "Eg8KB1N1Y2Nlc3MYASABKAgSDwoHTWVzc2FnZRgCIAEoCSIjChRHZXRDMlZD",
+            "b250ZW50UmVxdWVzdBILCgNLZXkYASABKAkiOgoSR2V0QzJWQ29udGVudFJl",
+            "cGx5Eg8KB1N1Y2Nlc3MYASABKAgSEwoLRmlsZUNvbnRlbnQYAiABKAkiMQoc",
+            "R2V0RmluZ2VycHJpbnRDb250ZW50UmVxdWVzdBIRCglWZW5kb3JrZXkYASAB",
+            "KAkiPgoaR2V0RmluZ2VycHJpbnRDb250ZW50UmVwbHkSDwoHU3VjY2VzcxgB",
+            "IAEoCBIPCgdDb250ZW50GAIgASgJIhsKGVNlcnZlclJ1bm5pbmdTdGF0ZVJl",
+            "cXVlc3QiSgoXU2VydmVyUnVubmluZ1N0YXRlUmVwbHkSDwoHU3VjY2VzcxgB",
+            "IAEoCBIeChZBcmVMaWNlbnNlc0luaXRpYWxpemVkGAIgASgIIkMKF0dldFNl",
+            "cnZlckFkZHJlc3Nlc1JlcGx5EhMKB1N1Y2Nlc3MYASABKAhCAhgBEhMKB1Nl",
+            "cnZlcnMYAiADKAlCAhgBIjMKGUdldFNlcnZlckFkZHJlc3Nlc1JlcXVlc3QS",
+            "FgoKZGVwcmVjYXRlZBgBIAEoCEICGAEiMAoXQWRkU2VydmVyQWRkcmVzc1Jl",
+            "cXVlc3QSFQoNU2VydmVyQWRkcmVzcxgBIAEoCSJxChVBZGRTZXJ2ZXJBZGRy",
+            "ZXNzUmVwbHkSDwoHU3VjY2VzcxgBIAEoCBJHCgZSZXN1bHQYAiABKA4yNy5G",
+            "YXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuUmVz",
+            "dWx0Q29kZXMiKwoZRW5hYmxlUmVtb3RlQWNjZXNzUmVxdWVzdBIOCgZFbmFi",
+            "bGUYASABKAgicwoXRW5hYmxlUmVtb3RlQWNjZXNzUmVwbHkSDwoHU3VjY2Vz",
+            "cxgBIAEoCBJHCgZSZXN1bHQYAiABKA4yNy5GYXJvLkxpY2Vuc2luZy5TZXJ2",
+            "aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuUmVzdWx0Q29kZXMiNgocSXNSZW1v",
+            "dGVBY2Nlc3NFbmFibGVkUmVxdWVzdBIWCgpkZXByZWNhdGVkGAEgASgIQgIY",
+            "ASIxChpJc1JlbW90ZUFjY2Vzc0VuYWJsZWRSZXBseRITCgdFbmFibGVkGAEg",
+            "ASgIQgIYASJACiZJc0FjY2Vzc0Zyb21SZW1vdGVDbGllbnRFbmFibGVkUmVx",
+            "dWVzdBIWCgpkZXByZWNhdGVkGAEgASgIQgIYASJ9CiRJc0FjY2Vzc0Zyb21S",
+            "ZW1vdGVDbGllbnRFbmFibGVkUmVwbHkSVQoGQWNjZXNzGAEgASgOMkEuRmFy",
+            "by5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLkFjY2Vz",
+            "c1Jlc3RyaWN0aW9uTW9kZUICGAEieAojRW5hYmxlQWNjZXNzRnJvbVJlbW90",
+            "ZUNsaWVudFJlcXVlc3QSUQoGQWNjZXNzGAEgASgOMkEuRmFyby5MaWNlbnNp",
+            "bmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLkFjY2Vzc1Jlc3RyaWN0",
+            "aW9uTW9kZSJ9CiFFbmFibGVBY2Nlc3NGcm9tUmVtb3RlQ2xpZW50UmVwbHkS",
+            "DwoHU3VjY2VzcxgBIAEoCBJHCgZSZXN1bHQYAiABKA4yNy5GYXJvLkxpY2Vu",
+            "c2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuUmVzdWx0Q29kZXMi",
+            "OwocQWRkQWNjZXNzUmVzdHJpY3Rpb25zUmVxdWVzdBIMCgRIb3N0GAEgASgJ",
+            "Eg0KBUFsbG93GAIgASgIInYKGkFkZEFjY2Vzc1Jlc3RyaWN0aW9uc1JlcGx5",
+            "Eg8KB1N1Y2Nlc3MYASABKAgSRwoGUmVzdWx0GAIgASgOMjcuRmFyby5MaWNl",
+            "bnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLlJlc3VsdENvZGVz",
+            "IjYKHEdldEFjY2Vzc1Jlc3RyaWN0aW9uc1JlcXVlc3QSFgoKZGVwcmVjYXRl",
+            "ZBgBIAEoCEICGAEiRAoaR2V0QWNjZXNzUmVzdHJpY3Rpb25zUmVwbHkSEwoH",
+            "U3VjY2VzcxgBIAEoCEICGAESEQoFSG9zdHMYAiADKAlCAhgBIjcKGlJlbW92",
+            "ZVNlcnZlckFkZHJlc3NSZXF1ZXN0EhkKDUhvc3RzdG9SZW1vdmUYASADKAlC",
+            "AhgBIi8KGFJlbW92ZVNlcnZlckFkZHJlc3NSZXBseRITCgdTdWNjZXNzGAEg",
+            "ASgIQgIYASIuChlTZXRTZXJ2ZXJBZGRyZXNzZXNSZXF1ZXN0EhEKCUFkZHJl",
+            "c3NlcxgBIAMoCSJiChdTZXRTZXJ2ZXJBZGRyZXNzZXNSZXBseRJHCgZSZXN1",
+            "bHQYASABKA4yNy5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBw",
+            "VG9TZXJ2ZXIuUmVzdWx0Q29kZXMiQgolUmVtb3ZlQWNjZXNzUmVzdHJpY3Rp",
+            "b25BZGRyZXNzUmVxdWVzdBIZCg1Ib3N0c3RvUmVtb3ZlGAEgAygJQgIYASI6",
+            "CiNSZW1vdmVBY2Nlc3NSZXN0cmljdGlvbkFkZHJlc3NSZXBseRITCgdTdWNj",
+            "ZXNzGAEgASgIQgIYASI6ChxTZXRBY2Nlc3NSZXN0cmljdGlvbnNSZXF1ZXN0",
+            "EhoKEkFjY2Vzc1Jlc3RyaWN0aW9ucxgBIAMoCSJlChpTZXRBY2Nlc3NSZXN0",
+            "cmljdGlvbnNSZXBseRJHCgZSZXN1bHQYASABKA4yNy5GYXJvLkxpY2Vuc2lu",
+            "Zy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuUmVzdWx0Q29kZXMiGQoX",
+            "R2V0Q29uZmlndXJhdGlvblJlcXVlc3Qi0AIKFUdldENvbmZpZ3VyYXRpb25S",
+            "ZXBseRJHCgZSZXN1bHQYASABKA4yNy5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNl",
+            "LkxpYnJhcnkuQXBwVG9TZXJ2ZXIuUmVzdWx0Q29kZXMSDAoETmFtZRgCIAEo",
+            "CRIdChVBY2Nlc3NUb1JlbW90ZVNlcnZlcnMYAyABKAgSFwoPQnJvYWRjYXN0",
+            "U2VhcmNoGAQgASgIEmIKF0FjY2Vzc0Zyb21SZW1vdGVDbGllbnRzGAUgASgO",
+            "MkEuRmFyby5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVy",
+            "LkFjY2Vzc1Jlc3RyaWN0aW9uTW9kZRIPCgdFbXNVcmxzGAYgAygJEhoKEkFj",
+            "Y2Vzc1Jlc3RyaWN0aW9ucxgHIAMoCRIXCg9TZXJ2ZXJBZGRyZXNzZXMYCCAD",
+            "KAkqZQoLUmVzdWx0Q29kZXMSCwoHU1VDQ0VTUxAAEhYKEUhBU1BfTE1fTk9U",
+            "X0ZPVU5EEPIuEhQKD0hBU1BfTE1fVE9PX09MRBDzLhIbChZIQVNQX1BBU1NX",
+            "T1JEX1JFUVVJUkVEEPguKkcKFUFjY2Vzc1Jlc3RyaWN0aW9uTW9kZRIKCgZO",
+            "T19PTkUQABIKCgZTRUNVUkUQARIJCgVTUExJVBACEgsKB0FOWV9PTkUQAzLn",
+            "IQoXTGljZW5zaW5nQXBwVG9TZXJ2ZXJBUEkSigEKCkluaXRpYWxpemUSPS5G",
+            "YXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuSW5p",
+            "dGlhbGl6ZVJlcXVlc3QaOy5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJh",
+            "cnkuQXBwVG9TZXJ2ZXIuSW5pdGlhbGl6ZVJlcGx5IgAShwEKCUhlYXJ0QmVh",
+            "dBI8LkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZl",
+            "ci5IZWFydEJlYXRSZXF1ZXN0GjouRmFyby5MaWNlbnNpbmcuU2VydmljZS5M",
+            "aWJyYXJ5LkFwcFRvU2VydmVyLkhlYXJ0QmVhdFJlcGx5IgAShAEKCFNodXRk",
+            "b3duEjsuRmFyby5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2Vy",
+            "dmVyLlNodXRkb3duUmVxdWVzdBo5LkZhcm8uTGljZW5zaW5nLlNlcnZpY2Uu",
+            "TGlicmFyeS5BcHBUb1NlcnZlci5TaHV0ZG93blJlcGx5IgASmQEKD0dldExp",
+            "Y2Vuc2VzTGlzdBJCLkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5B",
+            "cHBUb1NlcnZlci5HZXRMaWNlbnNlc0xpc3RSZXF1ZXN0GkAuRmFyby5MaWNl",
+            "bnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLkdldExpY2Vuc2Vz",
+            "TGlzdFJlcGx5IgASlgEKDlVwZGF0ZUxpY2VuY2VzEkEuRmFyby5MaWNlbnNp",
+            "bmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLlVwZGF0ZUxpY2VuY2Vz",
+            "UmVxdWVzdBo/LkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBU",
+            "b1NlcnZlci5VcGRhdGVMaWNlbmNlc1JlcGx5IgASqwEKFVVwZGF0ZUxpY2Vu",
+            "Y2VGcm9tRmlsZRJILkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5B",
+            "cHBUb1NlcnZlci5VcGRhdGVMaWNlbmNlRnJvbUZpbGVSZXF1ZXN0GkYuRmFy",
+            "by5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLlVwZGF0",
+            "ZUxpY2VuY2VGcm9tRmlsZVJlcGx5IgASogEKEkFjdGl2YXRlUHJvZHVjdEtl",
+            "eRJFLkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZl",
+            "ci5BY3RpdmF0ZVByb2R1Y3RLZXlSZXF1ZXN0GkMuRmFyby5MaWNlbnNpbmcu",
+            "U2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLkFjdGl2YXRlUHJvZHVjdEtl",
+            "eVJlcGx5IgASmQEKD1RyYW5zZmVySGFzcEtleRJCLkZhcm8uTGljZW5zaW5n",
+            "LlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZlci5UcmFuc2Zlckhhc3BLZXlS",
+            "ZXF1ZXN0GkAuRmFyby5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRv",
+            "U2VydmVyLlRyYW5zZmVySGFzcEtleVJlcGx5IgASkwEKDURldGFjaEhhc3BL",
+            "ZXkSQC5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2",
+            "ZXIuRGV0YWNoSGFzcEtleVJlcXVlc3QaPi5GYXJvLkxpY2Vuc2luZy5TZXJ2",
+            "aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuRGV0YWNoSGFzcEtleVJlcGx5IgAS",
+            "kwEKDVJldHVybkhhc3BLZXkSQC5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxp",
+            "YnJhcnkuQXBwVG9TZXJ2ZXIuUmV0dXJuSGFzcEtleVJlcXVlc3QaPi5GYXJv",
+            "LkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuUmV0dXJu",
+            "SGFzcEtleVJlcGx5IgASkwEKDUdldEMyVkNvbnRlbnQSQC5GYXJvLkxpY2Vu",
+            "c2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuR2V0QzJWQ29udGVu",
+            "dFJlcXVlc3QaPi5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBw",
+            "VG9TZXJ2ZXIuR2V0QzJWQ29udGVudFJlcGx5IgASqwEKFUdldEZpbmdlcnBy",
+            "aW50Q29udGVudBJILkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5B",
+            "cHBUb1NlcnZlci5HZXRGaW5nZXJwcmludENvbnRlbnRSZXF1ZXN0GkYuRmFy",
+            "by5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLkdldEZp",
+            "bmdlcnByaW50Q29udGVudFJlcGx5IgASogEKElNlcnZlclJ1bm5pbmdTdGF0",
+            "ZRJFLkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZl",
+            "ci5TZXJ2ZXJSdW5uaW5nU3RhdGVSZXF1ZXN0GkMuRmFyby5MaWNlbnNpbmcu",
+            "U2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLlNlcnZlclJ1bm5pbmdTdGF0",
+            "ZVJlcGx5IgASpQEKEkdldFNlcnZlckFkZHJlc3NlcxJFLkZhcm8uTGljZW5z",
+            "aW5nLlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZlci5HZXRTZXJ2ZXJBZGRy",
+            "ZXNzZXNSZXF1ZXN0GkMuRmFyby5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5",
+            "LkFwcFRvU2VydmVyLkdldFNlcnZlckFkZHJlc3Nlc1JlcGx5IgOIAgESnAEK",
+            "EEFkZFNlcnZlckFkZHJlc3MSQy5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxp",
+            "YnJhcnkuQXBwVG9TZXJ2ZXIuQWRkU2VydmVyQWRkcmVzc1JlcXVlc3QaQS5G",
+            "YXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuQWRk",
+            "U2VydmVyQWRkcmVzc1JlcGx5IgASqAEKE1JlbW92ZVNlcnZlckFkZHJlc3MS",
+            "Ri5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIu",
+            "UmVtb3ZlU2VydmVyQWRkcmVzc1JlcXVlc3QaRC5GYXJvLkxpY2Vuc2luZy5T",
+            "ZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuUmVtb3ZlU2VydmVyQWRkcmVz",
+            "c1JlcGx5IgOIAgESogEKElNldFNlcnZlckFkZHJlc3NlcxJFLkZhcm8uTGlj",
+            "ZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZlci5TZXRTZXJ2ZXJB",
+            "ZGRyZXNzZXNSZXF1ZXN0GkMuRmFyby5MaWNlbnNpbmcuU2VydmljZS5MaWJy",
+            "YXJ5LkFwcFRvU2VydmVyLlNldFNlcnZlckFkZHJlc3Nlc1JlcGx5IgASogEK",
+            "EkVuYWJsZVJlbW90ZUFjY2VzcxJFLkZhcm8uTGljZW5zaW5nLlNlcnZpY2Uu",
+            "TGlicmFyeS5BcHBUb1NlcnZlci5FbmFibGVSZW1vdGVBY2Nlc3NSZXF1ZXN0",
+            "GkMuRmFyby5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVy",
+            "LkVuYWJsZVJlbW90ZUFjY2Vzc1JlcGx5IgASrgEKFUlzUmVtb3RlQWNjZXNz",
+            "RW5hYmxlZBJILkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBU",
+            "b1NlcnZlci5Jc1JlbW90ZUFjY2Vzc0VuYWJsZWRSZXF1ZXN0GkYuRmFyby5M",
+            "aWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLklzUmVtb3Rl",
+            "QWNjZXNzRW5hYmxlZFJlcGx5IgOIAgESzAEKH0lzQWNjZXNzRnJvbVJlbW90",
+            "ZUNsaWVudEVuYWJsZWQSUi5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJh",
+            "cnkuQXBwVG9TZXJ2ZXIuSXNBY2Nlc3NGcm9tUmVtb3RlQ2xpZW50RW5hYmxl",
+            "ZFJlcXVlc3QaUC5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBw",
+            "VG9TZXJ2ZXIuSXNBY2Nlc3NGcm9tUmVtb3RlQ2xpZW50RW5hYmxlZFJlcGx5",
+            "IgOIAgESwAEKHEVuYWJsZUFjY2Vzc0Zyb21SZW1vdGVDbGllbnQSTy5GYXJv",
+            "LkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuRW5hYmxl",
+            "QWNjZXNzRnJvbVJlbW90ZUNsaWVudFJlcXVlc3QaTS5GYXJvLkxpY2Vuc2lu",
+            "Zy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuRW5hYmxlQWNjZXNzRnJv",
+            "bVJlbW90ZUNsaWVudFJlcGx5IgASrgEKFUdldEFjY2Vzc1Jlc3RyaWN0aW9u",
+            "cxJILkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZl",
+            "ci5HZXRBY2Nlc3NSZXN0cmljdGlvbnNSZXF1ZXN0GkYuRmFyby5MaWNlbnNp",
+            "bmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLkdldEFjY2Vzc1Jlc3Ry",
+            "aWN0aW9uc1JlcGx5IgOIAgESqwEKFUFkZEFjY2Vzc1Jlc3RyaWN0aW9ucxJI",
+            "LkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZlci5B",
+            "ZGRBY2Nlc3NSZXN0cmljdGlvbnNSZXF1ZXN0GkYuRmFyby5MaWNlbnNpbmcu",
+            "U2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLkFkZEFjY2Vzc1Jlc3RyaWN0",
+            "aW9uc1JlcGx5IgASyQEKHlJlbW92ZUFjY2Vzc1Jlc3RyaWN0aW9uQWRkcmVz",
+            "cxJRLkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGlicmFyeS5BcHBUb1NlcnZl",
+            "ci5SZW1vdmVBY2Nlc3NSZXN0cmljdGlvbkFkZHJlc3NSZXF1ZXN0Gk8uRmFy",
+            "by5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVyLlJlbW92",
+            "ZUFjY2Vzc1Jlc3RyaWN0aW9uQWRkcmVzc1JlcGx5IgOIAgESqwEKFVNldEFj",
+            "Y2Vzc1Jlc3RyaWN0aW9ucxJILkZhcm8uTGljZW5zaW5nLlNlcnZpY2UuTGli",
+            "cmFyeS5BcHBUb1NlcnZlci5TZXRBY2Nlc3NSZXN0cmljdGlvbnNSZXF1ZXN0",
+            "GkYuRmFyby5MaWNlbnNpbmcuU2VydmljZS5MaWJyYXJ5LkFwcFRvU2VydmVy",
+            "LlNldEFjY2Vzc1Jlc3RyaWN0aW9uc1JlcGx5IgASnAEKEEdldENvbmZpZ3Vy",
+            "YXRpb24SQy5GYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9T",
+            "ZXJ2ZXIuR2V0Q29uZmlndXJhdGlvblJlcXVlc3QaQS5GYXJvLkxpY2Vuc2lu",
+            "Zy5TZXJ2aWNlLkxpYnJhcnkuQXBwVG9TZXJ2ZXIuR2V0Q29uZmlndXJhdGlv",
+            "blJlcGx5IgBCWAoRaW8uZ3JwYy5saWNlbnNpbmdCDkxpY2Vuc2luZ1Byb3Rv",
+            "UAGiAgNITFeqAipGYXJvLkxpY2Vuc2luZy5TZXJ2aWNlLkxpYnJhcnkuQXBw",
+            "VG9TZXJ2ZXJiBnByb3RvMw=="));
+      // The dependency array must hold the descriptor of every file the embedded descriptor
+      // imports. Here that is only the Common descriptor, whose message types the license list and
+      // update replies refer to. Reading CommonReflection.Descriptor here runs that class's static
+      // constructor first, so the Common descriptor is always built before this one. If an import
+      // is missing from this array, or the imports are given in a different order from the one the
+      // serialized file lists, FromGeneratedCode throws while building. Because it throws inside a
+      // static constructor, every later access to this type throws TypeInitializationException.
+      descriptor = pbr::FileDescriptor.FromGeneratedCode(descriptorData,
+          new pbr::FileDescriptor[] { global::Velnonor.Licensing.Service.Library.Common.CommonReflection.Descriptor, },
+          new pbr::GeneratedClrTypeInfo(new[] {typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ResultCodes), typeof(global::Velnonor.Licensing.Service.Library.AppToServer.AccessRestrictionMode), }, null, new pbr::GeneratedClrTypeInfo[] {
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.InitializeRequest), global::Velnonor.Licensing.Service.Library.AppToServer.InitializeRequest.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.InitializeReply), global::Velnonor.Licensing.Service.Library.AppToServer.InitializeReply.Parser, new[]{ "Status" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.HeartBeatRequest), global::Velnonor.Licensing.Service.Library.AppToServer.HeartBeatRequest.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.HeartBeatReply), global::Velnonor.Licensing.Service.Library.AppToServer.HeartBeatReply.Parser, new[]{ "Status" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ShutdownRequest), global::Velnonor.Licensing.Service.Library.AppToServer.ShutdownRequest.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ShutdownReply), global::Velnonor.Licensing.Service.Library.AppToServer.ShutdownReply.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetLicensesListRequest), global::Velnonor.Licensing.Service.Library.AppToServer.GetLicensesListRequest.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetLicensesListReply), global::Velnonor.Licensing.Service.Library.AppToServer.GetLicensesListReply.Parser, new[]{ "Licenses", "AreLicensesInitialized" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.UpdateLicencesRequest), global::Velnonor.Licensing.Service.Library.AppToServer.UpdateLicencesRequest.Parser, new[]{ "LicenseContainers" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.UpdateLicencesReply), global::Velnonor.Licensing.Service.Library.AppToServer.UpdateLicencesReply.Parser, new[]{ "Results" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.UpdateLicenceFromFileRequest), global::Velnonor.Licensing.Service.Library.AppToServer.UpdateLicenceFromFileRequest.Parser, new[]{ "V2CContent" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.UpdateLicenceFromFileReply), global::Velnonor.Licensing.Service.Library.AppToServer.UpdateLicenceFromFileReply.Parser, new[]{ "Results" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.UpdateAllLicencesRequest), global::Velnonor.Licensing.Service.Library.AppToServer.UpdateAllLicencesRequest.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.UpdateAllLicencesReply), global::Velnonor.Licensing.Service.Library.AppToServer.UpdateAllLicencesReply.Parser, new[]{ "Success" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ActivateProductKeyRequest), global::Velnonor.Licensing.Service.Library.AppToServer.ActivateProductKeyRequest.Parser, new[]{ "ProductKey" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ActivateProductKeyReply), global::Velnonor.Licensing.Service.Library.AppToServer.ActivateProductKeyReply.Parser, new[]{ "Success" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.TransferHaspKeyRequest), global::Velnonor.Licensing.Service.Library.AppToServer.TransferHaspKeyRequest.Parser, new[]{ "HaspId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.TransferHaspKeyReply), global::Velnonor.Licensing.Service.Library.AppToServer.TransferHaspKeyReply.Parser, new[]{ "Message", "Success", "UpdateAcknowledge", "HaspStatusAsInt", "V2CRecoverFile" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.DetachHaspKeyRequest), global::Velnonor.Licensing.Service.Library.AppToServer.DetachHaspKeyRequest.Parser, new[]{ "ProductId", "Duration", "ContainerId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.DetachHaspKeyReply), global::Velnonor.Licensing.Service.Library.AppToServer.DetachHaspKeyReply.Parser, new[]{ "Success", "Content", "Message" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ReturnHaspKeyRequest), global::Velnonor.Licensing.Service.Library.AppToServer.ReturnHaspKeyRequest.Parser, new[]{ "ContainerId" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ReturnHaspKeyReply), global::Velnonor.Licensing.Service.Library.AppToServer.ReturnHaspKeyReply.Parser, new[]{ "Success", "Message" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetC2VContentRequest), global::Velnonor.Licensing.Service.Library.AppToServer.GetC2VContentRequest.Parser, new[]{ "Key" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetC2VContentReply), global::Velnonor.Licensing.Service.Library.AppToServer.GetC2VContentReply.Parser, new[]{ "Success", "FileContent" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetFingerprintContentRequest), global::Velnonor.Licensing.Service.Library.AppToServer.GetFingerprintContentRequest.Parser, new[]{ "Vendorkey" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetFingerprintContentReply), global::Velnonor.Licensing.Service.Library.AppToServer.GetFingerprintContentReply.Parser, new[]{ "Success", "Content" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ServerRunningStateRequest), global::Velnonor.Licensing.Service.Library.AppToServer.ServerRunningStateRequest.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.ServerRunningStateReply), global::Velnonor.Licensing.Service.Library.AppToServer.ServerRunningStateReply.Parser, new[]{ "Success", "AreLicensesInitialized" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetServerAddressesReply), global::Velnonor.Licensing.Service.Library.AppToServer.GetServerAddressesReply.Parser, new[]{ "Success", "Servers" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetServerAddressesRequest), global::Velnonor.Licensing.Service.Library.AppToServer.GetServerAddressesRequest.Parser, new[]{ "Deprecated" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.AddServerAddressRequest), global::Velnonor.Licensing.Service.Library.AppToServer.AddServerAddressRequest.Parser, new[]{ "ServerAddress" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.AddServerAddressReply), global::Velnonor.Licensing.Service.Library.AppToServer.AddServerAddressReply.Parser, new[]{ "Success", "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.EnableRemoteAccessRequest), global::Velnonor.Licensing.Service.Library.AppToServer.EnableRemoteAccessRequest.Parser, new[]{ "Enable" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.EnableRemoteAccessReply), global::Velnonor.Licensing.Service.Library.AppToServer.EnableRemoteAccessReply.Parser, new[]{ "Success", "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.IsRemoteAccessEnabledRequest), global::Velnonor.Licensing.Service.Library.AppToServer.IsRemoteAccessEnabledRequest.Parser, new[]{ "Deprecated" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.IsRemoteAccessEnabledReply), global::Velnonor.Licensing.Service.Library.AppToServer.IsRemoteAccessEnabledReply.Parser, new[]{ "Enabled" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.IsAccessFromRemoteClientEnabledRequest), global::Velnonor.Licensing.Service.Library.AppToServer.IsAccessFromRemoteClientEnabledRequest.Parser, new[]{ "Deprecated" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.IsAccessFromRemoteClientEnabledReply), global::Velnonor.Licensing.Service.Library.AppToServer.IsAccessFromRemoteClientEnabledReply.Parser, new[]{ "Access" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.EnableAccessFromRemoteClientRequest), global::Velnonor.Licensing.Service.Library.AppToServer.EnableAccessFromRemoteClientRequest.Parser, new[]{ "Access" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.EnableAccessFromRemoteClientReply), global::Velnonor.Licensing.Service.Library.AppToServer.EnableAccessFromRemoteClientReply.Parser, new[]{ "Success", "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.AddAccessRestrictionsRequest), global::Velnonor.Licensing.Service.Library.AppToServer.AddAccessRestrictionsRequest.Parser, new[]{ "Host", "Allow" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.AddAccessRestrictionsReply), global::Velnonor.Licensing.Service.Library.AppToServer.AddAccessRestrictionsReply.Parser, new[]{ "Success", "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetAccessRestrictionsRequest), global::Velnonor.Licensing.Service.Library.AppToServer.GetAccessRestrictionsRequest.Parser, new[]{ "Deprecated" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetAccessRestrictionsReply), global::Velnonor.Licensing.Service.Library.AppToServer.GetAccessRestrictionsReply.Parser, new[]{ "Success", "Hosts" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.RemoveServerAddressRequest), global::Velnonor.Licensing.Service.Library.AppToServer.RemoveServerAddressRequest.Parser, new[]{ "HoststoRemove" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.RemoveServerAddressReply), global::Velnonor.Licensing.Service.Library.AppToServer.RemoveServerAddressReply.Parser, new[]{ "Success" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.SetServerAddressesRequest), global::Velnonor.Licensing.Service.Library.AppToServer.SetServerAddressesRequest.Parser, new[]{ "Addresses" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.SetServerAddressesReply), global::Velnonor.Licensing.Service.Library.AppToServer.SetServerAddressesReply.Parser, new[]{ "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.RemoveAccessRestrictionAddressRequest), global::Velnonor.Licensing.Service.Library.AppToServer.RemoveAccessRestrictionAddressRequest.Parser, new[]{ "HoststoRemove" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.RemoveAccessRestrictionAddressReply), global::Velnonor.Licensing.Service.Library.AppToServer.RemoveAccessRestrictionAddressReply.Parser, new[]{ "Success" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.SetAccessRestrictionsRequest), global::Velnonor.Licensing.Service.Library.AppToServer.SetAccessRestrictionsRequest.Parser, new[]{ "AccessRestrictions" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.SetAccessRestrictionsReply), global::Velnonor.Licensing.Service.Library.AppToServer.SetAccessRestrictionsReply.Parser, new[]{ "Result" }, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetConfigurationRequest), global::Velnonor.Licensing.Service.Library.AppToServer.GetConfigurationRequest.Parser, null, null, null, null, null),
+            new pbr::GeneratedClrTypeInfo(typeof(global::Velnonor.Licensing.Service.Library.AppToServer.GetConfigurationReply), global::Velnonor.Licensing.Service.Library.AppToServer.GetConfigurationReply.Parser, new[]{ "Result", "Name", "AccessToRemoteServers", "BroadcastSearch", "AccessFromRemoteClients", "EmsUrls", "AccessRestrictions", "ServerAddresses" }, null, null, null, null)
+          }));
+    }
+    #endregion
+
+  }
+}
+
+#endregion Designer generated code

@@ -1,0 +1,79 @@
+using Velnonor.Licensing.Sentinel.Model;
+using System;
+using System.Linq;
+
+namespace Velnonor.Licensing.Sentinel.Helpers
+{
+    public static class ListFilterHelper
+    {
+        /// <summary>
+        /// Aplica una condición de filtro a los productos listados. Luego limpia los hosts vacíos
+        /// </summary>
+        /// <param name="haspInfo">Info de protección</param>
+        /// <param name="predicate">Función delegada que se aplica a cada producto del listado</param>
+        public static void ApplyFilterToProducts(XmlHaspInfo haspInfo, Func<XmlProduct, bool> predicate)
+        {
+            // Loops run backwards so RemoveAt does not shift the items still to be visited.
+            for (var indexHost = haspInfo.Hosts.Count - 1; indexHost >= 0; indexHost--)
+            {
+                var host = haspInfo.Hosts[indexHost];
+                for (int indexHostKey = host.HostKeys.Count - 1; indexHostKey >= 0; indexHostKey--)
+                {
+                    var hostKey = host.HostKeys[indexHostKey];
+                    for (int indexProduct = hostKey.Product.Count - 1; indexProduct >= 0; indexProduct--)
+                    {
+                        var product = hostKey.Product[indexProduct];
+
+                        // Si el producto no pasa la condición de filtro, quitarlo
+                        if (predicate(product) == false)
+                        {
+                            hostKey.Product.RemoveAt(indexProduct);
+                        }
+                    }
+                }
+            }
+
+            // Removing products can leave host keys and hosts empty, so they are cleaned
+            // afterwards.
+            CleanEmptyHosts(haspInfo);
+        }
+
+        /// <summary>
+        /// Limpia los hosts que hayan quedado vacíos (sin productos) de la info de protección
+        /// </summary>
+        /// <param name="haspInfo">Info de protección</param>
+        public static void CleanEmptyHosts(XmlHaspInfo haspInfo)
+        {
+            // Limpiar productos de variantes vacíos
+            for (var indexHost = haspInfo.Hosts.Count - 1; indexHost >= 0; indexHost--)
+            {
+                var host = haspInfo.Hosts[indexHost];
+                for (int indexHostKey = host.HostKeys.Count - 1; indexHostKey >= 0; indexHostKey--)
+                {
+                    var hostKey = host.HostKeys[indexHostKey];
+                    for (int indexProduct = hostKey.Product.Count - 1; indexProduct >= 0; indexProduct--)
+                    {
+                        // Products are removed first, then empty host keys, then empty hosts, so
+                        // one pass clears every level.
+                        if (hostKey.Product[indexProduct].Features.Any() == false)
+                        {
+                            hostKey.Product.RemoveAt(indexProduct);
+                        }
+                    }
+
+                    // Si no quedan productos para la variante, quitar la variante
+                    if (hostKey.Product.Any() == false)
+                    {
+                        host.HostKeys.RemoveAt(indexHostKey);
+                    }
+                }
+
+                // Si no quedan hosts que añadir, quitar el host
+                if (host.HostKeys.Any() == false)
+                {
+                    haspInfo.Hosts.RemoveAt(indexHost);
+                }
+            }
+        }
+    }
+}

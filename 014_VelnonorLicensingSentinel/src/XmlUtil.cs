@@ -1,0 +1,36 @@
+using Velnonor.Licensing.Logging;
+using System;
+using System.IO;
+using System.Xml.Serialization;
+
+namespace Velnonor.Licensing.Sentinel
+{
+    public static class XmlUtil
+    {
+        public static T Deserialize<T>(string xmlText) where T : new()
+        {
+            // Null or empty text yields a new default instance, not null.
+            if (string.IsNullOrEmpty(xmlText))
+            {
+                return new T();
+            }
+            try
+            {
+                var serializer = new XmlSerializer(typeof(T));
+
+                using (TextReader reader = new StringReader(xmlText))
+                {
+                    var result = (T)serializer.Deserialize(reader);
+                    return result;
+                }
+            }
+            catch (Exception ex)
+            {
+                // Malformed XML is logged and swallowed; the caller gets default(T), which is null
+                // for reference types.
+                Log.For(typeof(XmlUtil)).Error(ex, string.Empty);
+                return default(T);
+            }
+        }
+    }
+}

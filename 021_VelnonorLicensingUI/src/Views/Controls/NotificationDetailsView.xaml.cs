@@ -1,0 +1,16 @@
+namespace Velnonor.Licensing.UI.Views.Controls
+{
+    using VELNONOR.Presentation.Controls;
+
+    public partial class NotificationDetailsView : Dialog
+    {
+        /// <summary>
+        /// InitializeComponent must run first, because it creates the close button declared in the
+        /// XAML.
+        /// </summary>
+        public NotificationDetailsView()
+        {
+            this.InitializeComponent();
+        }
+    }
+}
