@@ -63,7 +63,7 @@ namespace Intouch.InstallProgressSubscriber
             // The cast to double keeps integer division from dropping the fraction, so 30 of 120
             // gives 25, printed without decimals.
             var percent = (double)operationsStepProgress.ProgressAmount / operationsStepProgress.ProgressTotal * 100;
-            logger.Info($"[{operationsStepProgress.App.Name}] Progress {percent:###}");
+            logger.Info($"[{operationsStepProgress.App.Name}] Progress {percent:0}");
             break;
           case OperationCompleted operationCompleted:
             logger.Info($"[{operationCompleted.App.Name}] Completed");
