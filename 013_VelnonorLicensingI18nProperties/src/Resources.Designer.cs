@@ -2045,6 +2045,12 @@ namespace Velnonor.Licensing.I18n.Properties {
             }
         }
         
+        public static string LicenseStatus_None {
+            get {
+                return ResourceManager.GetString("LicenseStatus_None", resourceCulture);
+            }
+        }
+        
         public static string LicenseStatus_OutdatedLM {
             get {
                 return ResourceManager.GetString("LicenseStatus_OutdatedLM", resourceCulture);
@@ -2582,6 +2588,12 @@ namespace Velnonor.Licensing.I18n.Properties {
         public static string LicensingWizard_NetworkConfigurationHomeTile_Description {
             get {
                 return ResourceManager.GetString("LicensingWizard_NetworkConfigurationHomeTile_Description", resourceCulture);
+            }
+        }
+        
+        public static string LicensingWizard_NetworkConfigurationMachine {
+            get {
+                return ResourceManager.GetString("LicensingWizard_NetworkConfigurationMachine", resourceCulture);
             }
         }
         
