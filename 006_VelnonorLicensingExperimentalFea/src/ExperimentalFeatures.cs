@@ -11,5 +11,8 @@ namespace Velnonor.Licensing.ExperimentalFeatures
         TransferLicenses,
         RequestTrial,
         EnvironmentStaging,
+        Development,
+        SoftwareUpdates,
+        StagingMessage,
     }
 }

@@ -10,6 +10,10 @@ namespace Velnonor.Licensing.ExperimentalFeatures
         RequestTrial,
         EnvironmentStaging,
         AutoUpdateTimer,
-        AlwaysSendDriverStatusToAppManager
+        AlwaysSendDriverStatusToAppManager,
+        AlwaysSendDriverStatusToApp,
+        AutoLicenseUpdate,
+        ShowStagingMessage,
+        GefPostgreSql
     }
 }

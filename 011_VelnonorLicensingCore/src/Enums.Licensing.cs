@@ -1,4 +1,4 @@
-using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.Extensions;
 using Velnonor.Licensing.I18n.Properties;
 
 namespace Velnonor.Licensing.Core
@@ -141,7 +141,10 @@ namespace Velnonor.Licensing.Core
         /// </summary>
         Expired = 3
     }
+}
 
+namespace Velnonor.Licensing.Models
+{
     /// <summary>
     /// Feature Occupation Strategy
     /// </summary>

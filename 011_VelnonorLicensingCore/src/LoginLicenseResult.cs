@@ -1,7 +1,8 @@
 using System;
 using System.Collections.Generic;
+using Velnonor.Licensing.Core;
 
-namespace Velnonor.Licensing.Core
+namespace Velnonor.Licensing.Models
 {
     /// <summary>
     /// Login result carrying host and product details plus a map of feature id to a flag.
@@ -16,11 +17,27 @@ namespace Velnonor.Licensing.Core
 
         public int HostKeyType { get; private set; }
 
-        public int LoggedInProductId { get; private set; }
+        public int LoggedInProductId { get; set; }
 
-        public int LoggedInProductEmsId { get; private set; }
+        public int LoggedInProductEmsId { get; set; }
 
-        public IReadOnlyDictionary<int, bool> LoggedInFeatures { get; private set; }
+        public IReadOnlyDictionary<int, bool> LoggedInFeatures { get; set; }
+
+        private LoginState _loginStatus;
+
+        /// <summary>
+        /// How far the requested features are logged in; set by the per-client login managers.
+        /// Setting it also sets Success: only LoggedIn is a success.
+        /// </summary>
+        public LoginState LoginStatus
+        {
+            get => _loginStatus;
+            set
+            {
+                _loginStatus = value;
+                Success = value == LoginState.LoggedIn;
+            }
+        }
 
         /// <summary>
         /// Default instance: unsuccessful, empty strings, zero ids, an empty feature map, None type
@@ -40,6 +57,15 @@ namespace Velnonor.Licensing.Core
                 DateTime.MinValue,
                 LicenseStatus.None)
         { }
+
+        public LoginLicenseResult(LoginState loginStatus, int loggedInProductId, int loggedInProductEmsId, IReadOnlyDictionary<int, bool> loggedInFeatures)
+            : this()
+        {
+            LoginStatus = loginStatus;
+            LoggedInProductId = loggedInProductId;
+            LoggedInProductEmsId = loggedInProductEmsId;
+            LoggedInFeatures = loggedInFeatures;
+        }
 
         public LoginLicenseResult(
             bool success,

@@ -8,7 +8,7 @@ namespace Velnonor.Licensing.Core
     /// </summary>
     public class LoginResultBase
     {
-        public bool Success { get; }
+        public bool Success { get; protected set; }
 
         public LicenseType LicenseType { get; set; }
 

@@ -39,8 +39,8 @@ namespace Velnonor.Licensing.Core.Helpers
         }
 
         /// <summary>
-        /// Asks for the DNS host name, upper-cased. If the native call fails, it falls back to
-        /// Environment.MachineName as returned, without upper-casing.
+        /// Asks for the DNS host name, upper-cased. Off Windows, or if the native call fails, it falls
+        /// back to Environment.MachineName as returned, without upper-casing.
         /// </summary>
         private static string GetComputerName()
         {
@@ -48,7 +48,7 @@ namespace Velnonor.Licensing.Core.Helpers
             // Buffer size in characters. It must match the StringBuilder capacity, because the API
             // writes up to this many characters.
             var maxLength = 260u;
-            if (!GetComputerNameEx(COMPUTER_NAME_FORMAT.ComputerNameDnsHostname, strBuff, ref maxLength))
+            if (!OperatingSystem.IsWindows() || !GetComputerNameEx(COMPUTER_NAME_FORMAT.ComputerNameDnsHostname, strBuff, ref maxLength))
                 return Environment.MachineName;
             return strBuff.ToString().ToUpper();
         }

@@ -1,12 +1,17 @@
 using System.Collections.Generic;
+using Velnonor.Licensing.Models;
 
-namespace Velnonor.Licensing.Core.Helpers
+namespace Velnonor.Licensing.Models
 {
     public enum VendorCodeType
     {
         VELNONOR,
         BuildIT
     }
+}
+
+namespace Velnonor.Licensing.Core.Helpers
+{
 
     public static class VendorCodesMapper
     {

@@ -1,4 +1,5 @@
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 
 using System;
 using System.Collections.Generic;

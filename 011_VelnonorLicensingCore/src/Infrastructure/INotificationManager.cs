@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Velnonor.Licensing.Core.Notifications;
 
 namespace Velnonor.Licensing.Core.Infrastructure
 {

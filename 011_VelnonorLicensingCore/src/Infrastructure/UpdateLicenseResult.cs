@@ -18,6 +18,8 @@ namespace Velnonor.Licensing.Core.Infrastructure
 
         public LicenseUpdateResultStatus UpdateStatus { get; }
 
+        public int Status => (int)UpdateStatus;
+
         public UpdateLicenseResult(LicenseUpdateResultStatus status, string updateAcknowledge, string message)
         {
             UpdateStatus = status;

@@ -1,4 +1,4 @@
-namespace Velnonor.Licensing.Core.Model
+namespace Velnonor.Licensing.Models
 {
     /// <summary>
     /// Application identity and trial settings; both constructors leave TrialFeature and TrialRange
@@ -6,6 +6,16 @@ namespace Velnonor.Licensing.Core.Model
     /// </summary>
     public class ApplicationArguments
     {
+        /// <summary>
+        /// Identity only, for clients of the licensing service: no trial length or trial features.
+        /// </summary>
+        public ApplicationArguments(string applicationName, string applicationVersion, string applicationCode)
+        {
+            ApplicationName = applicationName;
+            ApplicationVersion = applicationVersion;
+            ApplicationCode = applicationCode;
+        }
+
         public ApplicationArguments(string applicationName, string applicationVersion, int trialLength, int trialFeature, string applicationCode)
         {
             ApplicationName = applicationName;

@@ -1,4 +1,4 @@
-namespace Velnonor.Licensing.Core.Model
+namespace Velnonor.Licensing.Models
 {
     /// <summary>
     /// Feature id range; Id starts at MinId and may later move to any value.

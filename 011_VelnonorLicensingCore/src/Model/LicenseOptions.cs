@@ -1,4 +1,4 @@
-namespace Velnonor.Licensing.Core.Model
+namespace Velnonor.Licensing.Models
 {
     public class LicenseOptions
     {

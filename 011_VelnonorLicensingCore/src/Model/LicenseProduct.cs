@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Velnonor.Licensing.Core.Model
+namespace Velnonor.Licensing.Models
 {
     /// <summary>
     /// Product with its feature list; the list is stored as passed.

@@ -1,6 +1,6 @@
 using Velnonor.Licensing.Core.Infrastructure;
 
-namespace Velnonor.Licensing.Core.Model
+namespace Velnonor.Licensing.Models
 {
   public enum ActivationResult
   {

@@ -1,4 +1,5 @@
 using System;
+using Velnonor.Licensing.Models;
 
 namespace Velnonor.Licensing.Core.Model
 {

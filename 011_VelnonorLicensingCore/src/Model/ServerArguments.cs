@@ -1,6 +1,6 @@
 using Velnonor.Licensing.Core.Helpers;
 
-namespace Velnonor.Licensing.Core.Model
+namespace Velnonor.Licensing.Models
 {
     /// <summary>
     /// Holds the vendor code type for server start.

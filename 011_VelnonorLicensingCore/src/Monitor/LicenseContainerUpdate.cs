@@ -1,4 +1,4 @@
-using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Core.Monitor
 {

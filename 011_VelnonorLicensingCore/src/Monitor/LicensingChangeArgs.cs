@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Core.Monitor
 {
