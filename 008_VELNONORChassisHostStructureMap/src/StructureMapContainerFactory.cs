@@ -20,6 +20,9 @@ namespace VELNONOR.Chassis.Host.StructureMap
 
         public IContainer CreateBuilder(IServiceCollection services)
         {
+            // Kestrel on .NET 8+ takes an optional TimeProvider that StructureMap cannot leave out;
+            // a TimeProvider in the services still wins, being populated after this one.
+            Container.Configure(c => c.For<TimeProvider>().Use(TimeProvider.System));
             global::StructureMap.ContainerExtensions.Populate(Container, services);
 
             return this.Container;

@@ -29,7 +29,7 @@ namespace VELNONOR.Chassis.HttpClient.Authentication.Extensions
            
             foreach (var clientInfo in clients)
             {
-                var clientBuilder = services.AddClientAccessTokenClient(clientInfo.Name, clientInfo.TokenClientName, client =>
+                var clientBuilder = services.AddClientAccessTokenHttpClient(clientInfo.Name, clientInfo.TokenClientName, client =>
                 {
                     // BaseAddress must be an absolute URI, otherwise the Uri constructor throws
                     // when the client is created.

@@ -4,7 +4,8 @@ namespace VELNONOR.Chassis.Host.Contracts.Monitoring
     {
         Unknown,
         LoggedUser,
-        Environment
+        Environment,
+        NotEuropean
     }
     public class MonitorOptions
     {

@@ -1,6 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
+using VELNONOR.Chassis.Core.Configuration;
 using VELNONOR.Chassis.Host.Authentication.Extensions;
 using VELNONOR.Chassis.Host.Authorization.Extensions;
 using VELNONOR.Chassis.Host.Configurations;

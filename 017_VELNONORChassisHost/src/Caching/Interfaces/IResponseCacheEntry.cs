@@ -1,0 +1,5 @@
+namespace VELNONOR.Chassis.Host.Caching.Interfaces;
+
+public interface IResponseCacheEntry
+{
+}

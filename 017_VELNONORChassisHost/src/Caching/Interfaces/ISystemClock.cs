@@ -1,0 +1,6 @@
+namespace VELNONOR.Chassis.Host.Caching.Interfaces;
+
+public interface ISystemClock
+{
+    DateTimeOffset UtcNow { get; }
+}

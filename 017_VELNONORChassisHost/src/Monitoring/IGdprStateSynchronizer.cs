@@ -1,0 +1,7 @@
+namespace VELNONOR.Chassis.Host.Monitoring
+{
+    public interface IGdprStateSynchronizer
+    {
+        bool IsMonitoringEnabled { get; }
+    }
+}
