@@ -139,7 +139,11 @@ namespace Velnonor.Licensing.Core
         /// <summary>
         /// The expired
         /// </summary>
-        Expired = 3
+        Expired = 3,
+        /// <summary>
+        /// Expired a short while ago
+        /// </summary>
+        RecentlyExpired = 4
     }
 }
 

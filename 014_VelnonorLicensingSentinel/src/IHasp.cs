@@ -1,4 +1,3 @@
-using Velnonor.Licensing.Sentinel.Result;
 using Aladdin.HASP;
 
 namespace Velnonor.Licensing.Sentinel

@@ -9,8 +9,8 @@ namespace Velnonor.Licensing.Sentinel
     {
         public InternalLoginResult()
         {
-            LoggedInFeatures = new Dictionary<int, HaspLoginContext>();
-            FaultedFeatures = new Dictionary<int, HaspLoginContext>();
+            LoggedInFeatures = new Dictionary<int, FeatureLoginContext>();
+            FaultedFeatures = new Dictionary<int, FeatureLoginContext>();
         }
 
         public XmlHost Host { get; set; }
@@ -19,11 +19,11 @@ namespace Velnonor.Licensing.Sentinel
 
         public XmlProduct Product { get; set; }
 
-        public Dictionary<int, HaspLoginContext> LoggedInFeatures { get; set; }
+        public Dictionary<int, FeatureLoginContext> LoggedInFeatures { get; set; }
 
         public List<LicenseFeature> RequiredFeatures { get; set; }
 
-        public Dictionary<int, HaspLoginContext> FaultedFeatures { get; set; }
+        public Dictionary<int, FeatureLoginContext> FaultedFeatures { get; set; }
 
         /// <summary>
         /// Success means nothing faulted; an empty LoggedInFeatures still counts as logged in.

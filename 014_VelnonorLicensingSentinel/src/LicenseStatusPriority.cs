@@ -1,3 +1,4 @@
+using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Sentinel.Model;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,6 +6,7 @@ using System.Xml.Serialization;
 using Aladdin.HASP;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 using Velnonor.Licensing.I18n;
 using Velnonor.Licensing.Sentinel.Diagnostics;
 using Velnonor.Licensing.Sentinel.Infrastructure;
@@ -105,6 +106,11 @@ namespace Velnonor.Licensing.Sentinel
             return result;
         }
 
+        public LicenseModel GetLicensesInfo(string haspId)
+        {
+            return GetLicensesInfo().FirstOrDefault(l => l.Id == haspId);
+        }
+
         public IUpdateLicenseResult ApplyV2C(string v2cContent)
         {
             string c2v = string.Empty;
@@ -114,11 +120,11 @@ namespace Velnonor.Licensing.Sentinel
             {
                 case HaspStatus.HASP_STATUS_OK:
                     // The C2V part of the result is always empty here.
-                    return new HaspOperationResult(LicenseUpdateResultStatus.Success, c2v, String.Empty,result.Status);
+                    return new HaspOperationResult(LicenseUpdateResultStatus.UpdateApplied, c2v, String.Empty,result.Status);
                 case HaspStatus.HASP_UPDATE_ALREADY_ADDED:
-                    return new HaspOperationResult(LicenseUpdateResultStatus.AlreadyApplied, c2v, string.Empty, result.Status);
+                    return new HaspOperationResult(LicenseUpdateResultStatus.NoUpdates, c2v, string.Empty, result.Status);
                 default:
-                    return new HaspOperationResult(LicenseUpdateResultStatus.Failure, string.Empty, result.ToString(), result.Status);
+                    return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, result.Status.ToString(), result.Status);
             }
         }
 
@@ -298,7 +304,7 @@ namespace Velnonor.Licensing.Sentinel
             if (license == null)
             {
                 string failureMessage = I18n.Properties.Resources.Detach_Failure;
-                return new HaspOperationResult(LicenseUpdateResultStatus.Failure, string.Empty, failureMessage,HaspStatus.HASP_INV_DETACH_ACTION);
+                return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, failureMessage,HaspStatus.HASP_INV_DETACH_ACTION);
             }
 
             var vendorKey = license.VendorId;
@@ -317,17 +323,17 @@ namespace Velnonor.Licensing.Sentinel
                 if (result.Status == HaspStatus.HASP_STATUS_OK)
                 {
                     string c2v = string.Empty;
-                    // After a successful detach the update is applied with null content. An update
-                    // status other than OK or ALREADY_ADDED falls through to the failure result
-                    // built from the transfer status.
-                    var updateResult = _haspOperation.Update(null);
+                    // After a successful detach the V2C it returned is applied. An update status
+                    // other than OK or ALREADY_ADDED falls through to the failure result built from
+                    // the transfer status.
+                    var updateResult = _haspOperation.Update(result.Result);
                     switch (updateResult.Status)
                     {
                         case HaspStatus.HASP_STATUS_OK:
-                            return new HaspOperationResult(LicenseUpdateResultStatus.Success, c2v, string.Empty,
+                            return new HaspOperationResult(LicenseUpdateResultStatus.UpdateApplied, c2v, string.Empty,
                                 updateResult.Status);
                         case HaspStatus.HASP_UPDATE_ALREADY_ADDED:
-                            return new HaspOperationResult(LicenseUpdateResultStatus.AlreadyApplied, c2v, string.Empty,
+                            return new HaspOperationResult(LicenseUpdateResultStatus.NoUpdates, c2v, string.Empty,
                                 updateResult.Status);
                     }
                 }
@@ -336,9 +342,9 @@ namespace Velnonor.Licensing.Sentinel
                 if (result.Status == HaspStatus.HASP_REMOTE_COMM_ERR)
                 {
                     string failureMessage = I18n.Properties.Resources.Detach_Detach_Blocked;
-                    return new HaspOperationResult(LicenseUpdateResultStatus.Failure, string.Empty, failureMessage, HaspStatus.HASP_REMOTE_COMM_ERR);
+                    return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, failureMessage, HaspStatus.HASP_REMOTE_COMM_ERR);
                 }
-                return new HaspOperationResult(LicenseUpdateResultStatus.Failure, string.Empty, result.Status.ToString(), result.Status);
+                return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, result.Status.ToString(), result.Status);
         }
 
         public IUpdateLicenseResult ReturnProduct(string containerId)
@@ -347,7 +353,7 @@ namespace Velnonor.Licensing.Sentinel
             if (license == null)
             {
                 string failureMessage = I18n.Properties.Resources.Detach_Return_Blocked;
-                return new HaspOperationResult(LicenseUpdateResultStatus.Failure, string.Empty, failureMessage, HaspStatus.HASP_INV_RECIPIENT);
+                return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, failureMessage, HaspStatus.HASP_INV_RECIPIENT);
             }
             var vendorKey = license.VendorId;
 
@@ -357,7 +363,7 @@ namespace Velnonor.Licensing.Sentinel
             if (remoteProduct != null && remoteProduct.ParentHostName == "offline")
             {
                 string failureMessage = I18n.Properties.Resources.Detach_Return_Blocked;
-                return new HaspOperationResult(LicenseUpdateResultStatus.Failure, string.Empty, failureMessage, HaspStatus.HASP_INV_RECIPIENT);
+                return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, failureMessage, HaspStatus.HASP_INV_RECIPIENT);
             }
                 
             var vendorCode = VendorCodes[vendorKey];
@@ -378,13 +384,13 @@ namespace Velnonor.Licensing.Sentinel
                     // The cancel result must be applied to take effect. Its own outcome is
                     // ignored, and the call reports Success whatever ApplyV2C returns.
                     ApplyV2C(c2v);
-                    return new HaspOperationResult(LicenseUpdateResultStatus.Success, string.Empty, string.Empty,
+                    return new HaspOperationResult(LicenseUpdateResultStatus.UpdateApplied, string.Empty, string.Empty,
                         result.Status);
                 case HaspStatus.HASP_UPDATE_ALREADY_ADDED:
-                    return new HaspOperationResult(LicenseUpdateResultStatus.AlreadyApplied, string.Empty, string.Empty,
+                    return new HaspOperationResult(LicenseUpdateResultStatus.NoUpdates, string.Empty, string.Empty,
                         result.Status);
                 default:
-                    return new HaspOperationResult(LicenseUpdateResultStatus.Failure, string.Empty, result.ToString(),
+                    return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, result.Status.ToString(),
                         result.Status);
             }
         }
@@ -433,9 +439,8 @@ namespace Velnonor.Licensing.Sentinel
             if (string.IsNullOrWhiteSpace(hostId))
                 hostId = "localhost";
 
-            // The scope text is used as a format string with hostId as {0}, so any brace in it
-            // takes part in formatting.
-            var scope = string.Format(GetCurrentScope(), hostId);
+            // The scope names the license manager of that host.
+            var scope = new HaspScopeBuilder().AddLicenseManager(hostId).Build();
             var format = new HaspFormatBuilder("haspformat")
                 .AddRoot("location")
                 .AddElement("license_manager", (x) =>
@@ -727,7 +732,7 @@ namespace Velnonor.Licensing.Sentinel
                 {
                     // An unknown configuration on the remote host is treated as detach allowed.
                     // Any other admin error leaves detaching disabled.
-                    if (adminEx.Status == HaspAdminApiStatus.HASP_ERR_UNKNOWN_CFG)
+                    if (adminEx.Status == SafeNet.Sentinel.AdminStatus.ElementUndefined)
                     {
                         detachEnabled = true;
                     }
@@ -812,7 +817,7 @@ namespace Velnonor.Licensing.Sentinel
             feature.Id = model.Id;
             feature.Name = model.Name;
             feature.Accessibility = LicenseFeatureAccessibility.None;
-            feature.LicenseType = LicenseModelType.None;
+            feature.LicenseType = LicenseModelType.Unknown;
             feature.Detachable = model.IsDetachable;
             feature.DetachEnabled = model.IsDetachable;
             feature.Usable = model.Usable;
@@ -827,7 +832,7 @@ namespace Velnonor.Licensing.Sentinel
             // does not parse.
             if (model.Export.Contains("network"))
             {
-                feature.Accessibility |= LicenseFeatureAccessibility.CloudLicense;
+                feature.Accessibility |= LicenseFeatureAccessibility.Network;
                 {
                     if(int.TryParse(model.Seats, out var seats))
                         feature.Concurrency = seats;
@@ -837,7 +842,7 @@ namespace Velnonor.Licensing.Sentinel
             // The checks are independent flags, so one feature can be both a network and a local
             // license.
             if (model.Export.Contains("display"))
-                feature.Accessibility |= LicenseFeatureAccessibility.LocalLicense;
+                feature.Accessibility |= LicenseFeatureAccessibility.RemoteDesktop;
 
             
             // The expiration time is in seconds since the Unix epoch. Values that do not parse as
@@ -846,29 +851,29 @@ namespace Velnonor.Licensing.Sentinel
                 feature.ExpirationDate = _epoch.AddSeconds(expiration);
 
                 
-            // Any license type not listed here keeps LicenseModelType.None.
+            // Any license type not listed here keeps LicenseModelType.Unknown.
             switch (model.LicenseType)
             {
                 case "perpetual":
-                            feature.LicenseType = LicenseModelType.Forever;
+                            feature.LicenseType = LicenseModelType.Perpetual;
                             break;
 
                     case "executions":
-                            feature.LicenseType = LicenseModelType.Quantity;
+                            feature.LicenseType = LicenseModelType.Execution;
                             break;
 
                     case "expiration":
-                        feature.LicenseType = LicenseModelType.Expirable;
+                        feature.LicenseType = LicenseModelType.ExpirationDate;
                             break;
                 
                     case "trial":
-                        feature.LicenseType = LicenseModelType.Trial;
+                        feature.LicenseType = LicenseModelType.TimePeriod;
                         break;
 
                 }
 
             //Calculate feature duration
-            if (feature.LicenseType == LicenseModelType.Trial)
+            if (feature.LicenseType == LicenseModelType.TimePeriod)
             {
                 if (long.TryParse(model.TotalTime, out long totalTime))
                 {

@@ -254,7 +254,7 @@ namespace Velnonor.Licensing.Sentinel
                 throw new HaspAdminApiException(response?.Status?.Text, responseCode);
             }
             // This returns the raw AccessFromRemote string from the configuration, not a boolean.
-            return response.Config.AccessFromRemote;
+            return response.Config.AccessFromRemoteAsString;
         }
 
         /// <summary>

@@ -8,8 +8,8 @@ using System.Xml;
 using Aladdin.HASP;
 using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Core.Infrastructure;
-using Velnonor.Licensing.Core.Messaging;
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 using Velnonor.Licensing.I18n;
 using Velnonor.Licensing.Sentinel.Diagnostics;
 using Velnonor.Licensing.Sentinel.Helpers;
@@ -47,8 +47,8 @@ namespace Velnonor.Licensing.Sentinel
         /// </summary>
         private bool _allowAccessToRemoteLicenses;
         private readonly string _localServerGuid;
-        private readonly AdminApiResponse<bool> _getAccessConfigApiResponse;
-        private readonly AdminApiResponse<string> _getInternalLocalServerGuidApiResponse;
+        private readonly Core.AdminApiResponse<bool> _getAccessConfigApiResponse;
+        private readonly Core.AdminApiResponse<string> _getInternalLocalServerGuidApiResponse;
         private readonly IProductDiscoverer _productDiscoverer;
 
         public event EventHandler LicenseContextChanged;
@@ -60,7 +60,7 @@ namespace Velnonor.Licensing.Sentinel
                 throw new ArgumentNullException(nameof(initializationArgs));
             }
 
-            _productDiscoverer = new ProductDiscoverer();
+            _productDiscoverer = new Infrastructure.ProductDiscoverer();
 
             _loggedInFeatures = new Dictionary<Tuple<int, int>, Hasp>();
             _loggedInProducts = new List<InternalLoginResult>();
@@ -71,13 +71,13 @@ namespace Velnonor.Licensing.Sentinel
             // in InitializationError and leaves IsInitialized false, so callers must check
             // IsInitialized.
             _getAccessConfigApiResponse = GetAccessConfiguration();
-            if (_getAccessConfigApiResponse.Status == AdminApiStatus.LicenseAdminApiCallSucceeded)
+            if (_getAccessConfigApiResponse.Status == AdminApiStatus.StatusOk)
             {
                 _allowAccessToRemoteLicenses = _getAccessConfigApiResponse.Data;
                 // The server GUID is only requested after the access configuration succeeds, so a
                 // failure there leaves _localServerGuid null.
                 _getInternalLocalServerGuidApiResponse = GetInternalLocalServerGuid();
-                if (_getInternalLocalServerGuidApiResponse.Status == AdminApiStatus.LicenseAdminApiCallSucceeded)
+                if (_getInternalLocalServerGuidApiResponse.Status == AdminApiStatus.StatusOk)
                 {
                     _localServerGuid = _getInternalLocalServerGuidApiResponse.Data;
                     IsInitialized = true;
@@ -104,23 +104,23 @@ namespace Velnonor.Licensing.Sentinel
             return _localServerGuid;
         }
 
-        public AdminApiResponse<List<string>> GetServerAddresses()
+        public Core.AdminApiResponse<List<string>> GetServerAddresses()
         {
-            var response = new AdminApiResponse<List<string>>
+            var response = new Core.AdminApiResponse<List<string>>
             {
                 Data = new List<string>(),
-                Status = AdminApiStatus.LicenseAdminApiCallSucceeded
+                Status = AdminApiStatus.StatusOk
             };
 
             return response;
         }
 
-        public AdminApiResponse<bool> AddServerAddresses(List<string> items, bool clearFirst = false)
+        public Core.AdminApiResponse<bool> AddServerAddresses(List<string> items, bool clearFirst = false)
         {
-            var response = new AdminApiResponse<bool>
+            var response = new Core.AdminApiResponse<bool>
             {
                 Data = true,
-                Status = AdminApiStatus.LicenseAdminApiCallSucceeded
+                Status = AdminApiStatus.StatusOk
             };
 
             return response;
@@ -257,7 +257,7 @@ namespace Velnonor.Licensing.Sentinel
         {
             //Check if admin can access to remote licenses
             var readConfigCode = GetAccessConfiguration();
-            if (readConfigCode.Status == AdminApiStatus.LicenseAdminApiCallSucceeded)
+            if (readConfigCode.Status == AdminApiStatus.StatusOk)
             {
                 _allowAccessToRemoteLicenses = readConfigCode.Data;
             }
@@ -270,7 +270,7 @@ namespace Velnonor.Licensing.Sentinel
             var validationResult = ValidateFeature(feature);
             TraceUtil.TraceIt($"Login Feature - Validation result [{validationResult}]");
             // A feature already held with a live session is returned without opening a new one.
-            if (validationResult.LicenseStatus == LicenseStatus.FoundEnabledLocal)
+            if (validationResult.LicenseStatus == LicenseStatus.Valid)
             {
                 return validationResult;
             }
@@ -301,7 +301,7 @@ namespace Velnonor.Licensing.Sentinel
                     _loggedInProducts.Add(loginResult);
                     AddNewLoggedInFeaturesToInternalMap(loginResult.LoggedInFeatures);
                     HostInfo hostInfo = GetHostInfoFromLoginResult(loginResult);
-                    return new LoginResult(true, null, LicenseStatus.FoundEnabledLocal, hostInfo, string.Empty,
+                    return new LoginResult(true, null, LicenseStatus.Valid, hostInfo, string.Empty,
                         GetLicenseInfoFromLoginResult(loginResult), default(int), GetLicenseType(loginResult.Product),
                         GetExpirationDate(loginResult.Product));
                 }
@@ -309,14 +309,14 @@ namespace Velnonor.Licensing.Sentinel
             // A 1900-01-01 expiration date marks "no license" throughout this class.
             return new LoginResult(false, null, StatusFromInternalLoginResult(loginResult), null,
                 "No products with the requested features", GetLicenseInfoFromLoginResult(loginResult), default(int),
-                LicenseType.Disabled, new DateTime(1900, 1, 1));
+                LicenseType.None, new DateTime(1900, 1, 1));
         }
 
         public LoginResult LoginFeatures(IEnumerable<LicenseFeature> features)
         {
             //Check if admin can access to remote licenses
             var readConfigCode = GetAccessConfiguration();
-            if (readConfigCode.Status == AdminApiStatus.LicenseAdminApiCallSucceeded)
+            if (readConfigCode.Status == AdminApiStatus.StatusOk)
             {
                 _allowAccessToRemoteLicenses = readConfigCode.Data;
             }
@@ -333,9 +333,9 @@ namespace Velnonor.Licensing.Sentinel
             // Always 0 here. The product id is only filled in by
             // Login(IEnumerable<LicenseProduct>).
             var productId = default(int);
-            if (validationResult.LicenseStatus == LicenseStatus.FoundEnabledLocal)
+            if (validationResult.LicenseStatus == LicenseStatus.Valid)
             {
-                return new LoginResult(true, null, LicenseStatus.FoundEnabledLocal, null, string.Empty, null, productId,
+                return new LoginResult(true, null, LicenseStatus.Valid, null, string.Empty, null, productId,
                     validationResult.LicenseType, validationResult.ExpirationDate);
             }
             // Sets each range feature's current id to the usable key feature that falls in its
@@ -346,15 +346,15 @@ namespace Velnonor.Licensing.Sentinel
             // MinimizeProducts logs in the one product with the fewest features that covers every
             // requested feature. The other strategy tries ordered product scopes until one covers
             // all of them.
-            if (_initializationArgs.FeatureOccupationStrategy == FeatureOccupationStrategy.MinimizeProducts)
+            if (_initializationArgs.FeatureOccupationStrategy == FeatureOccupationStrategy.AllProduct)
             {
                 ReduceToSingleProduct(haspInfo, features);
                 // An empty result means no single local-or-remote product holds every requested
                 // feature.
                 if (haspInfo.Hosts.Count <= 0)
                 {
-                    return new LoginResult(false, null, LicenseStatus.InactiveLicense, null,
-                        "No products with the requested features", null, productId, LicenseType.Disabled,
+                    return new LoginResult(false, null, LicenseStatus.InvalidNoLicense, null,
+                        "No products with the requested features", null, productId, LicenseType.None,
                         new DateTime(1900, 1, 1));
                 }
                 loginResult = Login(haspInfo);
@@ -374,11 +374,11 @@ namespace Velnonor.Licensing.Sentinel
                 loginResult.RequiredFeatures = features.ToList();
                 AddNewLoggedInFeaturesToInternalMap(loginResult.LoggedInFeatures);
                 HostInfo hostInfo = GetHostInfoFromLoginResult(loginResult);
-                return new LoginResult(true, null, LicenseStatus.FoundEnabledLocal, hostInfo, string.Empty, null,
+                return new LoginResult(true, null, LicenseStatus.Valid, hostInfo, string.Empty, null,
                     productId, GetLicenseType(loginResult.Product), GetExpirationDate(loginResult.Product));
             }
-            return new LoginResult(false, null, LicenseStatus.InactiveLicense, null,
-                "No products with the requested features", null, productId, LicenseType.Disabled,
+            return new LoginResult(false, null, LicenseStatus.InvalidNoLicense, null,
+                "No products with the requested features", null, productId, LicenseType.None,
                 new DateTime(1900, 1, 1));
         }
 
@@ -397,7 +397,7 @@ namespace Velnonor.Licensing.Sentinel
                 if (key == null)
                 {
                     TraceUtil.TraceIt($"Validate Feature - Feature ID [{feature.Id}] Not Logged In");
-                    return new LoginResult(false, null, LicenseStatus.NotFound, null, LicenseType.Disabled,
+                    return new LoginResult(false, null, LicenseStatus.InvalidNoLicense, null, LicenseType.None,
                         new DateTime(1900, 1, 1));
                 }
                 // GetKeyContainingFeature returned a key that is in the dictionary, so this
@@ -414,14 +414,14 @@ namespace Velnonor.Licensing.Sentinel
                 // One dead session invalidates the whole set. Every requested feature's session is
                 // removed and disposed, even the ones that were still live.
                 LogoutAllFeatures(features);
-                return new LoginResult(false, null, LicenseStatus.NotFound, null, LicenseType.Disabled,
+                return new LoginResult(false, null, LicenseStatus.InvalidNoLicense, null, LicenseType.None,
                     new DateTime(1900, 1, 1));
             }
             TraceUtil.TraceIt("Validate Feature - All Fatures Valid");
             // On success the license type is Disabled and the date is 1999-01-01. Callers must not
             // read licence details from this result; LoginFeatures returns the validation's values
             // when validation passes.
-            return new LoginResult(true, null, LicenseStatus.FoundEnabledLocal, null, LicenseType.Disabled,
+            return new LoginResult(true, null, LicenseStatus.Valid, null, LicenseType.None,
                 new DateTime(1999, 1, 1));
         }
 
@@ -444,11 +444,15 @@ namespace Velnonor.Licensing.Sentinel
             if (string.IsNullOrEmpty(haspInfoForProduct))
             {
                 TraceUtil.TraceIt("IsLoggedIn product - HaspInfo IsNullOrEmpty");
-                return new LoggedInResult(LoginState.NotFound, new List<int>(), new List<int>());
+                return new LoggedInResult(LoginState.NotLoggedIn, new List<int>(), new List<int>());
             }
             XmlHaspInfo haspInfoForProductRunning = null;
             haspInfoForProductRunning = XmlUtil.Deserialize<XmlHaspInfo>(haspInfoForProduct);
             ProductScopeResult productScopeResult = _productDiscoverer.GetProductScope(haspInfoForProductRunning);
+            if (productScopeResult.Product == null)
+            {
+                return new LoggedInResult(LoginState.NotLoggedIn, new List<int>(), new List<int>());
+            }
 
             var totalFeatures = productScopeResult.Product.Features.Count;
             var loggedInFeaturesCount = 0;
@@ -478,17 +482,17 @@ namespace Velnonor.Licensing.Sentinel
                     notLoggedInFeatureIds.Add(featureId);
                 }
             }
-            var loginResult = LoginState.NotFound;
+            var loginResult = LoginState.NotLoggedIn;
             // A product with zero features counts as Active, because 0 == 0.
             if (loggedInFeaturesCount == totalFeatures)
             {
-                loginResult = LoginState.Active;
+                loginResult = LoginState.LoggedIn;
             }
             else
             {
                 if (notLoggedInFeatureIds.Any() && loggedInFeatureIds.Any())
                 {
-                    loginResult = LoginState.NotAllFeaturesLoggedIn;
+                    loginResult = LoginState.PartiallyLoggedIn;
                 }
             }
             return new LoggedInResult(loginResult, loggedInFeatureIds, notLoggedInFeatureIds);
@@ -504,8 +508,8 @@ namespace Velnonor.Licensing.Sentinel
             if (string.IsNullOrEmpty(availableFeatures))
             {
                 TraceUtil.TraceIt("Login products List - Null HaspInfo");
-                return new LoginResult(false, null, LicenseStatus.InactiveLicense, null,
-                    "Empty scope for defined products", null, 0, LicenseType.Disabled, new DateTime(1900, 1, 1));
+                return new LoginResult(false, null, LicenseStatus.InvalidNoLicense, null,
+                    "Empty scope for defined products", null, 0, LicenseType.None, new DateTime(1900, 1, 1));
             }
             XmlHaspInfo unfiltered = null;
             // Maps each requested product id to a matching key product. The parsed XML comes back
@@ -525,7 +529,7 @@ namespace Velnonor.Licensing.Sentinel
                     AddNewLoggedInFeaturesToInternalMap(loginResult.LoggedInFeatures);
                     var hostInfo = GetHostInfoFromLoginResult(loginResult);
                     TraceUtil.TraceIt("Login products List - Valid products");
-                    return new LoginResult(true, licenseProduct, LicenseStatus.FoundEnabledLocal, hostInfo,
+                    return new LoginResult(true, licenseProduct, LicenseStatus.Valid, hostInfo,
                         string.Empty, null, productsToLogIn[productId].Id, GetLicenseType(loginResult.Product),
                         GetExpirationDate(loginResult.Product));
                 }
@@ -540,7 +544,7 @@ namespace Velnonor.Licensing.Sentinel
             // With no attempts the status list is empty. GetHighestStatus then decides what an
             // empty list means.
             return new LoginResult(false, null, LicenseStatusPriority.GetHighestStatus(statusList), null,
-                "No products with the requested features", null, 0, LicenseType.Disabled, new DateTime(1900, 1, 1));
+                "No products with the requested features", null, 0, LicenseType.None, new DateTime(1900, 1, 1));
         }
 
         public bool StartTrial()
@@ -640,7 +644,7 @@ namespace Velnonor.Licensing.Sentinel
         {
             //Check if admin can access to remote licenses
             var readConfigCode = GetAccessConfiguration();
-            if (readConfigCode.Status == AdminApiStatus.LicenseAdminApiCallSucceeded)
+            if (readConfigCode.Status == AdminApiStatus.StatusOk)
             {
                 _allowAccessToRemoteLicenses = readConfigCode.Data;
             }
@@ -808,7 +812,7 @@ namespace Velnonor.Licensing.Sentinel
         {
             //Check if admin can access to remote licenses
             var readConfigCode = GetAccessConfiguration();
-            if (readConfigCode.Status == AdminApiStatus.LicenseAdminApiCallSucceeded)
+            if (readConfigCode.Status == AdminApiStatus.StatusOk)
             {
                 _allowAccessToRemoteLicenses = readConfigCode.Data;
             }
@@ -870,24 +874,24 @@ namespace Velnonor.Licensing.Sentinel
             return $"The licensing facade could not connect to the license manager. HASP driver code: {statusCode}";
         }
 
-        private AdminApiResponse<string> GetInternalLocalServerGuid()
+        private Core.AdminApiResponse<string> GetInternalLocalServerGuid()
         {
-            return new AdminApiResponse<string>
+            return new Core.AdminApiResponse<string>
             {
                 Data = Guid.NewGuid().ToString(),
-                Status = AdminApiStatus.LicenseAdminApiCallSucceeded
+                Status = AdminApiStatus.StatusOk
             };
         }
 
-        private AdminApiResponse<bool> GetAccessConfiguration()
+        private Core.AdminApiResponse<bool> GetAccessConfiguration()
         {
             // The timing is only traced. The response is built locally with remote access allowed,
             // so its status is always success.
             var time = DateTime.Now;
-            var adminApiResponse = new AdminApiResponse<bool>
+            var adminApiResponse = new Core.AdminApiResponse<bool>
             {
                 Data = true,
-                Status = AdminApiStatus.LicenseAdminApiCallSucceeded
+                Status = AdminApiStatus.StatusOk
             };
             TraceUtil.TraceIt($"Can access to remote [{adminApiResponse}]");
             var time2 = DateTime.Now;
@@ -993,7 +997,7 @@ namespace Velnonor.Licensing.Sentinel
             {
                 // Placeholder info for a failed or empty login. The 1900-01-01 date matches the
                 // "no license" date used elsewhere.
-                return new FeatureInfo(0, LicenseType.Disabled, LicenseState.FloatingPerpetual,
+                return new FeatureInfo(0, LicenseType.None, LicenseState.None,
                     new DateTime(1900, 1, 1),
                     false);
             }
@@ -1013,15 +1017,15 @@ namespace Velnonor.Licensing.Sentinel
             if (internalLoginResult == null || internalLoginResult.LoggedInFeatures == null ||
                 internalLoginResult.LoggedInFeatures.Count == 0)
             {
-                return LicenseStatus.InactiveLicense;
+                return LicenseStatus.InvalidNoLicense;
             }
-            statusList.Add(LicenseStatus.FoundEnabled);
-            statusList.Add(LicenseStatus.FoundEnabledLocal);
-            statusList.Add(LicenseStatus.NotFound);
-            statusList.Add(LicenseStatus.InactiveLicense);
-            statusList.Add(LicenseStatus.FoundDisabled);
-            statusList.Add(LicenseStatus.Expired);
-            statusList.Add(LicenseStatus.Untouched);
+            statusList.Add(LicenseStatus.Valid);
+            statusList.Add(LicenseStatus.Valid);
+            statusList.Add(LicenseStatus.InvalidNoLicense);
+            statusList.Add(LicenseStatus.InvalidNoLicense);
+            statusList.Add(LicenseStatus.Invalid);
+            statusList.Add(LicenseStatus.InvalidExpired);
+            statusList.Add(LicenseStatus.InvalidNotStarted);
             var num = 0;
             foreach (var item in internalLoginResult.LoggedInFeatures)
             {
@@ -1176,7 +1180,7 @@ namespace Velnonor.Licensing.Sentinel
             {
                 return false;
             }
-            return internalLoginResult.LoggedInFeatures.All(x => x.Value.Status == LicenseStatus.FoundEnabledLocal);
+            return internalLoginResult.LoggedInFeatures.All(x => x.Value.Status == LicenseStatus.Valid);
         }
 
         /// <summary>
@@ -1249,7 +1253,7 @@ namespace Velnonor.Licensing.Sentinel
                     // The feature is recorded so a later product swap in FindProductToLogIn will
                     // ask for it as well.
                     keyValuePair.RequiredFeatures.Add(feature);
-                    return new LoginResult(true, null, LicenseStatus.FoundEnabledLocal, null, string.Empty,
+                    return new LoginResult(true, null, LicenseStatus.Valid, null, string.Empty,
                         GetLicenseInfoFromLoginResult(keyValuePair), default(int),
                         GetLicenseType(keyValuePair.Product),
                         GetExpirationDate(keyValuePair.Product));
@@ -1259,10 +1263,10 @@ namespace Velnonor.Licensing.Sentinel
                 // LogoutInternalProduct has already set this entry to null. Removing it keeps it
                 // out of later lookups.
                 keyValuePair.LoggedInFeatures.Remove(existingKey);
-                return new LoginResult(false, null, LicenseStatus.NotFound, null, LicenseType.Disabled,
+                return new LoginResult(false, null, LicenseStatus.InvalidNoLicense, null, LicenseType.None,
                     new DateTime(1900, 1, 1));
             }
-            return new LoginResult(false, null, LicenseStatus.NotFound, null, LicenseType.Disabled,
+            return new LoginResult(false, null, LicenseStatus.InvalidNoLicense, null, LicenseType.None,
                 new DateTime(1900, 1, 1));
         }
 
@@ -1468,22 +1472,22 @@ namespace Velnonor.Licensing.Sentinel
             var licenseType = GetLicenseType(product);
             switch (licenseType)
             {
-                case LicenseType.Disabled:
+                case LicenseType.None:
                     return new DateTime(1900, 1, 1);
 
-                case LicenseType.FloatingPerpetual:
+                case LicenseType.Perpetual:
                     return new DateTime(2100, 1, 1);
 
-                case LicenseType.FloatingCountingTrialBased:
+                case LicenseType.TimePeriod:
                     return ModelHelper.GetTemporaryFeatureInfo(feature, DateTime.Now).FinishDate;
 
-                case LicenseType.FloatingCountingTemporary:
+                case LicenseType.Trial:
                     return ModelHelper.GetTemporaryFeatureInfo(feature, DateTime.Now).FinishDate;
 
-                case LicenseType.PerpetualCountingSingleUse:
+                case LicenseType.ExecutionCount:
                     return new DateTime(2100, 1, 1);
 
-                case LicenseType.Expiration:
+                case LicenseType.ExpirationDate:
                     return ModelHelper.GetTemporaryFeatureInfo(feature, DateTime.Now).FinishDate;
             }
 
@@ -1498,15 +1502,15 @@ namespace Velnonor.Licensing.Sentinel
         {
             var hProd = new Dictionary<string, LicenseType>
             {
-                {"perpetual", LicenseType.FloatingPerpetual},
-                {"expiration", LicenseType.Expiration},
-                {"trial", LicenseType.FloatingCountingTemporary}
+                {"perpetual", LicenseType.Perpetual},
+                {"expiration", LicenseType.ExpirationDate},
+                {"trial", LicenseType.Trial}
             };
 
-            if (product.Features.Count == 0) return LicenseType.Disabled;
+            if (product.Features.Count == 0) return LicenseType.None;
 
             var feature = product.Features[0];
-            return hProd.TryGetValue(feature.LicenseType.ToLower().Trim(), out var value) ? value : LicenseType.Disabled;
+            return hProd.TryGetValue(feature.LicenseType.ToLower().Trim(), out var value) ? value : LicenseType.None;
         }
 
         private void AddNewLoggedInFeaturesToInternalMap(Dictionary<int, FeatureLoginContext> loggedInFeatures)
@@ -1643,7 +1647,7 @@ namespace Velnonor.Licensing.Sentinel
 
         private HostInfo GetHostInfoFromXmlHostKey(XmlHostKey hostKey)
         {
-            return new HostInfo(hostKey.Id, GetHostType(hostKey.Type), HostScope.Unknown, new List<FeatureInfo>());
+            return new HostInfo(hostKey.Id, GetHostType(hostKey.Type), HostScope.None, new List<FeatureInfo>());
         }
 
         protected virtual void OnLicenseContextChanged()
@@ -1740,7 +1744,7 @@ namespace Velnonor.Licensing.Sentinel
         private static HostType GetHostType(string type)
         {
             // HASP-HL, in any case, is a USB key. Every other type counts as software.
-            return type.ToLower() == "hasp-hl" ? HostType.UsbKey : HostType.Software;
+            return type.ToLower() == "hasp-hl" ? HostType.Hl : HostType.Sl;
         }
 
         private XmlProduct GetXmlProductContainingFeatures(List<int> list, XmlHaspInfo haspInfo)
@@ -1785,13 +1789,13 @@ namespace Velnonor.Licensing.Sentinel
             switch (loginStatus)
             {
                 case HaspStatus.StatusOk:
-                    return LicenseStatus.FoundEnabledLocal;
+                    return LicenseStatus.Valid;
 
                 case HaspStatus.TooOldLM:
-                    return LicenseStatus.ServicesNotStarted;
+                    return LicenseStatus.OutdatedLM;
 
                 default:
-                    return LicenseStatus.NotFound;
+                    return LicenseStatus.InvalidNoLicense;
             }
         }
 
@@ -1832,7 +1836,7 @@ namespace Velnonor.Licensing.Sentinel
                         loggedInFeatures.Add(feature.Id, new FeatureLoginContext
                         {
                             FeatureId = feature.Id,
-                            Status = LicenseStatus.Expired,
+                            Status = LicenseStatus.InvalidExpired,
                             Session = null
                         });
                         loginIsCorrect = true;
@@ -1845,7 +1849,7 @@ namespace Velnonor.Licensing.Sentinel
                         loggedInFeatures.Add(feature.Id, new FeatureLoginContext
                         {
                             FeatureId = feature.Id,
-                            Status = LicenseStatus.Untouched,
+                            Status = LicenseStatus.InvalidNotStarted,
                             Session = null,
                             ProductId = productId
                         });
@@ -1856,7 +1860,7 @@ namespace Velnonor.Licensing.Sentinel
 
                 var featureContext = InternalLoginFeature(productScopeResult, feature.Id);
 
-                if (featureContext.Status != LicenseStatus.FoundEnabledLocal)
+                if (featureContext.Status != LicenseStatus.Valid)
                 {
                     faultedFeatures.Add(featureContext.FeatureId, featureContext);
                     // Despite its name, loginIsCorrect set to true means at least one entry is not
@@ -1901,7 +1905,7 @@ namespace Velnonor.Licensing.Sentinel
             {
                 var featureContext = InternalLoginFeature(productScope, feature.Id);
 
-                if (featureContext.Status != LicenseStatus.FoundEnabledLocal)
+                if (featureContext.Status != LicenseStatus.Valid)
                 {
                     faultedFeatures.Add(featureContext.FeatureId, featureContext);
                     loginIsCorrect = true;
@@ -1971,7 +1975,7 @@ namespace Velnonor.Licensing.Sentinel
             {
                 var featureContext = InternalLoginFeature(productScopeResult, feature.Id);
 
-                if (featureContext.Status != LicenseStatus.FoundEnabledLocal)
+                if (featureContext.Status != LicenseStatus.Valid)
                 {
                     loginResult.FaultedFeatures.Add(featureContext.FeatureId, featureContext);
                     faultedFeatures = true;

@@ -7,6 +7,18 @@ namespace Velnonor.Licensing.Sentinel
     {
         public string VendorCode { get; }
         public FeatureOccupationStrategy FeatureOccupationStrategy { get; }
+        public LicenseFeature TrialRange { get; }
+
+        /// <summary>
+        /// The update (V2C) content that ApplyTrial applies; none unless the caller sets it.
+        /// </summary>
+        public string TrialContent { get; set; }
+
+        public SentinelManagerInitializationArgs(string vendorCode, LicenseFeature trialRange, FeatureOccupationStrategy featureOccupationStrategy)
+            : this(vendorCode, featureOccupationStrategy)
+        {
+            TrialRange = trialRange;
+        }
 
         public SentinelManagerInitializationArgs(string vendorCode, FeatureOccupationStrategy featureOccupationStrategy)
         {

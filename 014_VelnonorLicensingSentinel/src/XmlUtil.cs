@@ -1,4 +1,5 @@
 using Velnonor.Licensing.Logging;
+using Velnonor.Licensing.Sentinel.Model;
 using System;
 using System.IO;
 using System.Xml.Serialization;
@@ -7,6 +8,11 @@ namespace Velnonor.Licensing.Sentinel
 {
     public static class XmlUtil
     {
+        public static XmlHaspInfo GetHaspInfo(string xmlText)
+        {
+            return Deserialize<XmlHaspInfo>(xmlText);
+        }
+
         public static T Deserialize<T>(string xmlText) where T : new()
         {
             // Null or empty text yields a new default instance, not null.

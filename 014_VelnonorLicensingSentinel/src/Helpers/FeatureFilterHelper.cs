@@ -1,4 +1,5 @@
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 using Velnonor.Licensing.Sentinel.Model;
 
 namespace Velnonor.Licensing.Sentinel.Helpers

@@ -1,4 +1,5 @@
 using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Sentinel.Model;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,5 @@
 using System;
+using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Sentinel.Model;
 
 namespace Velnonor.Licensing.Sentinel.Helpers

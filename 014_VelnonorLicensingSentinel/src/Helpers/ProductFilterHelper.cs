@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 using Velnonor.Licensing.Sentinel.Model;
 
 namespace Velnonor.Licensing.Sentinel.Helpers

@@ -47,15 +47,15 @@ namespace Velnonor.Licensing.Sentinel.Helpers
 
         private static void AddVelnonorVendorCode()
         {
-            _vendorCodeIdMap.Add(VendorCodeType.Velnonor, "VENDOR_ID_PLACEHOLDER");
+            _vendorCodeIdMap.Add(VendorCodeType.VELNONOR, "VENDOR_ID_PLACEHOLDER");
 
-            _vendorCodeMap.Add(VendorCodeType.Velnonor, "VENDOR_CODE_PLACEHOLDER");
+            _vendorCodeMap.Add(VendorCodeType.VELNONOR, "VENDOR_CODE_PLACEHOLDER");
         }
 
         private static void AddBuildItVendorCode()
         {
-            _vendorCodeIdMap.Add(VendorCodeType.BuildIt, "BUILDIT_VENDOR_ID_PLACEHOLDER");
-            _vendorCodeMap.Add(VendorCodeType.BuildIt, "BUILDIT_VENDOR_CODE_PLACEHOLDER");
+            _vendorCodeIdMap.Add(VendorCodeType.BuildIT, "BUILDIT_VENDOR_ID_PLACEHOLDER");
+            _vendorCodeMap.Add(VendorCodeType.BuildIT, "BUILDIT_VENDOR_CODE_PLACEHOLDER");
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 using Velnonor.Licensing.Sentinel.Model;
 
 namespace Velnonor.Licensing.Sentinel.Infrastructure

@@ -1,4 +1,5 @@
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 using Velnonor.Licensing.Sentinel.Comparers;
 using Velnonor.Licensing.Sentinel.Helpers;
 using Velnonor.Licensing.Sentinel.Model;

@@ -1,4 +1,5 @@
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 using Velnonor.Licensing.Sentinel.Model;
 using System.Collections.Generic;
 

@@ -66,9 +66,9 @@ namespace Velnonor.Licensing.Sentinel.Infrastructure
             var haspStates = new List<LicenseState>
                 {
                     LicenseState.RecentlyExpired,
-                    LicenseState.Active,
+                    LicenseState.Started,
                     LicenseState.Expired,
-                    LicenseState.FeatureNotFound
+                    LicenseState.None
                 };
             var f1Index = haspStates.IndexOf((f1.State));
             var f2Index = haspStates.IndexOf((f2.State));
@@ -112,7 +112,7 @@ namespace Velnonor.Licensing.Sentinel.Infrastructure
             // length is added, so callers always get a result.
             if (infos.Count < 1)
             {
-                var trialInfoExpired = new TemporaryFeatureInfo { State = LicenseState.FeatureNotFound, DaysLeft = trialLength };
+                var trialInfoExpired = new TemporaryFeatureInfo { State = LicenseState.None, DaysLeft = trialLength };
                 infos.Add(trialInfoExpired);
             }
 

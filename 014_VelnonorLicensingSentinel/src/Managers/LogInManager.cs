@@ -122,7 +122,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
             return logout;
         }
 
-        public (string HaspId, int ProductId) GetLoggedInContext(Guid clientId)
+        public (string containerId, int productId) GetLoggedInContext(Guid clientId)
         {
             if (!_products.ContainsKey(clientId))
             {

@@ -97,16 +97,16 @@ namespace Velnonor.Licensing.Sentinel.Managers
             switch (driverStatus.Status)
             {
                 case HaspStatus.StatusOk:
-                    return new HaspOperationResult(LicenseUpdateResultStatus.OperationSuccessful, message, string.Empty,
+                    return new HaspOperationResult(LicenseUpdateResultStatus.UpdateApplied, message, string.Empty,
                         driverStatus.Status);
                 // An update that was already applied is reported as MoreDataNeeded, not as an
                 // error.
                 case HaspStatus.UpdateAlreadyAdded:
-                    return new HaspOperationResult(LicenseUpdateResultStatus.MoreDataNeeded, message, string.Empty,
+                    return new HaspOperationResult(LicenseUpdateResultStatus.NoUpdates, message, string.Empty,
                         driverStatus.Status);
                 default:
                     return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty,
-                        driverStatus.ToString(), driverStatus.Status);
+                        driverStatus.Status.ToString(), driverStatus.Status);
             }
         }
 
@@ -245,10 +245,10 @@ namespace Velnonor.Licensing.Sentinel.Managers
                 switch (statusUpdate)
                 {
                     case HaspStatus.StatusOk:
-                        return new HaspOperationResult(LicenseUpdateResultStatus.OperationSuccessful, message, string.Empty,
+                        return new HaspOperationResult(LicenseUpdateResultStatus.UpdateApplied, message, string.Empty,
                             statusUpdate);
                     case HaspStatus.UpdateAlreadyAdded:
-                        return new HaspOperationResult(LicenseUpdateResultStatus.MoreDataNeeded, message, string.Empty,
+                        return new HaspOperationResult(LicenseUpdateResultStatus.NoUpdates, message, string.Empty,
                             statusUpdate);
                 }
             }
@@ -303,14 +303,14 @@ namespace Velnonor.Licensing.Sentinel.Managers
                     // The V2C produced by the cancel is applied here so that the local detached
                     // copy is removed.
                     ApplyV2C(v2c);
-                    return new HaspOperationResult(LicenseUpdateResultStatus.OperationSuccessful, string.Empty,
+                    return new HaspOperationResult(LicenseUpdateResultStatus.UpdateApplied, string.Empty,
                         string.Empty, statusResult.Status);
                 case HaspStatus.UpdateAlreadyAdded:
-                    return new HaspOperationResult(LicenseUpdateResultStatus.MoreDataNeeded, string.Empty,
+                    return new HaspOperationResult(LicenseUpdateResultStatus.NoUpdates, string.Empty,
                         string.Empty, statusResult.Status);
                 default:
                     return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty,
-                        statusResult.ToString(), statusResult.Status);
+                        statusResult.Status.ToString(), statusResult.Status);
             }
         }
 
@@ -352,14 +352,13 @@ namespace Velnonor.Licensing.Sentinel.Managers
         private string GetHostId(string hostId, string vendorcode)
         {
             // use the local host if no host id given
-            if (string.IsNullOrEmpty(hostId.Trim()))
+            if (string.IsNullOrWhiteSpace(hostId))
             {
                 hostId = "localhost";
             }
 
-            // The default scope is used as a format string, with the host name placed into its {0}
-            // slot.
-            var scopeString = string.Format(new HaspScopeBuilder().Build(), hostId);
+            // The scope names the license manager of that host.
+            var scopeString = new HaspScopeBuilder().And().LicenseManager(hostId).Build();
 
             var formatString = new HaspFormatBuilder("haspformat").AddRoot("location")
                 .AddElement("license_manager").AddAttribute("id").AddAttribute("time")
@@ -568,7 +567,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
                 Log.For(this).Here(ex).Error(ex, string.Empty);
                 // For a key that is not local, the per-feature detach flags from the runtime XML
                 // are kept unchanged.
-                if (ex.Status == AdminApiStatus.KeyIsNotLocal) return;
+                if (ex.Status == AdminStatus.LocalOnly) return;
             }
             foreach (var prod in model.Products)
             {
@@ -668,7 +667,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
                     licenseFeature.LoginCount = feature.LoginCount;
                 }
                 if (model.VmEnabled)
-                    licenseFeature.Accessibility |= LicenseFeatureAccessibility.Virtualizable;
+                    licenseFeature.Accessibility |= LicenseFeatureAccessibility.VirtualMachine;
                 // Seats are parsed only for network-exported features. A non-numeric value, such
                 // as an unlimited marker, leaves Concurrency unset.
                 if (model.Export.Contains("network"))
@@ -679,7 +678,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
                         licenseFeature.Concurrency = concurrency;
                 }
                 if (model.Export.Contains("display"))
-                    licenseFeature.Accessibility |= LicenseFeatureAccessibility.Visible;
+                    licenseFeature.Accessibility |= LicenseFeatureAccessibility.RemoteDesktop;
                 long expiresOn;
                 // Expiration is in Unix seconds and is shown in local time. For example, 86400 is
                 // 1970-01-02 00:00 UTC.
@@ -689,22 +688,22 @@ namespace Velnonor.Licensing.Sentinel.Managers
                 switch (model.LicenseType)
                 {
                     case "perpetual":
-                        licenseFeature.LicenseType = LicenseModelType.Permanent;
+                        licenseFeature.LicenseType = LicenseModelType.Perpetual;
                         break;
                     case "executions":
-                        licenseFeature.LicenseType = LicenseModelType.Executions;
+                        licenseFeature.LicenseType = LicenseModelType.Execution;
                         break;
                     case "expiration":
-                        licenseFeature.LicenseType = LicenseModelType.Term;
+                        licenseFeature.LicenseType = LicenseModelType.ExpirationDate;
                         break;
                     case "trial":
-                        licenseFeature.LicenseType = LicenseModelType.Trial;
+                        licenseFeature.LicenseType = LicenseModelType.TimePeriod;
                         break;
                 }
 
                 // trial license
                 long totalTime;
-                if (licenseFeature.LicenseType == LicenseModelType.Trial && Int64.TryParse(model.TotalTime, out totalTime))
+                if (licenseFeature.LicenseType == LicenseModelType.TimePeriod && Int64.TryParse(model.TotalTime, out totalTime))
                 {
                     // A trial that has not started has no end date yet, so only its duration is
                     // reported.

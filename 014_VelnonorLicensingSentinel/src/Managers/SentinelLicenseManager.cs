@@ -1,4 +1,5 @@
 using Aladdin.HASP;
+using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Logging;
 using Velnonor.Licensing.Models;
@@ -114,7 +115,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
 
             // With the All strategy every feature of the chosen product is signed in, not just the
             // requested ones; state checks below still use the requested features.
-            var featuresToLogIn = (featureStrategy == FeatureOccupationStrategy.All)
+            var featuresToLogIn = (featureStrategy == FeatureOccupationStrategy.AllProduct)
                 ? GetLicenseProductAllFeatures(productScopeResult)
                 : features;
 
@@ -124,7 +125,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
             if (loginState != LoginState.LoggedIn)
             {
                 IList<LoggedInFeature> loggedInFeatures = null;
-                if (loginState == LoginState.PartialLoggedIn)
+                if (loginState == LoginState.PartiallyLoggedIn)
                 {
                     var missingFeatures = _loginManager.GetMissingFeatures(_clientId, features);
 
@@ -276,7 +277,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
         /// </summary>
         public LoginLicenseResult GetLoginStatus(IEnumerable<LicenseProduct> products)
         {
-            var highLoginStatus = LoginState.NotLogedIn;
+            var highLoginStatus = LoginState.NotLoggedIn;
             LicenseProduct licenseProduct = null;
 
             foreach (var product in products)
@@ -324,9 +325,9 @@ namespace Velnonor.Licensing.Sentinel.Managers
             {
                 case LoginState.LoggedIn:
                     return new LoggedInResult(licenseProduct.Features, null);
-                case LoginState.NotLogedIn:
+                case LoginState.NotLoggedIn:
                     return new LoggedInResult(null, licenseProduct.Features);
-                case LoginState.PartialLoggedIn:
+                case LoginState.PartiallyLoggedIn:
                 default:
                     {
                         var missingFeatures = _loginManager.GetMissingFeatures(_clientId, licenseProduct.Features);
@@ -505,7 +506,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
             // A product is reported as expired if any one of its features has expired.
             var isExpired = product.Features.Any(feature => feature.Expired);
 
-            return new SimpleLicenseProduct(hostKeyId, null, product.Id, null, false, null, isExpired);
+            return new SimpleLicenseProduct(hostKeyId, null, product.Id, null, false, null, isExpired, false);
         }
 
         public void Dispose()

@@ -1,4 +1,5 @@
 using System;
+using Velnonor.Licensing.Core;
 
 namespace Velnonor.Licensing.Sentinel.Model
 {

@@ -113,14 +113,14 @@ namespace Velnonor.Licensing.Sentinel.Model
 
             if (loggedInFeaturesCount == 0)
             {
-                return LoginState.Unauthenticated;
+                return LoginState.NotLoggedIn;
             }
 
             // Example: 3 features with 2 logged in gives PartiallyAuthenticated. With no features
             // at all the result is Unauthenticated.
             return loggedInFeaturesCount != _features.Count
-                       ? LoginState.PartiallyAuthenticated
-                       : LoginState.Authenticated;
+                       ? LoginState.PartiallyLoggedIn
+                       : LoginState.LoggedIn;
         }
 
         /// <summary>
@@ -136,14 +136,14 @@ namespace Velnonor.Licensing.Sentinel.Model
 
             if (loggedInFeaturesCount == 0)
             {
-                return LoginState.Unauthenticated;
+                return LoginState.NotLoggedIn;
             }
 
             // The features sequence is enumerated again here, so a lazy sequence is evaluated
             // twice.
             return loggedInFeaturesCount != features.Count()
-                       ? LoginState.PartiallyAuthenticated
-                       : LoginState.Authenticated;
+                       ? LoginState.PartiallyLoggedIn
+                       : LoginState.LoggedIn;
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// Administration product data.
         /// </summary>
         [XmlElement(ElementName = "product")]
-        public List<XmlAdminProduct> Products { get; set; }
+        public List<XmlAdminProduct> Products { get; set; } = new List<XmlAdminProduct>();
 
         /// <summary>
         /// Administration status.
@@ -31,12 +31,12 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// Administration session data.
         /// </summary>
         [XmlElement(ElementName = "session")]
-        public List<XmlAdminSessions> Sessions { get; set; }
+        public List<XmlAdminSessions> Sessions { get; set; } = new List<XmlAdminSessions>();
 
         /// <summary>
         /// Administration feature data.
         /// </summary>
         [XmlElement(ElementName = "feature")]
-        public List<XmlAdminFeature> Features { get; set; }
+        public List<XmlAdminFeature> Features { get; set; } = new List<XmlAdminFeature>();
     }
 }

@@ -117,7 +117,7 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// The logged in <see cref="Velnonor.Licensing.Models.Client"/>s of this feature.
         /// </summary>
         [XmlElement("session")]
-        public List<XmlSession> Sessions { get; set; }
+        public List<XmlSession> Sessions { get; set; } = new List<XmlSession>();
 
         /// <summary>
         /// Gives the amount of sessions.

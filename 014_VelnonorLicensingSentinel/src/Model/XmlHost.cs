@@ -13,7 +13,7 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// All hasp keys of this host. Each key corresponds to a Xml 'hasp' tag.
         /// </summary>
         [XmlElement("hasp")]
-        public List<XmlHostKey> HostKeys { get; set; }
+        public List<XmlHostKey> HostKeys { get; set; } = new List<XmlHostKey>();
 
         /// <summary>
         /// The IP-address of the host.

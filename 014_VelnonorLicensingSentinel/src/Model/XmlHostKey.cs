@@ -13,7 +13,7 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// The products of this hasp.
         /// </summary>
         [XmlElement("product")]
-        public List<XmlProduct> Product { get; set; }
+        public List<XmlProduct> Product { get; set; } = new List<XmlProduct>();
 
         /// <summary>
         /// Unique id for this hasp.
