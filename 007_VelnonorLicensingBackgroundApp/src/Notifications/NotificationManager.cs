@@ -1,6 +1,7 @@
-using Velnonor.Licensing.BackgroundApp.Managers;
 using Velnonor.Licensing.BackgroundApp.Notifications.DataLayer;
 using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.Notifications;
+using Velnonor.Licensing.Persistence.Repositories;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using System;
@@ -12,20 +13,20 @@ namespace Velnonor.Licensing.BackgroundApp.Notifications
     /// Stores notifications through one DbContext; every read and write goes through the _dbAccess
     /// lock because a DbContext cannot be used by two threads at once.
     /// </summary>
-    internal class NotificationManager : INotificationManager
+    internal class NotificationManager : INotificationManager, INotificationRepository
     {
         protected readonly BackgroundAppContext _dbContext;
 
         private const double _pruningDays = 90;
-        private readonly AppManager _appManager;
+        private readonly INotificationPresenter _appManager;
         private object _dbAccess;
 
-        public NotificationManager(BackgroundAppContext context, AppManager appManager)
+        public NotificationManager(BackgroundAppContext context, INotificationPresenter appManager)
         {
             _dbContext = context;
             _appManager = appManager;
-            // Runs pending migrations at construction, so the tables exist before any query.
-            _dbContext.Database.Migrate();
+            // Creates the tables at construction, so they exist before any query.
+            _dbContext.Database.EnsureCreated();
             _dbAccess = new object();
         }
 
@@ -56,13 +57,18 @@ namespace Velnonor.Licensing.BackgroundApp.Notifications
             }
 
             // Shown only after SaveChanges, so the notification already carries its database Id.
-            _appManager.App.ShowNotification(notification);
+            _appManager.ShowNotification(notification);
             return notification;
         }
 
         public Notification CreateGenericError(DateTime date, NotificationDetailsError details)
         {
             return Create(NotificationType.GenericError, new System.Collections.Generic.List<string> { details.ErrorCode, details.Description }, date, details);
+        }
+
+        public Notification CreateGenericError(DateTime date, string content, NotificationDetailsError details)
+        {
+            return Create(NotificationType.GenericError, new System.Collections.Generic.List<string> { details.ErrorCode, content }, date, details);
         }
 
         public Notification CreateProduct(NotificationType type, string productName, DateTime date, INotificationDetails details)
@@ -96,12 +102,12 @@ namespace Velnonor.Licensing.BackgroundApp.Notifications
 
         public Notification CreateLicenseTransferFailure(string licenseId, DateTime date, INotificationDetails details)
         {
-            return Create(NotificationType.LicenseTransferFailed, new System.Collections.Generic.List<string> { licenseId }, date, null);
+            return Create(NotificationType.LicenseTransferFailure, new System.Collections.Generic.List<string> { licenseId }, date, null);
         }
 
         public Notification CreateLicenseNotSupportedError(string licenseId, DateTime date, INotificationDetails details)
         {
-            return Create(NotificationType.LicenseFormatNotSupported, new System.Collections.Generic.List<string> { licenseId }, date, null);
+            return Create(NotificationType.LicenseNotSupported, new System.Collections.Generic.List<string> { licenseId }, date, null);
         }
 
         public Notification CreateLicenseUpdateError(string licenseId, DateTime date, INotificationDetails details)
@@ -111,12 +117,12 @@ namespace Velnonor.Licensing.BackgroundApp.Notifications
 
         public Notification CreateLicenseRemoteNotUpdatableError(string licenseId, DateTime date, INotificationDetails details)
         {
-            return Create(NotificationType.LicenseUpdateRemoteNotUpdatable, new System.Collections.Generic.List<string> { licenseId }, date, null);
+            return Create(NotificationType.RemoteNotUpdatable, new System.Collections.Generic.List<string> { licenseId }, date, null);
         }
 
         public Notification CreateDriverStatus(bool alive, DateTime date, INotificationDetails details)
         {
-            return Create(alive ? NotificationType.DriverAlive : NotificationType.DriverNotAlive, new System.Collections.Generic.List<string>(), date, null);
+            return Create(alive ? NotificationType.DriverUp : NotificationType.DriverDown, new System.Collections.Generic.List<string>(), date, null);
         }
 
         public void Remove(int notificationId)

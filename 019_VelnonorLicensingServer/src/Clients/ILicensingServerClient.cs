@@ -9,7 +9,7 @@ using Velnonor.Licensing.Service.Library.Common;
 namespace Velnonor.Licensing.Server.Clients;
 
 ///<exclude/>
-internal interface ILicensingServerClient
+internal interface ILicensingServerClient : IDisposable
 {
     /// <summary>
     /// Logged-in checks return plain bool or LoggedInResult, while the login calls use a request

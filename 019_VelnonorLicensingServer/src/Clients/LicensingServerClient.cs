@@ -59,7 +59,7 @@ namespace Velnonor.Licensing.Server.Clients
 
             if (status.LoginStatus == LoginState.LoggedIn)
             {
-                return new LicensingManagerRequestResult<FeatureLoginResult>(FeatureLoginResult.AlreadyLoggedIn);
+                return new LicensingManagerRequestResult<FeatureLoginResult>(FeatureLoginResult.Success);
             }
 
             if (_licenseManager.HasAnyLoggedInFeatures())
@@ -96,7 +96,7 @@ namespace Velnonor.Licensing.Server.Clients
                 {
                     Log.For(this).Information("No product selected");
 
-                    return new LicensingManagerRequestResult<FeatureLoginResult>(FeatureLoginResult.Cancelled, selectResult.status);
+                    return new LicensingManagerRequestResult<FeatureLoginResult>(FeatureLoginResult.None, selectResult.status);
                 }
 
                 LoginLicenseResult result = _licenseManager.LoginFeatures(selectResult.selectedProduct.LicenseId,
@@ -263,7 +263,7 @@ namespace Velnonor.Licensing.Server.Clients
 
             licenseInformation.status = uiResult.UiStatus;
 
-            if (uiResult.UiStatus == UiStatusEnum.Unknown)
+            if (uiResult.UiStatus == UiStatusEnum.NotRunning)
             {
                 Log.For(this).Error("Licensing Manager is not running, unable to show UI for license selection");
                 return (licenseInformation.selectedProduct, null, licenseInformation.rememberLogin, licenseInformation.status);

@@ -131,7 +131,7 @@ internal class LicensingServerToAppClient : ILicensingServerToAppClient, ILicens
             // The check happens before the call on every invocation, so a manager that stops
             // between calls is noticed on the next one.
             if (!_licensingManager.IsRunning())
-                return new LicensingManagerRequestResult<T>(default, UiStatusEnum.UiServiceNotRunning);
+                return new LicensingManagerRequestResult<T>(default, UiStatusEnum.NotRunning);
 
             var result = operation.Invoke();
             return new LicensingManagerRequestResult<T>(result);

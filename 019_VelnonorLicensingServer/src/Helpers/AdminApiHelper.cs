@@ -1,5 +1,6 @@
 using Velnonor.Licensing.I18n.Properties;
 using SafeNet.Sentinel;
+using Velnonor.Licensing.Service.Library.AppToServer;
 
 namespace Velnonor.Licensing.Server.Helpers
 {
@@ -40,6 +41,19 @@ namespace Velnonor.Licensing.Server.Helpers
             AdminStatus.ConnectMissing => Resources.AdminStatus_ConnectMissing,
             AdminStatus.DotNetDllBroken => Resources.AdminStatus_DotNetDllBroken,
             _ => string.Empty
+        };
+
+        /// <summary>
+        /// Translates <see cref="AdminStatus"/> into the reply's <see cref="ResultCodes"/>; a status
+        /// with no code of its own keeps its number, so it still reads as an error.
+        /// </summary>
+        public static ResultCodes ToResultCode(AdminStatus statusCode) => statusCode switch
+        {
+            AdminStatus.StatusOk => ResultCodes.Success,
+            AdminStatus.LmNotFound => ResultCodes.HaspLmNotFound,
+            AdminStatus.LmTooOld => ResultCodes.HaspLmTooOld,
+            AdminStatus.PasswordRequired => ResultCodes.HaspPasswordRequired,
+            _ => (ResultCodes)statusCode
         };
     }
 }

@@ -4,7 +4,9 @@ using Velnonor.Licensing.Core.ApiModels;
 using Velnonor.Licensing.Models;
 using Velnonor.Licensing.Sentinel;
 using Velnonor.Licensing.Sentinel.Helpers;
+using VendorCodesMapper = Velnonor.Licensing.Sentinel.Helpers.VendorCodesMapper;
 using Velnonor.Licensing.Sentinel.Managers;
+using ISentinelConfigurationManager = Velnonor.Licensing.Sentinel.Managers.ISentinelConfigurationManager;
 using Velnonor.Licensing.Sentinel.Model;
 using Velnonor.Licensing.Server.Models;
 
@@ -43,14 +45,14 @@ public class LogicLicenseManager : ILogicLicenseManager
             // Containers of other hosts are reported without contacting the backend.
             if (!licenseContainer.HostName.Equals(EnvironmentHelper.MachineName, StringComparison.InvariantCultureIgnoreCase))
             {
-                results.Add(new LicenseUpdateResultModel { Id = licenseContainer.Id, Status = LicenseUpdateResultStatus.ContainerNotFromThisHost });
+                results.Add(new LicenseUpdateResultModel { Id = licenseContainer.Id, Status = LicenseUpdateResultStatus.RemoteNotUpdatable });
                 continue;
             }
 
             updateArgs.HostKeyData = GetHostKeyDataForUpdate(licenseContainer);
             if (string.IsNullOrEmpty(updateArgs.HostKeyData))
             {
-                results.Add(new LicenseUpdateResultModel { Id = licenseContainer.Id, Status = LicenseUpdateResultStatus.OtherError });
+                results.Add(new LicenseUpdateResultModel { Id = licenseContainer.Id, Status = LicenseUpdateResultStatus.Error });
                 continue;
             }
 
@@ -58,32 +60,32 @@ public class LogicLicenseManager : ILogicLicenseManager
 
             if (updateResult is null)
             {
-                results.Add(new LicenseUpdateResultModel { Id = licenseContainer.Id, Status = LicenseUpdateResultStatus.OtherError });
+                results.Add(new LicenseUpdateResultModel { Id = licenseContainer.Id, Status = LicenseUpdateResultStatus.Error });
                 continue;
             }
 
-            var status = LicenseUpdateResultStatus.OtherError;
+            var status = LicenseUpdateResultStatus.Error;
 
             if (updateResult.ResultStatus == LicenseApiResultStatus.Success && updateResult.DataToApply is not null)
             {
                 var success = false;
                 // Every returned V2C is applied; one successful apply is enough to report
-                // UpdateSuccess, otherwise NoUpdateNeeded.
+                // UpdateApplied, otherwise NoUpdates.
                 for (int c2VContentIndex = 0; c2VContentIndex < updateResult.DataToApply.Length; c2VContentIndex++)
                 {
                     var v2cContent = updateResult.DataToApply[c2VContentIndex];
                     var updatedLicenseData = _readonlyLicenseManager.ApplyV2C(v2cContent);
-                    success |= (updatedLicenseData.UpdateStatus == LicenseUpdateResultStatus.UpdateSuccess);
+                    success |= (updatedLicenseData.UpdateStatus == LicenseUpdateResultStatus.UpdateApplied);
                 }
 
-                status = success? LicenseUpdateResultStatus.UpdateSuccess: LicenseUpdateResultStatus.NoUpdateNeeded;
+                status = success? LicenseUpdateResultStatus.UpdateApplied: LicenseUpdateResultStatus.NoUpdates;
             }
 
-            // Only this system message maps to KeyNotSupported; any other failure stays
-            // OtherError.
+            // Only this system message maps to NotSupported; any other failure stays
+            // Error.
             if (updateResult.ResultStatus == LicenseApiResultStatus.Fail && updateResult.SystemMessage == "ERR_KEY_NOT_SUPPORTED")
             {
-                status = LicenseUpdateResultStatus.KeyNotSupported;
+                status = LicenseUpdateResultStatus.NotSupported;
             }
         
             results.Add(new LicenseUpdateResultModel { Id = licenseContainer.Id, Status = status });

@@ -173,9 +173,9 @@ public class LicensingUpdateManager: ILicensingUpdateManager
                     Status = result
                 });
 
-            // Success and NoNeed are logged as information; any other result is logged as a
+            // UpdateApplied and NoUpdates are logged as information; any other result is logged as a
             // warning.
-            if (result == LicenseUpdateResultStatus.Success || result == LicenseUpdateResultStatus.NoNeed)
+            if (result == LicenseUpdateResultStatus.UpdateApplied || result == LicenseUpdateResultStatus.NoUpdates)
             {
                 Log.For(this).Information($"Updating License: {containerId} - {result}");
             }
@@ -192,16 +192,16 @@ public class LicensingUpdateManager: ILicensingUpdateManager
         var licenseInfo = _readonlyLicenseManager.GetLicensesInfo(containerId);
         if (licenseInfo is null)
         {
-            return LicenseUpdateResultStatus.Fail;
+            return LicenseUpdateResultStatus.Error;
         }
 
         try
         {
-            var result = LicenseUpdateResultStatus.Fail;
+            var result = LicenseUpdateResultStatus.Error;
             // Only one container is sent, so the first result is its status; the call blocks on
             // the task's Result.
             result = _logicLicenseManager.UpdateLicenseContainers(new List<LicenseModel>() {licenseInfo}).Result.First().Status;
-            if (result != LicenseUpdateResultStatus.Fail)
+            if (result != LicenseUpdateResultStatus.Error)
             {
                 Log.For(this).Debug($"[{containerId}] Request completed");
             }
@@ -214,9 +214,9 @@ public class LicensingUpdateManager: ILicensingUpdateManager
         }
         catch (Exception e)
         {
-            // Any exception is logged and turned into Fail so the worker loop keeps running.
+            // Any exception is logged and turned into Error so the worker loop keeps running.
             Log.For(this).Here(e).Error(e, string.Empty);
-            return LicenseUpdateResultStatus.Fail;
+            return LicenseUpdateResultStatus.Error;
         }
     }
 }

@@ -3,9 +3,10 @@ using System.Linq;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.SavedLogin;
 using Velnonor.Licensing.Persistence.Repositories;
-using Models = Velnonor.Licensing.Models;
 
 namespace Velnonor.Licensing.Server.Managers;
+
+using Models = Velnonor.Licensing.Models;
 
 /// <summary>
 /// Helper class to save the last login.
@@ -89,7 +90,7 @@ internal static class SavedLoginManager
             LoginQuery = new SavedLoginQuery()
             {
                 LoginAnyProductQuery = licenseProducts,
-                SelectedProduct = new Models.LicenseProduct(product.Id, hasProductName, product.Features)
+                SelectedProduct = new Models.LicenseProduct(product.Id, hasProductName, product.IsLocked, product.Features)
             }
         });
     }
@@ -124,7 +125,7 @@ internal static class SavedLoginManager
             LoginQuery = new SavedLoginQuery()
             {
                 LoginAllFeaturesQuery = licenseFeatures,
-                SelectedProduct = new Models.LicenseProduct(selectedProduct.LicenseProductId, hasProductName, licenseFeatures.ToList())
+                SelectedProduct = new Models.LicenseProduct(selectedProduct.LicenseProductId, hasProductName, false, licenseFeatures.ToList())
             }
         });
     }

@@ -5,7 +5,7 @@ using AutoMapper;
 using AutoMapper.Extensions.EnumMapping;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Models;
-using Velnonor.Licensing.Sentinel.Model;
+using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Service.Library.Common;
 using Velnonor.Licensing.Service.Library.Server;
 
@@ -24,7 +24,7 @@ namespace Velnonor.Licensing.Server.MapperProfiles
     {
         /// <summary>
         /// Conversions that cannot be matched fall back to a default, never an exception:
-        /// NotLoggedIn, Unknown or Generic for statuses, and OccupyEqualUsingReference for
+        /// FeatureLoginNone, LicenseTypeNone, UpdateError or LicenseStatusInvalid for statuses, and Simple for
         /// strategies.
         /// </summary>
         public GrpcProfile()
@@ -35,13 +35,13 @@ namespace Velnonor.Licensing.Server.MapperProfiles
                     FeatureLoginEnum>()
                 .ConvertUsing((value, d) => value switch
             {
-                FeatureLoginResult.NotLoggedIn => FeatureLoginEnum.NotLoggedIn,
-                FeatureLoginResult.LoginRequiredHardware => FeatureLoginEnum.LoginRequiredHardware,
-                FeatureLoginResult.LoginRequiredPool => FeatureLoginEnum.LoginRequiredPool,
-                FeatureLoginResult.LoginRequiredPrePaid => FeatureLoginEnum.LoginRequiredPrePaid,
-                FeatureLoginResult.LoginSuccessful => FeatureLoginEnum.LoginSuccessful,
-                FeatureLoginResult.LoginRequiredTimeBased => FeatureLoginEnum.LoginRequiredTimeBased,
-                _ => FeatureLoginEnum.NotLoggedIn
+                FeatureLoginResult.None => FeatureLoginEnum.FeatureLoginNone,
+                FeatureLoginResult.NotFound => FeatureLoginEnum.FeatureLoginNotfound,
+                FeatureLoginResult.Expired => FeatureLoginEnum.FeatureLoginExpired,
+                FeatureLoginResult.ConcurrencyFull => FeatureLoginEnum.FeatureLoginConcurrencyfull,
+                FeatureLoginResult.Success => FeatureLoginEnum.FeatureLoginSuccess,
+                FeatureLoginResult.TrialNotStarted => FeatureLoginEnum.FeatureLoginTrialnotstarted,
+                _ => FeatureLoginEnum.FeatureLoginNone
             });
 
 
@@ -50,13 +50,13 @@ namespace Velnonor.Licensing.Server.MapperProfiles
                 LicenseTypeEnum>()
                 .ConvertUsing((value, d) => value switch
             {
-                LicenseType.Unknown => LicenseTypeEnum.Unknown,
-                LicenseType.HardwareLimited => LicenseTypeEnum.HardwareLimited,
-                LicenseType.HardwarePool => LicenseTypeEnum.HardwarePool,
-                LicenseType.TimeLimited => LicenseTypeEnum.TimeLimited,
-                LicenseType.Hybrid => LicenseTypeEnum.Hybrid,
-                LicenseType.Prepaid => LicenseTypeEnum.Prepaid,
-                _ => LicenseTypeEnum.Unknown
+                LicenseType.None => LicenseTypeEnum.LicenseTypeNone,
+                LicenseType.Perpetual => LicenseTypeEnum.LicenseTypePerpetual,
+                LicenseType.TimePeriod => LicenseTypeEnum.LicenseTypeTimeperiod,
+                LicenseType.Trial => LicenseTypeEnum.LicenseTypeTrial,
+                LicenseType.ExecutionCount => LicenseTypeEnum.LicenseTypeExecutioncount,
+                LicenseType.ExpirationDate => LicenseTypeEnum.LicenseTypeExpirationdate,
+                _ => LicenseTypeEnum.LicenseTypeNone
                 
             });
 
@@ -67,15 +67,15 @@ namespace Velnonor.Licensing.Server.MapperProfiles
                     .ConvertUsing((value, d)=> value switch
                     {
 
-                        LicenseStatus.Valid => LicenseStatusEnum.Valid,
-                        LicenseStatus.ExpireBail => LicenseStatusEnum.ExpireBail,
-                        LicenseStatus.Expired => LicenseStatusEnum.Expired,
-                        LicenseStatus.Failure => LicenseStatusEnum.Failure,
-                        LicenseStatus.Generic => LicenseStatusEnum.Generic,
-                        LicenseStatus.HzinsptcTrigger => LicenseStatusEnum.HzinsptcTrigger,
-                        LicenseStatus.NoServer => LicenseStatusEnum.NoServer,
-                        LicenseStatus.Trouble => LicenseStatusEnum.Trouble,
-                        _ => LicenseStatusEnum.Generic
+                        LicenseStatus.Valid => LicenseStatusEnum.LicenseStatusValid,
+                        LicenseStatus.InvalidNoAvailableLicenses => LicenseStatusEnum.LicenseStatusInvalidNoAvailableLicenses,
+                        LicenseStatus.InvalidExpired => LicenseStatusEnum.LicenseStatusInvalidExpired,
+                        LicenseStatus.InvalidNoLicense => LicenseStatusEnum.LicenseStatusInvalidNoLicense,
+                        LicenseStatus.Invalid => LicenseStatusEnum.LicenseStatusInvalid,
+                        LicenseStatus.InvalidNotStarted => LicenseStatusEnum.LicenseStatusInvalidNotStarted,
+                        LicenseStatus.OutdatedLM => LicenseStatusEnum.LicenseStatusOutdatedLicenseManager,
+                        LicenseStatus.None => LicenseStatusEnum.LicenseStatusNone,
+                        _ => LicenseStatusEnum.LicenseStatusInvalid
                     });
 
 
@@ -84,11 +84,12 @@ namespace Velnonor.Licensing.Server.MapperProfiles
                 UpdateResultEnum>()
                 .ConvertUsing((value, d) => value switch
                 {
-                    LicenseUpdateResultStatus.Success => UpdateResultEnum.Success,
-                    LicenseUpdateResultStatus.Failure => UpdateResultEnum.Failure,
-                    LicenseUpdateResultStatus.NotUpdated => UpdateResultEnum.NotUpdated,
-                    LicenseUpdateResultStatus.PartialSuccess => UpdateResultEnum.PartialSuccess,
-                    _ => UpdateResultEnum.Unknown
+                    LicenseUpdateResultStatus.UpdateApplied => UpdateResultEnum.UpdateApplied,
+                    LicenseUpdateResultStatus.Error => UpdateResultEnum.UpdateError,
+                    LicenseUpdateResultStatus.NoUpdates => UpdateResultEnum.UpdateNoUpdates,
+                    LicenseUpdateResultStatus.NotSupported => UpdateResultEnum.UpdateContainerNotSupported,
+                    LicenseUpdateResultStatus.RemoteNotUpdatable => UpdateResultEnum.UpdateRemoteNotSupported,
+                    _ => UpdateResultEnum.UpdateError
                 });
 
 
@@ -97,19 +98,19 @@ namespace Velnonor.Licensing.Server.MapperProfiles
                 FeatureOccupationStrategy>()
                 .ConvertUsing((value, d)=> value switch
                 {
-                    FeatureOccupationStrategyEnum.OccupyEqualUsingReference => FeatureOccupationStrategy.OccupyEqualUsingReference,
-                    FeatureOccupationStrategyEnum.OccupyMaximumNeededFromPool => FeatureOccupationStrategy.OccupyMaximumNeededFromPool,
-                    _ =>FeatureOccupationStrategy.OccupyEqualUsingReference
+                    FeatureOccupationStrategyEnum.FeatureoccupationSimple => FeatureOccupationStrategy.Simple,
+                    FeatureOccupationStrategyEnum.FeatureoccupationAllproduct => FeatureOccupationStrategy.AllProduct,
+                    _ =>FeatureOccupationStrategy.Simple
                 });
 
-            // Only Happy counts as Valid; every other login state becomes Generic.
+            // Only LoggedIn counts as Valid; every other login state becomes Invalid.
             CreateMap<
                 LoginState,
                 LicenseStatusEnum>()
                 .ConvertUsing((value, d) => value switch
                 {
-                    LoginState.Happy => LicenseStatusEnum.Valid,
-                    _ => LicenseStatusEnum.Generic
+                    LoginState.LoggedIn => LicenseStatusEnum.LicenseStatusValid,
+                    _ => LicenseStatusEnum.LicenseStatusInvalid
                 });
             // Matches members by underlying numeric value, not by name, so both enums must keep
             // the same numbers for each state. The reverse direction depends on this too.
@@ -142,9 +143,9 @@ namespace Velnonor.Licensing.Server.MapperProfiles
                 .ForMember(m => m.LicenseType, 
                            x =>
                            {
-                               // Always sends Unknown; the source license type is not carried into
+                               // Always sends LicenseTypeNone; the source license type is not carried into
                                // this message.
-                               x.MapFrom(_ => LicenseTypeEnum.Unknown);
+                               x.MapFrom(_ => LicenseTypeEnum.LicenseTypeNone);
                            })
                 .ForMember(m => m.LicenseStatus,
                            x =>
@@ -152,12 +153,12 @@ namespace Velnonor.Licensing.Server.MapperProfiles
                                x.MapFrom((value, _) =>
                                {
                                    // Same rule as the LoginState to LicenseStatusEnum map above:
-                                   // only Happy counts as Valid, and every other state becomes
-                                   // Generic.
+                                   // only LoggedIn counts as Valid, and every other state becomes
+                                   // Invalid.
                                    return value.LoginStatus switch
                                    {
-                                       LoginState.Happy => LicenseStatusEnum.Valid,
-                                       _ => LicenseStatusEnum.Generic
+                                       LoginState.LoggedIn => LicenseStatusEnum.LicenseStatusValid,
+                                       _ => LicenseStatusEnum.LicenseStatusInvalid
                                    };
                                });
                            })
@@ -341,7 +342,11 @@ namespace Velnonor.Licensing.Server.MapperProfiles
             CreateMap<
                 ApplicationArgumentsRequest,
                 ApplicationArguments>()
-                .ConstructUsing(o => new ApplicationArguments(o.ApplicationName, o.ApplicationVersion, o.ApplicationCode));
+                .ConstructUsing(o => new ApplicationArguments(o.ApplicationName, o.ApplicationVersion, o.ApplicationCode))
+                // The request carries no trial; the model's trial members keep their defaults.
+                .ForMember(m => m.TrialLength, x => x.Ignore())
+                .ForMember(m => m.TrialFeature, x => x.Ignore())
+                .ForMember(m => m.TrialRange, x => x.Ignore());
 
             // Built through the constructor so the MinId/MaxId range goes through LicenseFeature's
             // own construction path instead of property setters.
@@ -355,16 +360,17 @@ namespace Velnonor.Licensing.Server.MapperProfiles
                     ServerArguments>()
                 .ConstructUsing(o => new ServerArguments((VendorCodeType)o.VendorCodeType));
 
+            // Checked against the request's members: the model's other options keep their defaults.
             CreateMap<
                 LicenseOptionsRequest,
-                LicenseOptions>();
+                LicenseOptions>(MemberList.Source);
                 
             // Features are built inline from MinId/MaxId and do not go through the
             // LicenseFeatureRequest map.
             CreateMap<
                     LicenseProductMessage,
                     LicenseProduct>()
-                .ConstructUsing(o => new LicenseProduct(o.Id, o.Name, 
+                .ConstructUsing(o => new LicenseProduct(o.Id, o.Name, false,
                                                         o.Features.Select(f => new LicenseFeature(f.MinId, f.MaxId)).ToList()));
 
             // ---------------------------------------------------------------------------------------

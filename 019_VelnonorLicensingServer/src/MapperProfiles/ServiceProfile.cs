@@ -10,29 +10,29 @@ namespace Velnonor.Licensing.Server.MapperProfiles
     {
         public ServiceProfile()
         {
-            // Maps a status to a login result; NoBuildVer is reported as NoLogin, and any status
-            // not listed here becomes Unknown.
-            CreateMap<Velnonor.Licensing.Sentinel.Model.LicenseStatus,
+            // Maps a status to a login result; OutdatedLM is reported as None, and any status
+            // not listed here becomes None.
+            CreateMap<Velnonor.Licensing.Core.LicenseStatus,
                 Velnonor.Licensing.Models.FeatureLoginResult>().ConvertUsing((value, _) => value switch
             {
-                Velnonor.Licensing.Sentinel.Model.LicenseStatus.Ok => Velnonor.Licensing.Models.FeatureLoginResult.Ok,
-                Velnonor.Licensing.Sentinel.Model.LicenseStatus.TimeError => Velnonor.Licensing.Models.FeatureLoginResult.TimeError,
-                Velnonor.Licensing.Sentinel.Model.LicenseStatus.NoKeyFound => Velnonor.Licensing.Models.FeatureLoginResult.NoKeyFound,
-                Velnonor.Licensing.Sentinel.Model.LicenseStatus.NoLogin => Velnonor.Licensing.Models.FeatureLoginResult.NoLogin,
-                Velnonor.Licensing.Sentinel.Model.LicenseStatus.TemporaryBlocked => Velnonor.Licensing.Models.FeatureLoginResult.TemporaryBlocked,
-                Velnonor.Licensing.Sentinel.Model.LicenseStatus.NoBuildVer => Velnonor.Licensing.Models.FeatureLoginResult.NoLogin,
-                _ => Velnonor.Licensing.Models.FeatureLoginResult.Unknown
+                Velnonor.Licensing.Core.LicenseStatus.Valid => Velnonor.Licensing.Models.FeatureLoginResult.Success,
+                Velnonor.Licensing.Core.LicenseStatus.InvalidExpired => Velnonor.Licensing.Models.FeatureLoginResult.Expired,
+                Velnonor.Licensing.Core.LicenseStatus.InvalidNoLicense => Velnonor.Licensing.Models.FeatureLoginResult.NotFound,
+                Velnonor.Licensing.Core.LicenseStatus.Invalid => Velnonor.Licensing.Models.FeatureLoginResult.None,
+                Velnonor.Licensing.Core.LicenseStatus.InvalidNoAvailableLicenses => Velnonor.Licensing.Models.FeatureLoginResult.ConcurrencyFull,
+                Velnonor.Licensing.Core.LicenseStatus.OutdatedLM => Velnonor.Licensing.Models.FeatureLoginResult.None,
+                _ => Velnonor.Licensing.Models.FeatureLoginResult.None
             });
 
-            // Started and Paused both count as not logged in; only Finished yields Ok, and
-            // anything else is Unknown.
+            // NotLoggedIn and PartiallyLoggedIn both count as not logged in; only LoggedIn yields
+            // Success, and anything else is None.
             CreateMap<Velnonor.Licensing.Models.LoginState,
                 Velnonor.Licensing.Models.FeatureLoginResult>().ConvertUsing((value, _) => value switch
             {
-                Velnonor.Licensing.Models.LoginState.Started => Velnonor.Licensing.Models.FeatureLoginResult.NoLogin,
-                Velnonor.Licensing.Models.LoginState.Paused => Velnonor.Licensing.Models.FeatureLoginResult.NoLogin,
-                Velnonor.Licensing.Models.LoginState.Finished => Velnonor.Licensing.Models.FeatureLoginResult.Ok,
-                _ => Velnonor.Licensing.Models.FeatureLoginResult.Unknown
+                Velnonor.Licensing.Models.LoginState.NotLoggedIn => Velnonor.Licensing.Models.FeatureLoginResult.None,
+                Velnonor.Licensing.Models.LoginState.PartiallyLoggedIn => Velnonor.Licensing.Models.FeatureLoginResult.None,
+                Velnonor.Licensing.Models.LoginState.LoggedIn => Velnonor.Licensing.Models.FeatureLoginResult.Success,
+                _ => Velnonor.Licensing.Models.FeatureLoginResult.None
             });
 
             // Item1 of the pair becomes Previous and Item2 becomes Current, so callers must build

@@ -5,7 +5,7 @@ namespace Velnonor.Licensing.Server.Models;
 
 /// <summary>
 /// Outcome of a request to the manager UI; a failure built from an exception carries a default
-/// result with UiStatus Success, so IsSuccess must be checked first.
+/// result with UiStatus RunningOrNotNeeded, so IsSuccess must be checked first.
 /// </summary>
 internal class LicensingManagerRequestResult<T>
 {
@@ -14,7 +14,7 @@ internal class LicensingManagerRequestResult<T>
     public T Result { get; }
     public Exception? Error { get; }
 
-    public LicensingManagerRequestResult(T result) : this(true, result, UiStatusEnum.Success)
+    public LicensingManagerRequestResult(T result) : this(true, result, UiStatusEnum.RunningOrNotNeeded)
     {
     }
 
@@ -22,7 +22,7 @@ internal class LicensingManagerRequestResult<T>
     {
     }
 
-    public LicensingManagerRequestResult(Exception? error) : this(false, default, UiStatusEnum.Success, error)
+    public LicensingManagerRequestResult(Exception? error) : this(false, default, UiStatusEnum.RunningOrNotNeeded, error)
     {
     }
 

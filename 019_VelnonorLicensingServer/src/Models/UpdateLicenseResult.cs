@@ -5,9 +5,9 @@ namespace Velnonor.Licensing.Server.Models;
 public class UpdateLicenseResult : IUpdateLicenseResult
 {
     /// <summary>
-    /// Every status except Failed counts as success.
+    /// Every status except Error counts as success.
     /// </summary>
-    public bool Success => UpdateStatus != LicenseUpdateResultStatus.Failed;
+    public bool Success => UpdateStatus != LicenseUpdateResultStatus.Error;
     public string UpdateAcknowledge { get; }
     public string Message { get; }
     public LicenseUpdateResultStatus UpdateStatus { get; }

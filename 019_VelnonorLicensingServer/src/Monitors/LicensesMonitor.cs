@@ -22,9 +22,10 @@ using Velnonor.Licensing.Server.Managers.HeartBeat;
 using Velnonor.Licensing.Server.Models;
 using Velnonor.Licensing.Sentinel;
 using Velnonor.Licensing.Sentinel.Managers;
+using ISentinelConfigurationManager = Velnonor.Licensing.Sentinel.Managers.ISentinelConfigurationManager;
 using Velnonor.Licensing.Service.Library.Common;
 using Velnonor.Licensing.Service.Library.ServerToApp;
-using Flow.Rx.Extensions;
+using VELNONOR.Rx.Extensions;
 using Microsoft.Extensions.Hosting;
 using Timer = System.Timers.Timer;
 
@@ -163,7 +164,7 @@ internal class LicensesMonitor : IHostedService
     {
         _appClient.LicenseStatusChanged(new LicenseStatusChangedRequest
         {
-            LicenseId = containerId, Status = LicenseUpdateStatusEnum.Queued,
+            LicenseId = containerId, Status = LicenseUpdateStatusEnum.LicenseStatusUpdateQueued,
         });
     }
 
@@ -171,7 +172,7 @@ internal class LicensesMonitor : IHostedService
     {
         _appClient.LicenseStatusChanged(new LicenseStatusChangedRequest
         {
-            LicenseId = containerId, Status = LicenseUpdateStatusEnum.Started,
+            LicenseId = containerId, Status = LicenseUpdateStatusEnum.LicenseStatusUpdating,
         });
     }
 
@@ -183,7 +184,7 @@ internal class LicensesMonitor : IHostedService
 
         _appClient.LicenseStatusChanged(new LicenseStatusChangedRequest
         {
-            LicenseId = e.Id, Status = LicenseUpdateStatusEnum.Completed,
+            LicenseId = e.Id, Status = LicenseUpdateStatusEnum.LicenseStatusReady,
         });
 
         _appClient.LicenseUpdateResult(new LicenseUpdateResultRequest
@@ -229,16 +230,16 @@ internal class LicensesMonitor : IHostedService
                 }
 
                 // if cache is off it need to be loaded
-                if (_realTimeCache.CurrentCacheState is CacheState.Off)
+                if (_realTimeCache.CurrentCacheState is CacheState.NotInitialized)
                 {
                     Log.For(this).Debug("Total licenses found [{nextCount}]", currentLicenses?.Count());
                     _realTimeCachePublisher.Reset();
                     _realTimeCachePublisher.Initialize(currentLicenses.ToList());
 
                     var newStatus = new DriverStatus(
-                        aliveness: nextDriverStatus.Alive,
+                        alive: nextDriverStatus.Alive,
                         statusCode: nextDriverStatus.StatusCode,
-                        statusDescription: nextDriverStatus.LocalizedDescription,
+                        localizedDescription: nextDriverStatus.LocalizedDescription,
                         areLicensesInitialized: true);
 
                     SendDriverStatusIfRequired(newStatus);
@@ -283,7 +284,7 @@ internal class LicensesMonitor : IHostedService
                 new ShowMessageRequest
                 {
                     Message = "You are connected to Staging environment", Title = "Environment",
-                    Type = MessageType.Information,
+                    Type = MessageType.MessageInfo,
                 },
                 Guid.Empty);
 
@@ -306,22 +307,26 @@ internal class LicensesMonitor : IHostedService
     /// </summary>
     private static void HaspServiceHeartBeatCheck()
     {
-        var ctrl = new ServiceController(HaspServiceName);
-
-        if (ctrl.Status == ServiceControllerStatus.Running)
-        {
-            return;
-        }
-
+        ServiceController ctrl;
         try
         {
+            ctrl = new ServiceController(HaspServiceName);
+
+            if (ctrl.Status == ServiceControllerStatus.Running)
+            {
+                return;
+            }
+
             ctrl.Start();
             ctrl.WaitForStatus(ServiceControllerStatus.Running, _haspServiceStartTimeout);
         }
         catch (Exception e)
         {
+            // Also when the service is missing or there is no service control manager (not
+            // Windows): the check goes on without it.
             Log.For(typeof(LicensesMonitor))
                 .Error("Error while attempting to restart {name} service: {error}", HaspServiceName, e.Message);
+            return;
         }
 
         // Status is cached by ServiceController, so it is refreshed before logging the result of
@@ -364,9 +369,9 @@ internal class LicensesMonitor : IHostedService
         var initialized = _realTimeCache.CurrentCacheState is CacheState.Initialized;
 
         var nextDriverStatus = new DriverStatus(
-            aliveness: sentinelStatus.Alive,
+            alive: sentinelStatus.Alive,
             statusCode: sentinelStatus.StatusCode,
-            statusDescription: sentinelStatus.LocalizedDescription,
+            localizedDescription: sentinelStatus.LocalizedDescription,
             areLicensesInitialized: initialized);
 
         // Compared with the last recorded status only to decide the log level; the caller decides

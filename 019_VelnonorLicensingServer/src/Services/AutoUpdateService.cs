@@ -14,7 +14,7 @@ using System.Reactive.Disposables;
 using System.Linq;
 using Velnonor.Licensing.Core.RealtimeCache;
 using Velnonor.Licensing.Core.LicensingSettings;
-using Flow.Rx.Extensions;
+using VELNONOR.Rx.Extensions;
 
 namespace Velnonor.Licensing.Server.Services
 {

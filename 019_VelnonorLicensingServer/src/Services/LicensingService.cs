@@ -13,7 +13,7 @@ using Velnonor.Licensing.Server.Managers;
 using Velnonor.Licensing.Server.Managers.HeartBeat;
 using Velnonor.Licensing.Server.Models;
 using Velnonor.Licensing.Server.Monitors;
-using FlowRxExt;
+using VELNONOR.Rx.Extensions;
 using Grpc.Core;
 using LoginAllFeaturesReply = Velnonor.Licensing.Service.Library.Server.LoginAllFeaturesReply;
 using LoginAllFeaturesRequest = Velnonor.Licensing.Service.Library.Server.LoginAllFeaturesRequest;
@@ -62,7 +62,7 @@ internal class LicensingService : Service.Library.Server.LicensingAPI.LicensingA
         {
             return Task.FromResult(new InitializeReply
             {
-                Status = InitializeStatus.Initialized,
+                Status = InitializeStatus.InitializationAlreadyInitialized,
                 Message = string.Empty
             });
         }
@@ -76,7 +76,7 @@ internal class LicensingService : Service.Library.Server.LicensingAPI.LicensingA
             // A null client id and a CreateNewClient that returns false both end in Uninitialized
             // with an empty message, so the caller cannot tell these two cases apart.
             if (clientId != null && _licensingClientManager.CreateNewClient(
-                    _mapper.Map<Models.VendorCodeType>(request.ServerArguments.VendorCodeType),
+                    _mapper.Map<VendorCodeType>(request.ServerArguments.VendorCodeType),
                     _mapper.Map<FeatureOccupationStrategy>(request.LicenseOptions.FeatureOccupationStrategy),
                     clientId.Value))
             {
@@ -84,7 +84,7 @@ internal class LicensingService : Service.Library.Server.LicensingAPI.LicensingA
                 // failed Initialize leaves no heartbeat subscription behind.
                 _heartBeatManager.SubscribeClient(clientId.Value, HeartBeatClientType);
 
-                status = InitializeStatus.Success;
+                status = InitializeStatus.InitializationOk;
                 message = string.Empty;
 
                 // Success means a client was newly created by this call, as opposed to
@@ -96,12 +96,12 @@ internal class LicensingService : Service.Library.Server.LicensingAPI.LicensingA
                 });
             }
 
-            status = InitializeStatus.Uninitialized;
+            status = InitializeStatus.InitializationFailed;
             message = string.Empty;
         }
         catch (Exception e)
         {
-            status = InitializeStatus.Uninitialized;
+            status = InitializeStatus.InitializationFailed;
             message = e.Message;
 
             Log.For(this).Here(e).Error(e, "Initialization failed");
@@ -160,9 +160,9 @@ internal class LicensingService : Service.Library.Server.LicensingAPI.LicensingA
     public override Task<LoginAllFeaturesReply> LoginAllFeatures(LoginAllFeaturesRequest request,
         ServerCallContext context)
     {
-        // Without a licensing client the reply stays Failure with UiStatus Unknown.
-        var result = FeatureLoginResult.Failure;
-        var uiStatus = UiStatusEnum.Unknown;
+        // Without a licensing client the reply stays None with UiStatus RunningOrNotNeeded.
+        var result = FeatureLoginResult.None;
+        var uiStatus = UiStatusEnum.RunningOrNotNeeded;
         var licensingClient = GetLicensingClient(context);
 
         if (licensingClient is { })
@@ -186,7 +186,7 @@ internal class LicensingService : Service.Library.Server.LicensingAPI.LicensingA
         // The result stays null when no client exists, and the Success check below then gives
         // false.
         LoginLicenseResult? result = null;
-        var uiStatus = UiStatusEnum.Unknown;
+        var uiStatus = UiStatusEnum.RunningOrNotNeeded;
 
         var licensingClient = GetLicensingClient(context);
 
@@ -325,7 +325,7 @@ internal class LicensingService : Service.Library.Server.LicensingAPI.LicensingA
     {
         // These defaults are overwritten by the response, so they only describe the reply before
         // the call.
-        var reply = new ShowManagerReply {Success = false, UiStatus = UiStatusEnum.Unknown};
+        var reply = new ShowManagerReply {Success = false, UiStatus = UiStatusEnum.RunningOrNotNeeded};
 
         var showManagerRequest = new Service.Library.ServerToApp.ShowManagerRequest {Page = request.Page};
         var response = _licensingManagerUi.ShowManager(showManagerRequest);

@@ -9,6 +9,7 @@ using Velnonor.Licensing.Core.RealtimeCache;
 using Velnonor.Licensing.Logging;
 using Velnonor.Licensing.Sentinel;
 using Velnonor.Licensing.Sentinel.Model;
+using Velnonor.Licensing.Server.Helpers;
 using Velnonor.Licensing.Server.Logic;
 using Velnonor.Licensing.Server.Managers;
 using Velnonor.Licensing.Server.Managers.HeartBeat;
@@ -103,7 +104,7 @@ namespace Velnonor.Licensing.Server.Services
                 var updateResult = _updateManager.UpdateLicensesAsync(request.LicenseContainers.Select(x => x.Id)).Result;
                 var result = new UpdateLicencesReply
                 {
-                    Results = { updateResult.Select(r => new LicenseUpdateResultMsg { Id = r.Id, Result = r.Status }) }
+                    Results = { updateResult.Select(r => new LicenseUpdateResultMsg { Id = r.Id, Result = _mapper.Map<Service.Library.Common.UpdateResultEnum>(r.Status) }) }
                 };
                 return result;
             });
@@ -174,7 +175,7 @@ namespace Velnonor.Licensing.Server.Services
                 r.Results.Add(new LicenseUpdateResultMsg
                 {
                     Id = string.Empty,
-                    Result = result.UpdateStatus
+                    Result = _mapper.Map<Service.Library.Common.UpdateResultEnum>(result.UpdateStatus)
                 });
                 return r;
             });
@@ -344,7 +345,7 @@ namespace Velnonor.Licensing.Server.Services
                 return new AddServerAddressReply
                 {
                     Success = result.Data
-                    ,Result = result.Status
+                    ,Result = AdminApiHelper.ToResultCode(result.Status)
                 };
             });
 
@@ -360,7 +361,7 @@ namespace Velnonor.Licensing.Server.Services
                 // Only the status is returned; the Data flag from the manager is not forwarded.
                 return new SetServerAddressesReply
                 {
-                    Result = result.Status
+                    Result = AdminApiHelper.ToResultCode(result.Status)
                 };
             });
 
@@ -376,7 +377,7 @@ namespace Velnonor.Licensing.Server.Services
                 return new EnableRemoteAccessReply
                 {
                     Success = result.Data,
-                    Result = result.Status
+                    Result = AdminApiHelper.ToResultCode(result.Status)
                 };
             });
 
@@ -387,12 +388,12 @@ namespace Velnonor.Licensing.Server.Services
         {
             var reply = ExecuteOperation(() =>
             {
-                AdminApiResponse<bool> result = _logicLicenseManager.EnableAccessFromRemoteClient(request.Access);
+                AdminApiResponse<bool> result = _logicLicenseManager.EnableAccessFromRemoteClient((RemoteAccess)request.Access);
 
                 return new EnableAccessFromRemoteClientReply
                 {
                     Success = result.Data,
-                    Result = result.Status
+                    Result = AdminApiHelper.ToResultCode(result.Status)
                 };
             });
 
@@ -408,7 +409,7 @@ namespace Velnonor.Licensing.Server.Services
                 return new AddAccessRestrictionsReply
                 {
                     Success = result.Data,
-                    Result = result.Status
+                    Result = AdminApiHelper.ToResultCode(result.Status)
                 };
             });
 
@@ -424,7 +425,7 @@ namespace Velnonor.Licensing.Server.Services
                 // Only the status is returned, as in SetServerAddresses.
                 return new SetAccessRestrictionsReply
                 {
-                    Result = result.Status
+                    Result = AdminApiHelper.ToResultCode(result.Status)
                 };
             });
 
@@ -439,7 +440,7 @@ namespace Velnonor.Licensing.Server.Services
 
                 var reply = new GetConfigurationReply
                 {
-                    Result = result.Status
+                    Result = AdminApiHelper.ToResultCode(result.Status)
                 };
 
                 // Data can be null, for example when the manager reports a failure status. In that
@@ -449,7 +450,7 @@ namespace Velnonor.Licensing.Server.Services
                     reply.Name = result.Data.Name;
                     reply.AccessToRemoteServers = result.Data.AccessToRemote;
                     reply.BroadcastSearch = result.Data.BroadcastSearch;
-                    reply.AccessFromRemoteClients = result.Data.AccessFromRemote;
+                    reply.AccessFromRemoteClients = (AccessRestrictionMode)result.Data.AccessFromRemote;
                     reply.EmsUrls.AddRange(result.Data.EmsUrls);
                     reply.AccessRestrictions.AddRange(result.Data.AccessRestrictions);
                     reply.ServerAddresses.AddRange(result.Data.ServerAddresses);
@@ -531,7 +532,7 @@ namespace Velnonor.Licensing.Server.Services
 
                 return new IsAccessFromRemoteClientEnabledReply
                 {
-                    Access = result.Data.AccessFromRemote
+                    Access = (AccessRestrictionMode)result.Data.AccessFromRemote
                 };
             });
 

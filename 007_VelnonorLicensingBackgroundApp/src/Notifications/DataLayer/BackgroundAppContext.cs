@@ -1,4 +1,4 @@
-using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.Notifications;
 using Microsoft.EntityFrameworkCore;
 using System.Reflection;
 

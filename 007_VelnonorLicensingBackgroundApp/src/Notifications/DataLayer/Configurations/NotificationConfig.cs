@@ -1,5 +1,5 @@
 using Velnonor.Licensing.BackgroundApp.Notifications.DataLayer.Converters;
-using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.Notifications;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Newtonsoft.Json;

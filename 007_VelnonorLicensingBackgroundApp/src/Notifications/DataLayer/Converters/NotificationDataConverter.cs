@@ -1,4 +1,4 @@
-using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.Notifications;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
