@@ -11,8 +11,6 @@ namespace Velnonor.Licensing.ExperimentalFeatures
         TransferLicenses,
         RequestTrial,
         EnvironmentStaging,
-        Development,
         SoftwareUpdates,
-        StagingMessage,
     }
 }

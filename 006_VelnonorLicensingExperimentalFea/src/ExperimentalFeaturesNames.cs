@@ -11,9 +11,6 @@ namespace Velnonor.Licensing.ExperimentalFeatures
         EnvironmentStaging,
         AutoUpdateTimer,
         AlwaysSendDriverStatusToAppManager,
-        AlwaysSendDriverStatusToApp,
-        AutoLicenseUpdate,
-        ShowStagingMessage,
         GefPostgreSql
     }
 }

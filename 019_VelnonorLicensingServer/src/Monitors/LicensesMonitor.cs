@@ -78,10 +78,10 @@ internal class LicensesMonitor : IHostedService
         _updateManager = updateManager;
         _configurationManager = configurationManager;
 
-        _showStagingMessage = expFeatureApi.GetIsActive(ExperimentalFeaturesNames.ShowStagingMessage);
+        _showStagingMessage = expFeatureApi.GetIsActive(ExperimentalFeaturesNames.EnvironmentStaging);
 
         _alwaysSendDriverStatusToAppManager =
-            expFeatureApi.GetIsActive(ExperimentalFeaturesNames.AlwaysSendDriverStatusToApp);
+            expFeatureApi.GetIsActive(ExperimentalFeaturesNames.AlwaysSendDriverStatusToAppManager);
 
         _driverStatus = DriverStatus.EmptyDriverStatus;
         _mapper = mapper;
@@ -400,7 +400,7 @@ internal class LicensesMonitor : IHostedService
 
     private void SendDriverStatusIfRequired(DriverStatus currentDriverStatus)
     {
-        // Sent on change, or every check when the AlwaysSendDriverStatusToApp feature is active.
+        // Sent on change, or every check when the AlwaysSendDriverStatusToAppManager feature is active.
         if (!currentDriverStatus.Equals(_driverStatus) || _alwaysSendDriverStatusToAppManager)
         {
             _appClient.DriverStatus(

@@ -56,7 +56,7 @@ namespace Velnonor.Licensing.Server.Services
             await UpdateLicensesAsync();
 
             var checkInterval = TimeSpan.FromDays(1);
-            if (_experimentalFeatureApi.GetIsActive(ExperimentalFeaturesNames.AutoLicenseUpdate)) {
+            if (_experimentalFeatureApi.GetIsActive(ExperimentalFeaturesNames.AutoUpdateTimer)) {
                 checkInterval = TimeSpan.FromMinutes(1);
             }
 
@@ -140,7 +140,7 @@ namespace Velnonor.Licensing.Server.Services
             TimeSpan periodicity = GetPeriodicityUpdate(settings);
 
             var updateStillNotExecuted = currentDateTime.Subtract(settings.LastAutoUpdateDate) > periodicity;
-            if (_experimentalFeatureApi.GetIsActive(ExperimentalFeaturesNames.AutoLicenseUpdate)) {
+            if (_experimentalFeatureApi.GetIsActive(ExperimentalFeaturesNames.AutoUpdateTimer)) {
                 return updateStillNotExecuted;
             }
 
@@ -153,7 +153,7 @@ namespace Velnonor.Licensing.Server.Services
 
         private TimeSpan GetPeriodicityUpdate(ServiceSettings settings)
         {
-            if (!_experimentalFeatureApi.GetIsActive(ExperimentalFeaturesNames.AutoLicenseUpdate)) {
+            if (!_experimentalFeatureApi.GetIsActive(ExperimentalFeaturesNames.AutoUpdateTimer)) {
                 return TimeSpan.FromDays(settings.AutoUpdatePeriodicity);
             }
 
