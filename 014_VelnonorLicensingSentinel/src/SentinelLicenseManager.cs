@@ -627,6 +627,34 @@ namespace Velnonor.Licensing.Sentinel
             return IsPositiveUpdateResult(status);
         }
 
+        /// <summary>
+        /// Applies a V2C to the local licence manager; an update already applied counts as no
+        /// update.
+        /// </summary>
+        public IUpdateLicenseResult UpdateLicense(string licenseUpdateContent)
+        {
+            var acknowledge = string.Empty;
+            var status = Hasp.Update(licenseUpdateContent, ref acknowledge);
+            TraceUtil.TraceIt($"Update License result [{status}]");
+            if (status == HaspStatus.StatusOk)
+            {
+                return new HaspOperationResult(LicenseUpdateResultStatus.UpdateApplied, acknowledge, string.Empty, status);
+            }
+
+            return status == HaspStatus.UpdateAlreadyAdded
+                ? new HaspOperationResult(LicenseUpdateResultStatus.NoUpdates, acknowledge, string.Empty, status)
+                : new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, status.ToString(), status);
+        }
+
+        /// <summary>
+        /// Rehosts the key to this machine's licence manager and applies the transfer V2C here.
+        /// </summary>
+        public IUpdateLicenseResult TransferHaspKey(string haspId)
+        {
+            var transferInfo = GetTransferInfo(haspId, GetHostId(string.Empty));
+            return UpdateLicense(transferInfo);
+        }
+
         public List<HostInfo> GetTrialInfo()
         {
             return GetFeatureInfo(_initializationArgs.TrialRange.Id)

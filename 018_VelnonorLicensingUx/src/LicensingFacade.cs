@@ -16,15 +16,18 @@ using Velnonor.Licensing.Core.Extensions;
 using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Sentinel;
 using Velnonor.Licensing.Sentinel.Diagnostics;
-using Velnonor.Licensing.Sentinel.Exceptions;
 using Velnonor.Licensing.Ux.ApiModel;
-using Velnonor.Licensing.Ux.Exceptions;
 using Velnonor.Licensing.Ux.Helpers;
 using Velnonor.Licensing.Ux.Infrastructure;
 using Velnonor.Licensing.Ux.Model;
 using Velnonor.Licensing.Ux.Properties;
 using Velnonor.Licensing.Ux.ViewModels;
 using Velnonor.Licensing.Ux.Views;
+using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.ApiModels;
+using ApplicationArguments = Velnonor.Licensing.Ux.Model.ApplicationArguments;
+using ServerArguments = Velnonor.Licensing.Ux.Model.ServerArguments;
 
 namespace Velnonor.Licensing.Ux
 {
@@ -192,7 +195,7 @@ namespace Velnonor.Licensing.Ux
             FeatureLoginResult result;
             // In Single mode each successful feature is remembered in _requiredFeatures, and later
             // logins request all of them together through GetRequestedFeatures.
-            if (_featureOccupationStrategy == FeatureOccupationStrategy.Single)
+            if (_featureOccupationStrategy == FeatureOccupationStrategy.AllProduct)
             {
                 if (loginResult.Success)
                 {
@@ -240,7 +243,7 @@ namespace Velnonor.Licensing.Ux
             {
                 // Unlike LoginFeature(int), this does not add the feature to _requiredFeatures in
                 // Single mode.
-                result = _featureOccupationStrategy == FeatureOccupationStrategy.Single
+                result = _featureOccupationStrategy == FeatureOccupationStrategy.AllProduct
                     ? GetLoginFeatureAllProductResult(licenseFeature, silentMode)
                     : GetLoginFeatureSimpleResult(licenseFeature);
             }
@@ -264,7 +267,7 @@ namespace Velnonor.Licensing.Ux
 
             try
             {
-                result = _featureOccupationStrategy == FeatureOccupationStrategy.Single
+                result = _featureOccupationStrategy == FeatureOccupationStrategy.AllProduct
                     ? LoginFeatureAllProduct(licenseFeature)
                     : LoginFeatureSimple(licenseFeature);
             }
@@ -503,7 +506,7 @@ namespace Velnonor.Licensing.Ux
                 // ever given. That fallback also refreshes _autoProducts.
                 productList = _products.Any() ? _products : GetProductsFromTrialInfo();
 
-                bool showSelectiveAutoLoginFunctionality = _featureOccupationStrategy == FeatureOccupationStrategy.Single;
+                bool showSelectiveAutoLoginFunctionality = _featureOccupationStrategy == FeatureOccupationStrategy.AllProduct;
                 // Uses the trialLength argument for the view model but _trialLength for the trial
                 // details above, so the two can differ.
                 var viewModel = new LicenseManagerViewModel(_applicationName, _applicationCode, _applicationVersion, _trialFeature.Id,
@@ -555,7 +558,7 @@ namespace Velnonor.Licensing.Ux
             LoginResult loginResult = _licenseManager.LoginFeature(licenseFeature);
             if (!silentMode)
             {
-                if (loginResult.LicenseStatus == LicenseStatus.Success)
+                if (loginResult.LicenseStatus == LicenseStatus.Valid)
                 {
                     if (loginResult.FeatureInfo.LicenseType == LicenseType.Trial)
                     {
@@ -586,7 +589,7 @@ namespace Velnonor.Licensing.Ux
                     }
                 }
 
-                if (loginResult.LicenseStatus == LicenseStatus.LicenseNotFound)
+                if (loginResult.LicenseStatus == LicenseStatus.InvalidNoLicense)
                 {
                     var discoveredProducts = GetProductsFromTrialInfo();
                     List<LicenseProduct> filteredProducts =
@@ -618,7 +621,7 @@ namespace Velnonor.Licensing.Ux
                             Visibility.Visible);
                     }
 
-                    if (result == (int) MessageResult.Manager)
+                    if (result == (int) MessageResult.ManageLicenses)
                     {
                         ShowManager(_trialLength, false);
                     }
@@ -639,7 +642,7 @@ namespace Velnonor.Licensing.Ux
             LoginResult loginResult = _licenseManager.LoginFeature(licenseFeature);
             if (!silentMode)
             {
-                if (loginResult.LicenseStatus == LicenseStatus.Success)
+                if (loginResult.LicenseStatus == LicenseStatus.Valid)
                 {
                     if (loginResult.FeatureInfo.LicenseType == LicenseType.Trial)
                     {
@@ -664,7 +667,7 @@ namespace Velnonor.Licensing.Ux
                     }
                 }
 
-                if (loginResult.LicenseStatus == LicenseStatus.LicenseNotFound)
+                if (loginResult.LicenseStatus == LicenseStatus.InvalidNoLicense)
                 {
                     var discoveredProducts = GetProductsFromTrialInfo();
                     List<LicenseProduct> filteredProducts =
@@ -692,7 +695,7 @@ namespace Velnonor.Licensing.Ux
                             Visibility.Visible);
                     }
 
-                    if (result == (int)MessageResult.Manager)
+                    if (result == (int)MessageResult.ManageLicenses)
                     {
                         ShowManager(_trialLength, false);
                     }
@@ -766,7 +769,7 @@ namespace Velnonor.Licensing.Ux
         private ProductSelectionResult ShowTrialProductSelection(string message, IEnumerable<string> products)
         {
             List<LicenseProduct> licenseProducts =
-                products.Select(x => new LicenseProduct(x, x, true, new List<LicenseFeature>())).ToList();
+                products.Select(x => new LicenseProduct(0, x, true, new List<LicenseFeature>())).ToList();
             var vm = new SelectTrialProductViewModel(licenseProducts, _applicationName) {Message = message};
             var wpfThreadHelper = new WpfThreadHelper();
             wpfThreadHelper.RunWpfWindow(() =>
@@ -787,16 +790,16 @@ namespace Velnonor.Licensing.Ux
         {
             // The map is rebuilt on every call. A status not listed here throws
             // KeyNotFoundException, which the public LoginFeature shows as an error dialog.
-            // AlreadyStarted maps to NotFound.
+            // Invalid maps to NotFound.
             var dictionary = new Dictionary<LicenseStatus, FeatureLoginResult>
             {
                 [LicenseStatus.None] = FeatureLoginResult.None,
-                [LicenseStatus.LicenseNotFound] = FeatureLoginResult.NotFound,
-                [LicenseStatus.Expired] = FeatureLoginResult.Expired,
-                [LicenseStatus.MaximunConcurrencyReached] = FeatureLoginResult.ConcurrencyFull,
-                [LicenseStatus.AlreadyStarted] = FeatureLoginResult.NotFound,
-                [LicenseStatus.NotStarted] = FeatureLoginResult.TrialNotStarted,
-                [LicenseStatus.Success] = FeatureLoginResult.Success
+                [LicenseStatus.InvalidNoLicense] = FeatureLoginResult.NotFound,
+                [LicenseStatus.InvalidExpired] = FeatureLoginResult.Expired,
+                [LicenseStatus.InvalidNoAvailableLicenses] = FeatureLoginResult.ConcurrencyFull,
+                [LicenseStatus.Invalid] = FeatureLoginResult.NotFound,
+                [LicenseStatus.InvalidNotStarted] = FeatureLoginResult.TrialNotStarted,
+                [LicenseStatus.Valid] = FeatureLoginResult.Success
             };
 
             return dictionary[licenseStatus];
@@ -827,7 +830,7 @@ namespace Velnonor.Licensing.Ux
         {
             // In Single mode every earlier successful feature is requested again along with this
             // one, so all of them are checked out together.
-            IEnumerable<LicenseFeature> requiredLicenseFeature = _featureOccupationStrategy == FeatureOccupationStrategy.Single
+            IEnumerable<LicenseFeature> requiredLicenseFeature = _featureOccupationStrategy == FeatureOccupationStrategy.AllProduct
                 ? GetRequestedFeatures(licenseFeature)
                 : new List<LicenseFeature> { licenseFeature };
             LoginResult result = _licenseManager.LoginFeatures(requiredLicenseFeature);
@@ -841,7 +844,7 @@ namespace Velnonor.Licensing.Ux
             int productsCount = products.Count();
 
             //trick. Don't capture product ids but only unique count. If it's different from products count there are duplicates!
-            int nonEmptyUniqueCount = products.Where(x => !string.IsNullOrEmpty(x.Id)).Select(x => x.Id.ToLower())
+            int nonEmptyUniqueCount = products.Where(x => x.Id != 0).Select(x => x.Id)
                 .Distinct().Count();
 
             bool result = productsCount == nonEmptyUniqueCount;
@@ -981,17 +984,16 @@ namespace Velnonor.Licensing.Ux
             {
                 string[] preferedOrder = File.ReadAllLines(productOrderFullPath);
 
-                // Lines naming unknown ids are dropped. Ids here match exactly, with case, unlike
-                // the uniqueness check.
+                // Lines naming unknown ids are dropped.
                 var productIdsFromProductOrderFile = preferedOrder.Select(x => x.Trim())
-                    .Where(x => !string.IsNullOrEmpty(x) && products.Any(p => p.Id == x)).ToList();
+                    .Where(x => !string.IsNullOrEmpty(x) && products.Any(p => p.Id.ToString() == x)).ToList();
                 // Appending every id, then Distinct, keeps the first position of each. Products
                 // missing from the file go after the listed ones, in the caller's order. Example:
                 // file "b", products a,b,c gives b,a,c.
-                productIdsFromProductOrderFile.AddRange(products.Select(x => x.Id));
+                productIdsFromProductOrderFile.AddRange(products.Select(x => x.Id.ToString()));
                 List<string> validIds = productIdsFromProductOrderFile.Distinct().ToList();
                 // OrderBy is stable, so products with equal positions keep their input order.
-                orderedProducts = orderedProducts.OrderBy(x => validIds.IndexOf(x.Id)).ToList();
+                orderedProducts = orderedProducts.OrderBy(x => validIds.IndexOf(x.Id.ToString())).ToList();
             }
 
             return orderedProducts;
@@ -1263,8 +1265,6 @@ namespace Velnonor.Licensing.Ux
 
         private void UpdateProductList(List<LicenseProduct> products, LicenseProduct product)
         {
-            // Ids match here with case, while the uniqueness check ignores case, so "A" and "a"
-            // can both end up in the list.
             if (!products.Any(x => x.Id == product.Id))
             {
                 products.Add(product);

@@ -72,5 +72,15 @@ namespace Velnonor.Licensing.Core.Infrastructure
         /// </summary>
         AdminApiResponse<bool> AddServerAddresses(List<string> items, bool clearFirst = false);
         IEnumerable<string> GetAllLoggedInContainers();
+
+        /// <summary>
+        /// Applies a licence update (V2C) to the local licence manager.
+        /// </summary>
+        IUpdateLicenseResult UpdateLicense(string licenseUpdateContent);
+
+        /// <summary>
+        /// Moves the licences of a rehostable key to this machine.
+        /// </summary>
+        IUpdateLicenseResult TransferHaspKey(string haspId);
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.Remoting.Messaging;
 
 namespace VELNONOR.Licensing.ManagerTool.ToolApi
 {

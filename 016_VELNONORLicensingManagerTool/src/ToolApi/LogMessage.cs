@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.Remoting.Messaging;
 
 namespace VELNONOR.Licensing.ManagerTool.ToolApi
 {

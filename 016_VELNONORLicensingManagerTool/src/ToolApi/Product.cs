@@ -1,5 +1,6 @@
 using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -177,7 +178,7 @@ namespace VELNONOR.Licensing.ManagerTool.ToolApi
                 }
             }
             // Details must be set; a product rebuilt without Details makes this throw.
-            return new LicenseProduct(Details.Id, Details.Name, Details.IsLocked, lic_features);
+            return new LicenseProduct(int.Parse(Details.Id), Details.Name, Details.IsLocked, lic_features);
         }
 
         #endregion
@@ -226,8 +227,6 @@ namespace VELNONOR.Licensing.ManagerTool.ToolApi
                 // Check again after another minute elapses
                 Thread.Sleep(60 * 1000);
             }
-
-            _checker.Abort();
         }
 
         public void RaiseLogoutEvent(LogoutReason reason)

@@ -13,7 +13,7 @@ namespace Velnonor.Licensing.Ux.Helpers
         internal static bool ValidateTrialStatus(TemporaryFeatureInfo TrialFeatureInfo)
         {
             //True when no trial is found, or when the trial still has days left and is not exhausted
-            return TrialFeatureInfo == null || (TrialFeatureInfo.DaysLeft >= 0 && TrialFeatureInfo.State != LicenseState.Exhausted);
+            return TrialFeatureInfo == null || (TrialFeatureInfo.DaysLeft >= 0 && TrialFeatureInfo.State != LicenseState.Expired);
         }
     }
 }

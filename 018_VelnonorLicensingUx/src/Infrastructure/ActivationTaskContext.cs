@@ -1,5 +1,6 @@
 using System;
 using System.Threading.Tasks;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.Infrastructure
 {

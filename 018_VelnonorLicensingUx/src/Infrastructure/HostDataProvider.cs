@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.Infrastructure
 {

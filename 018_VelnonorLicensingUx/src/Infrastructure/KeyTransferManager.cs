@@ -3,6 +3,7 @@ using System.Windows.Interop;
 using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Ux.ViewModels;
 using Velnonor.Licensing.Ux.Views;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.Infrastructure
 {

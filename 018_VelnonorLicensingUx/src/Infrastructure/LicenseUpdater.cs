@@ -11,11 +11,15 @@ using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Sentinel;
 using Velnonor.Licensing.Sentinel.Model;
 using Velnonor.Licensing.Ux.ApiModel;
+using Velnonor.Licensing.Core.Helpers;
 using Velnonor.Licensing.Ux.Helpers;
 using Velnonor.Licensing.Ux.Properties;
 using Velnonor.Licensing.Ux.ViewModels;
 using Velnonor.Licensing.Ux.Views;
 using Newtonsoft.Json;
+using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.ApiModels;
 
 namespace Velnonor.Licensing.Ux.Infrastructure
 {
@@ -111,7 +115,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             var ct = cts?.Token;
             if (ct != null && ct.Value.IsCancellationRequested)
             {
-                progressState?.Report(new ProgressState(100, Resources.Update_LicenseUpdateCancelled));
+                progressState?.Report(new ProgressState(100, Resources.Update_LicenseUpdateCancelled, ProgressMessageType.Info, false));
                 return false;
             }
 
@@ -123,13 +127,13 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             // shown at 50 and then 100.
             if (productsToCheck.Count() == 0)
             {
-                progressState?.Report(new ProgressState(50, Resources.Update_CheckingForUpdatesForExistingLicenses));
+                progressState?.Report(new ProgressState(50, Resources.Update_CheckingForUpdatesForExistingLicenses, ProgressMessageType.Info, false));
                 if (await TryLicenseUpdate(new List<LicenseFeature> { _trialRange }, null, 1, 1))
                 {
                     updatesResult = true;
                 }
 
-                progressState?.Report(new ProgressState(100, Resources.Update_CheckingForUpdatesForExistingLicenses));
+                progressState?.Report(new ProgressState(100, Resources.Update_CheckingForUpdatesForExistingLicenses, ProgressMessageType.Info, false));
             }
             else
             {
@@ -145,13 +149,13 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                     }
 
                     progressState?.Report(new ProgressState(currentStep * steps,
-                        Resources.Update_CheckingForUpdatesForExistingLicenses));
+                        Resources.Update_CheckingForUpdatesForExistingLicenses, ProgressMessageType.Info, false));
 
                     // Cancellation is seen only between products; the product already in progress
                     // is allowed to finish.
                     if (ct != null && ct.Value.IsCancellationRequested)
                     {
-                        progressState?.Report(new ProgressState(100, Resources.Update_LicenseUpdateCancelled));
+                        progressState?.Report(new ProgressState(100, Resources.Update_LicenseUpdateCancelled, ProgressMessageType.Info, false));
 
                         // Returns what was found so far, so a cancelled run can still report true.
                         return updatesResult;
@@ -163,11 +167,11 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
             if (updatesResult)
             {
-                progressState?.Report(new ProgressState(100, Resources.Update_CompletedSuccessfully));
+                progressState?.Report(new ProgressState(100, Resources.Update_CompletedSuccessfully, ProgressMessageType.Info, false));
             }
             else
             {
-                progressState?.Report(new ProgressState(100, Resources.Update_NoUpdates));
+                progressState?.Report(new ProgressState(100, Resources.Update_NoUpdates, ProgressMessageType.Info, false));
             }
 
             return updatesResult;
@@ -232,7 +236,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                     // Maps internal progress into this product's slice: 33 + (66 * 33) / 100 = 54.
                     progressState?.Report(new ProgressState(
                         externalStartingProgress + (internalCurrentProgress * steps) / 100,
-                        Resources.Update_CheckingForUpdatesForExistingLicenses));
+                        Resources.Update_CheckingForUpdatesForExistingLicenses, ProgressMessageType.Info, false));
 
                     // Stops at the first release that applies an update, so later releases in the
                     // order are never tried.
@@ -340,7 +344,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                     // Allows up to five minutes, and the calling thread is blocked on .Result the
                     // whole time.
                     client.Timeout = TimeSpan.FromMinutes(5);
-                    var response = client.GetAsync(UrlManagerHelper.GetURL("Licensing_Product_Releases")).Result;
+                    var response = client.GetAsync(UrlManagerHelper.GetUrl("Licensing_Product_Releases")).Result;
                     response.EnsureSuccessStatusCode();
                     var responseContent = response.Content.ReadAsStringAsync();
                     return JsonConvert.DeserializeObject<List<ProductReleaseGetDto>>(responseContent.Result);
@@ -410,13 +414,13 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             var hostkeys = featureInfo.Hosts.SelectMany(x => x.HostKeys);
             foreach (var hostkey in hostkeys)
             {
-                string c2VContent = _licenseManager.GetHostData(hostkey.Id, hostkey.Type);
+                string c2VContent = _licenseManager.GetHostData(hostkey.Id, hostkey.Type, true);
                 // Keys that return no host data are skipped without any progress report or result
                 // entry.
                 if (!string.IsNullOrEmpty(c2VContent))
                 {
                     progressState?.Report(new ProgressState(currentStep * steps,
-                        string.Format(Resources.Update_CheckingForUpdatesForItem, hostkey.Id)));
+                        string.Format(Resources.Update_CheckingForUpdatesForItem, hostkey.Id), ProgressMessageType.Info, false));
 
                     // The sleeps keep each message on screen long enough to read, and they block
                     // the worker thread.
@@ -434,7 +438,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                         var message = Resources.General_UpdateFailed + "\r\n" + tempMessage;
 
                         progressState?.Report(new ProgressState(currentStep * steps, message,
-                            ProgressMessageType.Error));
+                            ProgressMessageType.Error, false));
 
                         System.Threading.Thread.Sleep(1000);
 
@@ -442,7 +446,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                     }
                     else if (result.DataToApply.Length == 0)
                     {
-                        progressState?.Report(new ProgressState(currentStep * steps, Resources.Update_NoUpdates));
+                        progressState?.Report(new ProgressState(currentStep * steps, Resources.Update_NoUpdates, ProgressMessageType.Info, false));
                         System.Threading.Thread.Sleep(1000);
 
                         currentStep++;
@@ -455,7 +459,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
                             progressState?.Report(new ProgressState(currentStep * steps,
                                 string.Format(Resources.General_ApplyingUpdates, i + 1,
-                                    result.DataToApply.Length)));
+                                    result.DataToApply.Length), ProgressMessageType.Info, false));
 
                             var applyResult = ApplyV2CContent(dataToApply);
                             if (!applyResult.Success)
@@ -463,12 +467,12 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                                 // A failed apply reports 100 but does not stop the loop, so the
                                 // remaining updates are still applied.
                                 progressState?.Report(new ProgressState(100, Resources.General_UpdateFailed,
-                                    ProgressMessageType.Error));
+                                    ProgressMessageType.Error, false));
                             }
                             else
                             {
                                 progressState?.Report(new ProgressState(currentStep * steps,
-                                    Resources.General_UpdateSuccessful));
+                                    Resources.General_UpdateSuccessful, ProgressMessageType.Info, false));
                             }
 
                             System.Threading.Thread.Sleep(1000);
@@ -491,7 +495,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             var ct = cts?.Token;
             if (ct != null && ct.Value.IsCancellationRequested)
             {
-                progressState?.Report(new ProgressState(100, Resources.Update_LicenseUpdateCancelled));
+                progressState?.Report(new ProgressState(100, Resources.Update_LicenseUpdateCancelled, ProgressMessageType.Info, false));
                 return false;
             }
 
@@ -499,7 +503,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
             if (haspIDs.Count() == 0)
             {
-                progressState?.Report(new ProgressState(100, Resources.Update_CheckingForUpdatesForSelectedItems));
+                progressState?.Report(new ProgressState(100, Resources.Update_CheckingForUpdatesForSelectedItems, ProgressMessageType.Info, false));
             }
             else
             {
@@ -516,18 +520,18 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                 // Cancellation is only checked after all keys have been processed.
                 if (ct != null && ct.Value.IsCancellationRequested)
                 {
-                    progressState?.Report(new ProgressState(100, Resources.Update_LicenseUpdateCancelled));
+                    progressState?.Report(new ProgressState(100, Resources.Update_LicenseUpdateCancelled, ProgressMessageType.Info, false));
                     return updatesResult;
                 }
             }
 
             if (updatesResult)
             {
-                progressState?.Report(new ProgressState(100, Resources.Update_CompletedSuccessfully));
+                progressState?.Report(new ProgressState(100, Resources.Update_CompletedSuccessfully, ProgressMessageType.Info, false));
             }
             else
             {
-                progressState?.Report(new ProgressState(100, Resources.Update_NoUpdates));
+                progressState?.Report(new ProgressState(100, Resources.Update_NoUpdates, ProgressMessageType.Info, false));
             }
 
             return updatesResult;

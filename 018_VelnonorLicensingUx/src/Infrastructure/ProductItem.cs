@@ -4,7 +4,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 {
     public class ProductItem
     {
-        public string EmsId { get; set; }
+        public int EmsId { get; set; }
 
         public string ProductName { get; set; }
 

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using Velnonor.Licensing.Models;
 
 namespace Velnonor.Licensing.Ux.Infrastructure
 {
@@ -79,7 +80,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                             // taken from the product.
                             productExists.LoggedIn = GetLogInState(hostKey, licenseProduct, loggedInProducts, managerLoggedInProducts, productExists.EmsId);
 
-                            productExists.LicenseType = ExtensionMethods.FeaturesExtensionMethods.IsTrialFeaturesList(product.Features)
+                            productExists.LicenseType = Sentinel.Infrastructure.FeaturesExtensionMethods.IsTrialFeaturesList(product.Features)
                                 ? LicenseType.Trial.ToString()
                                 : GetFormattedLicenseType(featureForType);
 
@@ -216,8 +217,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
         private bool LicenseFeatureContainsHaspFeature(LicenseFeature licenseFeature, XmlFeature xmlFeature)
         {
-            // Throws FormatException if a feature id from the feature info is not numeric.
-            int xmlFeatureIdValue = int.Parse(xmlFeature.Id);
+            int xmlFeatureIdValue = xmlFeature.Id;
             // MinId and MaxId both zero means an exact id match; otherwise the inclusive range
             // [MinId, MaxId] applies.
             if (licenseFeature.MinId == 0 && licenseFeature.MaxId == 0)
@@ -248,14 +248,14 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
             foreach (var feature in product.Features)
             {
-                if (!validFeatures.Contains(int.Parse(feature.Id)))
+                if (!validFeatures.Contains(feature.Id))
                 {
                     continue;
                 }
 
                 // The trial and expiration branches exclude each other through
                 // IsTrialFeaturesList, so only one of the two flags can be set.
-                if (ExtensionMethods.FeaturesExtensionMethods.IsTrialFeaturesList(product.Features) &&
+                if (Sentinel.Infrastructure.FeaturesExtensionMethods.IsTrialFeaturesList(product.Features) &&
                     (feature.LicenseType.ToLower() == "trial" || feature.LicenseType.ToLower() == "expiration"))
                 {
                     isTrialLicenseType = true;
@@ -263,7 +263,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                 }
 
                 if ((feature.LicenseType.ToLower() == "temporary" || feature.LicenseType.ToLower() == "expiration" || feature.LicenseType.ToLower() == "trial")
-                    && !ExtensionMethods.FeaturesExtensionMethods.IsTrialFeaturesList(product.Features))
+                    && !Sentinel.Infrastructure.FeaturesExtensionMethods.IsTrialFeaturesList(product.Features))
                 {
                     isExpirationLicenseType = true;
                     xmlFeatureForExpiration = feature;
@@ -340,7 +340,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
         private static bool GetLogInState(XmlHostKey hostKey, LicenseProduct licenseProduct,
             List<LoginLicenseResult> loggedInProducts, IEnumerable<Tuple<LicenseProduct, HostInfo>> managerLoggedInProducts,
-            string productEmsId)
+            int productEmsId)
         {
             // Results from this client's own logins take precedence; the manager list is checked
             // only when there are none.
@@ -457,10 +457,9 @@ namespace Velnonor.Licensing.Ux.Infrastructure
         private IEnumerable<XmlFeature> GetValidXmlFeatures(XmlProduct product, LicenseProduct licenseProduct)
         {
             var validFeatures = new List<XmlFeature>();
-            // Sorts ids as strings, so "10" comes before "9".
             foreach (var xmlFeature in product.Features.OrderBy(x => x.Id))
             {
-                int featureIdValue = int.Parse(xmlFeature.Id);
+                int featureIdValue = xmlFeature.Id;
 
                 // A feature is valid when its id falls in a license range or equals the exact id;
                 // MinId = MaxId = 0 only matches id 0 through the range test.

@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.Infrastructure
 {

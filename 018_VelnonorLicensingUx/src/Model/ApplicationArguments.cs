@@ -1,4 +1,5 @@
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Models;
 
 namespace Velnonor.Licensing.Ux.Model
 {

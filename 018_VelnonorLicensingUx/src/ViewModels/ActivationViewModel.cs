@@ -6,6 +6,8 @@ using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Ux.Helpers;
 using Velnonor.Licensing.Ux.Infrastructure;
 using Velnonor.Licensing.Ux.Properties;
+using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.ViewModels
 {

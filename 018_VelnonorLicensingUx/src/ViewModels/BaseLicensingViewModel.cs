@@ -1,3 +1,4 @@
+using Velnonor.Licensing.Core.Helpers;
 using Velnonor.Licensing.Ux.Helpers;
 using Velnonor.Licensing.Ux.Properties;
 using Velnonor.Licensing.Core;
@@ -19,8 +20,8 @@ namespace Velnonor.Licensing.Ux.ViewModels
             _applicationCode = applicationCode;
             _currentCultureName = currentCultureName;
 
-            _trialUrl = UrlManagerHelper.GetTrialURL(_applicationCode, _currentCultureName);
-            _trialExtensionUrl = UrlManagerHelper.GetTrialExtensionURL(_applicationCode, _currentCultureName);
+            _trialUrl = UrlManagerHelper.GetTrialUrl(_applicationCode, _currentCultureName);
+            _trialExtensionUrl = UrlManagerHelper.GetTrialExtensionUrl(_applicationCode, _currentCultureName);
         }
 
         public string TextExpirationNote { get; protected set; }

@@ -5,15 +5,16 @@ using Velnonor.Licensing.Core;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.ViewModels
 {
     public class KeyTransferViewModel : IDisposable
     {
-        private Velnonor.Licensing.Core.ILicenseManager _licenseManager;
+        private ILicenseManager _licenseManager;
         private bool _disposed;
 
-        public KeyTransferViewModel(Velnonor.Licensing.Core.ILicenseManager licenseManager)
+        public KeyTransferViewModel(ILicenseManager licenseManager)
         {
             _licenseManager = licenseManager;
 

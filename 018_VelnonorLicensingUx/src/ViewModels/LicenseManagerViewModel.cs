@@ -11,6 +11,8 @@ using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Ux.Infrastructure;
 using Velnonor.Licensing.Ux.Views;
 using Microsoft.Win32;
+using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.ViewModels
 {
@@ -112,7 +114,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
         {
             if(!string.IsNullOrEmpty(_trialUrl))
             {
-                Process.Start(_trialUrl);
+                Process.Start(new ProcessStartInfo(_trialUrl) { UseShellExecute = true });
             }
         }
 
@@ -120,7 +122,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
         {
             if (!string.IsNullOrEmpty(_trialExtensionUrl))
             {
-                Process.Start(_trialExtensionUrl);
+                Process.Start(new ProcessStartInfo(_trialExtensionUrl) { UseShellExecute = true });
             }
         }
 
@@ -311,9 +313,9 @@ namespace Velnonor.Licensing.Ux.ViewModels
                 // gives B, A.
                 List<string> validIds = savedOrder
                     .Select(x => x.Trim())
-                    .Where(x => !String.IsNullOrEmpty(x) && products.Any(p => p.Id == x)).ToList();
+                    .Where(x => !String.IsNullOrEmpty(x) && products.Any(p => p.Id.ToString() == x)).ToList();
                 //new products are added to the end
-                validIds.AddRange(products.Select(x => x.Id));
+                validIds.AddRange(products.Select(x => x.Id.ToString()));
                 // Distinct keeps the first occurrence, so ids from the saved file keep their saved
                 // position and the full product list appended after them only adds ids not seen
                 // yet. Continuing the example: B, A, B, A, C becomes B, A, C, so a new product C
@@ -322,7 +324,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
 
                 // Every product id is in validIds after the append, so IndexOf never returns -1
                 // here and each product gets a definite position.
-                orderedProducts = products.OrderBy(x => validIds.IndexOf(x.Id)).ToList();
+                orderedProducts = products.OrderBy(x => validIds.IndexOf(x.Id.ToString())).ToList();
             }
             return orderedProducts;
         }
@@ -352,7 +354,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
             {
                 // One product Id per line, which is the format OrderProductsByUserOptions reads
                 // back with ReadAllLines and Trim.
-                builder.AppendLine(product.Id);
+                builder.AppendLine(product.Id.ToString());
             }
             return builder.ToString();
         }

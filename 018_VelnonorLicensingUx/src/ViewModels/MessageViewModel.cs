@@ -407,7 +407,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
                 "https://support.example/technical-support-hours");
             // Passing a URL to Process.Start opens it with the shell's default handler for the
             // scheme, normally the browser.
-            Process.Start(url.ToString());
+            Process.Start(new ProcessStartInfo(url.ToString()) { UseShellExecute = true });
         }
 
         #endregion command handlers

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Ux.Infrastructure;
+using Velnonor.Licensing.Models;
 
 namespace Velnonor.Licensing.Ux.ViewModels
 {

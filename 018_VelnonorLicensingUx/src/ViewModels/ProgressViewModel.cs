@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
 using Velnonor.Licensing.Ux.Infrastructure;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.ViewModels
 {
@@ -74,7 +75,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
         {
             var url = new Uri(
                 "https://support.example/technical-support-hours");
-            Process.Start(url.ToString());
+            Process.Start(new ProcessStartInfo(url.ToString()) { UseShellExecute = true });
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Windows;
 using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Ux.Infrastructure;
+using Velnonor.Licensing.Models;
 
 namespace Velnonor.Licensing.Ux.ViewModels
 {

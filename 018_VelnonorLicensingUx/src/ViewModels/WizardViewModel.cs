@@ -11,11 +11,14 @@ using System.Windows;
 using System.Windows.Forms;
 using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Core.Model;
+using Velnonor.Licensing.Sentinel;
 using Velnonor.Licensing.Sentinel.Helpers;
 using Velnonor.Licensing.Ux.Helpers;
 using Velnonor.Licensing.Ux.Infrastructure;
 using Velnonor.Licensing.Ux.Properties;
 using Velnonor.Licensing.Ux.Views;
+using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.ViewModels
 {
@@ -169,7 +172,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
 
 			IsSearchingForNetworkLicenseIdle = false;
 
-			List<string> listOfServers = _licenseManager.GetServerAddresses();
+			List<string> listOfServers = _licenseManager.GetServerAddresses().Data;
 
 			// With no address entered nothing is searched and only the warning is shown.
 			if (LicenseServerAddress != null && !LicenseServerAddress.Equals(string.Empty))

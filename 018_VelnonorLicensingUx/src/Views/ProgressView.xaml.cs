@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Velnonor.Licensing.Ux.Infrastructure;
 using Velnonor.Licensing.Ux.ViewModels;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.Views
 {
@@ -36,7 +37,7 @@ namespace Velnonor.Licensing.Ux.Views
       viewModel.View = this;
 
       // Progress is created here on the UI thread, so reports are marshalled back to it.
-      await viewModel.TaskContext.ExecuteAction(new Progress<Infrastructure.ProgressState>(viewModel.ReportProgress));
+      await viewModel.TaskContext.ExecuteAction(new Progress<ProgressState>(viewModel.ReportProgress));
 
       // Closes only if the view model asked for it; otherwise the window stays open showing the
       // final state.

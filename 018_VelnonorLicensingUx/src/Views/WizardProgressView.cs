@@ -4,6 +4,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Velnonor.Licensing.Ux.Infrastructure;
 using Velnonor.Licensing.Ux.ViewModels;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.Views
 {
@@ -35,7 +36,7 @@ namespace Velnonor.Licensing.Ux.Views
 
       viewModel.View = this;
 
-      await viewModel.TaskContext.ExecuteAction(new Progress<Infrastructure.ProgressState>(viewModel.ReportProgress));
+      await viewModel.TaskContext.ExecuteAction(new Progress<ProgressState>(viewModel.ReportProgress));
 
       if (viewModel.IsCloseRequested)
       {

@@ -681,7 +681,7 @@ namespace Velnonor.Licensing.Ux.Views
     {
       // PurchaseLink goes to Process.Start, which hands the string to the shell, so the view model
       // must supply something the shell can open. A null or empty value makes Process.Start throw.
-      Process.Start(((WizardViewModel)DataContext).PurchaseLink);
+      Process.Start(new ProcessStartInfo(((WizardViewModel)DataContext).PurchaseLink) { UseShellExecute = true });
     }
     #endregion
 

@@ -19,7 +19,7 @@ namespace Velnonor.Licensing.Ux.Views.Controls
         //
         // Summary:
         //     Identifies the TileButton.Warning dependency property.
-        public static readonly DependencyProperty WarningProperty = DependencyProperty.Register("Warning", typeof(bool), typeof(TileButton), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty WarningProperty = DependencyProperty.Register("Warning", typeof(bool), typeof(TileButton), new UIPropertyMetadata(false));
         //
         // Summary:
         //     Identifies the TileButton.WarningText dependency property.
@@ -28,7 +28,7 @@ namespace Velnonor.Licensing.Ux.Views.Controls
         // Summary:
         //     Identifies the TileButton.WarningBackground dependency
         //     property.
-        public static readonly DependencyProperty WarningBackgroundProperty = DependencyProperty.Register("WarningBackground", typeof(Color), typeof(TileButton), new UIPropertyMetadata(null));
+        public static readonly DependencyProperty WarningBackgroundProperty = DependencyProperty.Register("WarningBackground", typeof(Color), typeof(TileButton), new UIPropertyMetadata(default(Color)));
         //
         // Summary:
         //     Identifies the TileButton.WarningForeground dependency property.

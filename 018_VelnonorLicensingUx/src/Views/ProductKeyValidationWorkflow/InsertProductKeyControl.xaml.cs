@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using Velnonor.Licensing.Core.Helpers;
 using Velnonor.Licensing.Ux.Helpers;
 using Velnonor.Licensing.Ux.Properties;
 using Velnonor.Licensing.Ux.ViewModels;
@@ -24,7 +25,7 @@ namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
 
             // The application name fills two placeholders, {0} and {1}, in the instruction
             // resource.
-            ProductKeyInstructions.Text = string.Format(Resources.LicensingWizard_ProductKeyInstructions, appName, appName);
+            ProductKeyInstructions.Text = string.Format(Properties.Resources.LicensingWizard_ProductKeyInstructions, appName, appName);
 
             ProductKey.TextChanged += OnProductKeyTextChanged;
             // Next stays disabled until the key box holds at least one character; the TextChanged

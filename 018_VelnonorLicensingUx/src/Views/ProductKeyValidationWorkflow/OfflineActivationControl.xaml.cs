@@ -21,7 +21,7 @@ namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
             // The DataContext must be a WizardViewModel by Loaded time, or this cast throws.
             var appName = ((WizardViewModel)DataContext).ApplicationName;
             
-            OfflineActivationInstructions.Text = string.Format(Resources.LicensingWizard_OfflineActivationInstructions, appName);
+            OfflineActivationInstructions.Text = string.Format(Properties.Resources.LicensingWizard_OfflineActivationInstructions, appName);
             
         }
 

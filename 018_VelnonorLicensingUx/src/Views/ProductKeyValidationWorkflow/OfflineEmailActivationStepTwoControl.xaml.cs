@@ -62,7 +62,7 @@ namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
             // Throws a NullReferenceException if DataContext is not a WizardViewModel. The subject
             // and body are appended as they stand, so an ampersand or question mark in those
             // resources would split the query string.
-            Process.Start("mailto:" + (DataContext as ViewModels.WizardViewModel).TrialActivationEmail + "?subject=" + Properties.Resources.LicensingWizard_EmailSubject + "&body=" + Properties.Resources.LicensingWizard_EmailBody);
+            Process.Start(new ProcessStartInfo("mailto:" + (DataContext as ViewModels.WizardViewModel).TrialActivationEmail + "?subject=" + Properties.Resources.LicensingWizard_EmailSubject + "&body=" + Properties.Resources.LicensingWizard_EmailBody) { UseShellExecute = true });
             // Marks the navigation handled so the Hyperlink does not also try to follow
             // NavigateUri, which holds the bare address rather than a mailto link.
             e.Handled = true;  

@@ -63,7 +63,7 @@ namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
         {
             // Throws a NullReferenceException if DataContext is not a WizardViewModel, and
             // Process.Start fails if WebPortalActivationLink is null or empty.
-            Process.Start((DataContext as ViewModels.WizardViewModel).WebPortalActivationLink);
+            Process.Start(new ProcessStartInfo((DataContext as ViewModels.WizardViewModel).WebPortalActivationLink) { UseShellExecute = true });
             // Marks the navigation handled so the Hyperlink does not try to navigate on its own
             // after the shell has opened the link.
             e.Handled = true;

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
+using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
 {
@@ -39,7 +40,7 @@ namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
             (DataContext as ViewModels.WizardViewModel).ProductActivationFailed += OnActivationFailed;
         }
 
-        private void ReportProgress(Infrastructure.ProgressState progressState)
+        private void ReportProgress(ProgressState progressState)
         {
         }
 

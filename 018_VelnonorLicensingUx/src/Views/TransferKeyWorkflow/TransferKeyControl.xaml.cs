@@ -23,7 +23,7 @@ namespace Velnonor.Licensing.Ux.Views.TransferKeyWorkflow
             ((WizardViewModel)DataContext).ProductActivated += OnNextButtonClick;
             var appName = ((WizardViewModel)DataContext).ApplicationName;
             // The instruction resource is formatted with the application name as argument {0}.
-            KeyIdTextBox.Text = String.Format(Resources.LicensingWizard_TransferKeyInstruction, appName);
+            KeyIdTextBox.Text = String.Format(Properties.Resources.LicensingWizard_TransferKeyInstruction, appName);
         }
 
         private void OnNextButtonClick(object sender, RoutedEventArgs e)

@@ -104,7 +104,7 @@ namespace Velnonor.Licensing.Ux.Views.TrialWorkflow
             NoConnectionToServerWarning.Visibility = Visibility.Hidden;
             TextExpirationInfo.Visibility = Visibility.Hidden;
             _iterations = 9;
-            RedirectionInfo.Text = string.Format(Resources.LicensingWizard_ExtensionRedirectionInfo, _iterations);
+            RedirectionInfo.Text = string.Format(Properties.Resources.LicensingWizard_ExtensionRedirectionInfo, _iterations);
         }
 
         /// <summary>
@@ -113,7 +113,7 @@ namespace Velnonor.Licensing.Ux.Views.TrialWorkflow
         /// </summary>
         private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            RedirectionInfo.Text = string.Format(Resources.LicensingWizard_ExtensionRedirectionInfo, "0");
+            RedirectionInfo.Text = string.Format(Properties.Resources.LicensingWizard_ExtensionRedirectionInfo, "0");
             // Nulling the timer makes repeated calls harmless, since the null-conditional Stop
             // skips a second stop.
             _dispatcherTimer?.Stop(); _dispatcherTimer = null;
@@ -123,7 +123,7 @@ namespace Velnonor.Licensing.Ux.Views.TrialWorkflow
                 if (!e.Cancelled)
                 {
                     string uri = ((WizardViewModel)DataContext).TrialExtensionRequestLink;
-                    if (!string.IsNullOrEmpty(uri)) Process.Start(uri);
+                    if (!string.IsNullOrEmpty(uri)) Process.Start(new ProcessStartInfo(uri) { UseShellExecute = true });
                 }
 
             }
@@ -148,7 +148,7 @@ namespace Velnonor.Licensing.Ux.Views.TrialWorkflow
                 worker_RunWorkerCompleted(null, new RunWorkerCompletedEventArgs(null, null, false));
                 return;
             }
-            RedirectionInfo.Text = string.Format(Resources.LicensingWizard_ExtensionRedirectionInfo, e.ProgressPercentage);
+            RedirectionInfo.Text = string.Format(Properties.Resources.LicensingWizard_ExtensionRedirectionInfo, e.ProgressPercentage);
         }
     }
 }

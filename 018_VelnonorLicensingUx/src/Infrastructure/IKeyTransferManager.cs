@@ -1,0 +1,9 @@
+using System;
+
+namespace Velnonor.Licensing.Ux.Infrastructure
+{
+    public interface IKeyTransferManager
+    {
+        void ShowKeyTransferManager(IntPtr parentHandle);
+    }
+}
