@@ -269,7 +269,7 @@ namespace Velnonor.Licensing.Server.Clients
                 return (licenseInformation.selectedProduct, null, licenseInformation.rememberLogin, licenseInformation.status);
             }
 
-            if (reply.Success && reply.SelectedLicenseProduct != null)
+            if (reply is { Success: true } && reply.SelectedLicenseProduct != null)
             {
                 licenseInformation.selectedProduct = _mapper.Map<SimpleLicenseProduct>(reply.SelectedLicenseProduct);
                 licenseInformation.rememberLogin = reply.RememberLogin;

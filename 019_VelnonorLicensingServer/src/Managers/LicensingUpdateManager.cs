@@ -57,7 +57,7 @@ public class LicensingUpdateManager: ILicensingUpdateManager
         {
             return Task.FromResult<IEnumerable<LicenseUpdateResultModel>>(results);
         }
-        var idsToUpdate = containerIds.ToList();
+        var idsToUpdate = containerIds.Distinct().ToList();
 
         var allUpdatesEvent = new ManualResetEvent(false);
         // Results are collected from the end event; ids that were not requested are ignored, and

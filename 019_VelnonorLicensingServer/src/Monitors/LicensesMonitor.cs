@@ -151,13 +151,19 @@ internal class LicensesMonitor : IHostedService
 
     /// <summary>
     /// The timer is stopped for the duration of Check so a slow check cannot overlap with the next
-    /// elapsed event; it is restarted only if clients remain connected.
+    /// elapsed event; it is restarted only if clients remain connected, also after a check that threw.
     /// </summary>
     private void CheckEvent(object sender, System.Timers.ElapsedEventArgs? e)
     {
         StopTimer();
-        Check();
-        StartTimer();
+        try
+        {
+            Check();
+        }
+        finally
+        {
+            StartTimer();
+        }
     }
 
     private void OnUpdateManagerLicenseQueued(object sender, string containerId)

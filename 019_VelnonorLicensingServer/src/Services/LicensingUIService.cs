@@ -117,7 +117,7 @@ namespace Velnonor.Licensing.Server.Services
             var reply = ExecuteOperation(() =>
             {
                 // Success is always true when GetC2V returns. Any failure shows up only as an
-                // exception, which gives a null reply.
+                // exception, which gives an empty reply.
                 var c2v = _readonlyLicenseManager.GetC2V(request.Key);
                 return new GetC2VContentReply
                 {
@@ -309,12 +309,12 @@ namespace Velnonor.Licensing.Server.Services
         }
 
         /// <summary>
-        /// Runs one handler body and turns any thrown exception into a logged error plus
-        /// default(T). Every reply type here is a class, so a failed operation yields a null reply
-        /// rather than a gRPC error status. The RpcException branch is listed before the general
-        /// one so that it is matched first; both branches log the same way.
+        /// Runs one handler body and turns any thrown exception into a logged error plus an
+        /// empty reply (every field at its default, so Success is false) rather than a gRPC error
+        /// status. The RpcException branch is listed before the general one so that it is matched
+        /// first; both branches log the same way.
         /// </summary>
-        private T ExecuteOperation<T>(Func<T> operation)
+        private T ExecuteOperation<T>(Func<T> operation) where T : new()
         {
             try
             {
@@ -330,7 +330,7 @@ namespace Velnonor.Licensing.Server.Services
             }
             // Reached only after an exception was caught and logged; a successful operation always
             // returns from inside the try.
-            return default;
+            return new T();
         }
 
         public override Task<AddServerAddressReply> AddServerAddress(AddServerAddressRequest request, ServerCallContext context)
@@ -474,7 +474,7 @@ namespace Velnonor.Licensing.Server.Services
                     Success = true
                 };
                 // Unlike GetConfiguration, this dereferences Data without a null check. A null
-                // Data throws here and the caller gets a null reply.
+                // Data throws here and the caller gets an empty reply.
                 reply.Servers.AddRange(result.Data.ServerAddresses);
                 return reply;
             });
@@ -552,7 +552,7 @@ namespace Velnonor.Licensing.Server.Services
                 };
 
                 // Data is dereferenced without a null check. Success is set to true before this
-                // line runs.
+                // line runs, but a throw here sends the empty reply instead.
                 reply.Hosts.AddRange(result.Data.AccessRestrictions);
 
                 return reply;

@@ -5,7 +5,10 @@ using Xunit;
 
 namespace Velnonor.Tests.Sentinel
 {
-    /// <summary>The local licence manager's configuration through the Admin API stand-in; each test puts back what it changed.</summary>
+    /// <summary>The local licence manager's configuration through the Admin API stand-in; each test puts back what it changed.
+    /// It runs in the service's collection, alone: the service changes the same configuration, and a busy thread pool
+    /// runs out the configuration manager's one-second request timeout.</summary>
+    [Collection(Velnonor.Tests.Server.ServiceCollection.Name)]
     public class ConfigurationManagerTests
     {
         private readonly SentinelConfigurationManager _manager = new SentinelConfigurationManager();

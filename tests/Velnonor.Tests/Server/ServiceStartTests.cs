@@ -49,7 +49,9 @@ namespace Velnonor.Tests.Server
             var client = new AppToServer.LicensingAppToServerAPI.LicensingAppToServerAPIClient(channel);
 
             var refused = Assert.Throws<RpcException>(() => client.ServerRunningState(new AppToServer.ServerRunningStateRequest()));
-            Assert.Equal(StatusCode.Unavailable, refused.StatusCode);
+            // TLS 1.3 refuses the certificate after the client's side of the handshake, so the refusal
+            // reaches the call either as a failed connection or as a broken request.
+            Assert.Contains(refused.StatusCode, new[] { StatusCode.Unavailable, StatusCode.Internal });
         }
     }
 }
