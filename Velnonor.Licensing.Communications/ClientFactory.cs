@@ -21,6 +21,11 @@ namespace Velnonor.Licensing.Communications
         private static readonly Lazy<GrpcChannel> Channel = new Lazy<GrpcChannel>(CreateChannel);
 
         /// <summary>
+        /// The channel that the clients share, for callers that make other clients of the service.
+        /// </summary>
+        public static GrpcChannel ServiceChannel => Channel.Value;
+
+        /// <summary>
         /// Client of the License Manager's API (AppToServer).
         /// </summary>
         public static LicensingAppToServerAPI.LicensingAppToServerAPIClient CreateUiClient()

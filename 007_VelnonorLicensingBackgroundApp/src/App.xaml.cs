@@ -11,12 +11,17 @@ using Velnonor.Licensing.Core.Extensions;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Core.Monitor;
+using Velnonor.Licensing.Core.Notifications;
 using Velnonor.Licensing.Core.RealtimeCache;
 using Velnonor.Licensing.ExperimentalFeatures;
+using Velnonor.Licensing.Persistence;
+using Velnonor.Licensing.Persistence.Repositories;
 using Velnonor.Licensing.Service.Library.Interfaces;
 using Velnonor.Licensing.UI.Helpers;
 using Velnonor.Licensing.UI.ViewModels;
+using Velnonor.Licensing.UI.ViewModels.Activation;
 using Velnonor.Licensing.UI.ViewModels.NetworkActivation;
+using Velnonor.Licensing.UI.ViewModels.Settings;
 using Velnonor.Licensing.UI.Views;
 using VELNONOR.Rx.Extensions;
 using VELNONOR.Rx.Extensions.Schedulers;
@@ -130,7 +135,7 @@ namespace Velnonor.Licensing.BackgroundApp
             {
                 GrpcChannelManager grpcChannelManager = new GrpcChannelManager();
                 var client = new Service.Library.Server.LicensingAPI.LicensingAPIClient(grpcChannelManager.Channel);
-                client.ShowManager(new Service.Library.Server.ShowManagerRequest() { Page = Service.Library.Common.AppPageEnum.Home });
+                client.ShowManager(new Service.Library.Server.ShowManagerRequest() { Page = Service.Library.Common.AppPageEnum.AppPageHomepage });
             }
 
             Process currentProcess = Process.GetCurrentProcess();
@@ -138,13 +143,13 @@ namespace Velnonor.Licensing.BackgroundApp
         }
 
         /// <summary>
-        /// Can be called from the tray icon, a toast or a gRPC call, and always lands on the home
+        /// Can be called from the tray icon, a toast or a gRPC call, and always lands on the licenses
         /// page first.
         /// </summary>
         public void ShowMainWindow()
         {
             var mediator = ServiceProvider.GetRequiredService<IMediator>();
-            mediator.Send(new NavigationRequest { Page = AppPage.HomePage });
+            mediator.Send(new NavigationRequest { Page = AppPage.Licenses });
 
             if (!MainWindow.IsVisible)
             {
@@ -254,6 +259,8 @@ namespace Velnonor.Licensing.BackgroundApp
 
             services.AddSingleton<IAppToServerFactory, AppToServerFactory>();
             services.AddSingleton<INotificationManager, NotificationManager>();
+            services.AddLicensingContext();
+            services.AddSingleton<IRepositoryFactory, RepositoryFactory>();
             services.AddSingleton<ISearchManager, SearchManager>();
             services.AddSingleton<ILicensingMonitor, LicensingMonitor>();
             services.AddSingleton<IMainThreadDispatcher, MainThreadDispatcher>();
@@ -261,6 +268,7 @@ namespace Velnonor.Licensing.BackgroundApp
             services.AddSingleton<GrpcChannelManager>();
             services.AddSingleton<WindowManager>();
             services.AddSingleton<AppManager>();
+            services.AddSingleton<INotificationPresenter>(x => x.GetRequiredService<AppManager>());
 
             services.AddSingleton<IExperimentalFeatureAPI>(x =>
             {
@@ -290,6 +298,8 @@ namespace Velnonor.Licensing.BackgroundApp
             services.AddTransient<SetupClientLicenseViewModel>();
             services.AddTransient<SetupHostLicenseViewModel>();
             services.AddTransient<OnlineActivationViewModel>();
+            services.AddTransient<ActivationViewModel>();
+            services.AddTransient<ManageLicenseSelectionViewModel>();
             services.AddTransient<MalfunctionViewModel>();
             services.AddTransient<ActivationSucceededViewModel>();
             services.AddTransient<ActivationProgressIndicatorViewModel>();
@@ -491,7 +501,7 @@ namespace Velnonor.Licensing.BackgroundApp
         }
 
         /// <summary>
-        /// The check waits for the cache to report Full, so expiry is judged on the complete
+        /// The check waits for the cache to report Initialized, so expiry is judged on the complete
         /// licence set. The subscription lives in _disposables until Dispose.
         /// </summary>
         private void ExpiringLicensesNotifications()
@@ -501,7 +511,7 @@ namespace Velnonor.Licensing.BackgroundApp
             var licensesCache = ServiceProvider.GetRequiredService<IRealTimeCache>();
             licensesCache.CacheState.Subscribe(state =>
             {
-                if (state == CacheState.Full)
+                if (state == CacheState.Initialized)
                 {
                     UpdateLicensesNotification(licensesCache, notificationManager);
                 }
@@ -527,7 +537,7 @@ namespace Velnonor.Licensing.BackgroundApp
                             if ((expirationDate - DateTime.Today).Days > 0 && (expirationDate - DateTime.Today).Days <= 30)
                             {
                                 var details = GetNotificationExpiredDetails(license, product.Id);
-                                notificationManager.CreateProductExpiration(NotificationType.ProductExpiredSoon, product.Name, expirationDate, product.Id, license.Id, details);
+                                notificationManager.CreateProductExpiration(NotificationType.ProductIsAboutToExpire, product.Name, expirationDate, product.Id, license.Id, details);
                             }
                             else if ((expirationDate - DateTime.Today).Days <= 0)
                             {
@@ -577,15 +587,15 @@ namespace Velnonor.Licensing.BackgroundApp
 
         /// <summary>
         /// A stopped driver sends the UI to the malfunction page. A running driver returns it to
-        /// the home page.
+        /// the licenses page.
         /// </summary>
         private void OnDriverStateChanged(object sender, DriverStatus e)
         {
             var notificationManager = ServiceProvider.GetRequiredService<INotificationManager>();
-            notificationManager.CreateDriverStatus(e.Alive, DateTime.Now);
+            notificationManager.CreateDriverStatus(e.Alive, DateTime.Now, null);
 
             var mediator = ServiceProvider.GetRequiredService<IMediator>();
-            mediator.Send(new NavigationRequest() { Page = e.Alive ? AppPage.HomePage : AppPage.MalfunctioningPage });
+            mediator.Send(new NavigationRequest() { Page = e.Alive ? AppPage.Licenses : AppPage.Malfunction });
         }
 
         private void OnContainerAdded(object sender, LicensingChangeArgs e)
@@ -601,7 +611,7 @@ namespace Velnonor.Licensing.BackgroundApp
             {
                 INotificationDetails details = GetLicenseAddedNotificationDetails(lic);
                 notificationManager.CreateLicense(NotificationType.LicenseAdded, lic.Id, DateTime.Now, details);
-                mediator.Send(new HighlightRequest { ElementToHighlight = lic.Id, HighlightMethod = HighlightMethod.Notification });
+                mediator.Send(new HighlightRequest { ElementToHighlight = lic.Id, HighlightMethod = HighlightMethod.Border });
             }
         }
 
@@ -638,7 +648,7 @@ namespace Velnonor.Licensing.BackgroundApp
             {
                 INotificationDetails details = GetLicenseChangedNotificationDetails(lic);
                 notificationManager.CreateLicense(NotificationType.LicenseUpdated, lic.Current.Id, DateTime.Now, details);
-                mediator.Send(new HighlightRequest { ElementToHighlight = lic.Current.Id, HighlightMethod = HighlightMethod.Notification });
+                mediator.Send(new HighlightRequest { ElementToHighlight = lic.Current.Id, HighlightMethod = HighlightMethod.Border });
             }
         }
 

@@ -23,13 +23,13 @@ namespace Velnonor.Licensing.BackgroundApp.Converters
             // An unknown message type keeps the initial None instead of failing.
             switch (apiObject.MessageType)
             {
-                case Service.Library.ServerToApp.ProgressMessageType.None:
+                case Service.Library.ServerToApp.ProgressMessageType.ProgressTypeNone:
                     type = ProgressMessageType.None;
                     break;
-                case Service.Library.ServerToApp.ProgressMessageType.Info:
+                case Service.Library.ServerToApp.ProgressMessageType.ProgressTypeInfo:
                     type = ProgressMessageType.Info;
                     break;
-                case Service.Library.ServerToApp.ProgressMessageType.Error:
+                case Service.Library.ServerToApp.ProgressMessageType.ProgressTypeError:
                     type = ProgressMessageType.Error;
                     break;
             }
@@ -41,18 +41,18 @@ namespace Velnonor.Licensing.BackgroundApp.Converters
         {
             switch (apiObject)
             {
-                case Service.Library.ServerToApp.MessageType.Success:
-                    return UI.ViewModels.MessageType.Success;
-                case Service.Library.ServerToApp.MessageType.None:
-                    return UI.ViewModels.MessageType.None;
-                case Service.Library.ServerToApp.MessageType.Info:
-                    return UI.ViewModels.MessageType.Info;
-                case Service.Library.ServerToApp.MessageType.Warning:
+                case Service.Library.ServerToApp.MessageType.MessageError:
+                    return UI.ViewModels.MessageType.Error;
+                case Service.Library.ServerToApp.MessageType.MessageQuestion:
+                    return UI.ViewModels.MessageType.Question;
+                case Service.Library.ServerToApp.MessageType.MessageInfo:
+                    return UI.ViewModels.MessageType.Information;
+                case Service.Library.ServerToApp.MessageType.MessageWarning:
                     return UI.ViewModels.MessageType.Warning;
-                // Unknown server message types fall back to None; only these four values are
-                // mapped.
+                // Unknown server message types fall back to Information; only these four values
+                // are mapped.
                 default:
-                    return UI.ViewModels.MessageType.None;
+                    return UI.ViewModels.MessageType.Information;
             }
         }
 
@@ -105,19 +105,19 @@ namespace Velnonor.Licensing.BackgroundApp.Converters
         {
             switch (item)
             {
-                case Service.Library.Common.UpdateResultEnum.UpdateStatusSuccess:
-                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateStatusSuccess;
-                case Service.Library.Common.UpdateResultEnum.UpdateStatusPartially:
-                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateStatusPartially;
-                case Service.Library.Common.UpdateResultEnum.UpdateStatusFailed:
-                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateStatusFailed;
-                case Service.Library.Common.UpdateResultEnum.ChecksumsMatching:
-                    return Core.Infrastructure.LicenseUpdateResultStatus.ChecksumsMatching;
-                case Service.Library.Common.UpdateResultEnum.NoLicenseUpdatesAvailable:
-                    return Core.Infrastructure.LicenseUpdateResultStatus.NoLicenseUpdatesAvailable;
+                case Service.Library.Common.UpdateResultEnum.UpdateApplied:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateApplied;
+                case Service.Library.Common.UpdateResultEnum.UpdateContainerNotSupported:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.NotSupported;
+                case Service.Library.Common.UpdateResultEnum.UpdateError:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.Error;
+                case Service.Library.Common.UpdateResultEnum.UpdateRemoteNotSupported:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.RemoteNotUpdatable;
+                case Service.Library.Common.UpdateResultEnum.UpdateNoUpdates:
+                    return Core.Infrastructure.LicenseUpdateResultStatus.NoUpdates;
                 default:
                     // Unknown update results are reported as failed.
-                    return Core.Infrastructure.LicenseUpdateResultStatus.UpdateStatusFailed;
+                    return Core.Infrastructure.LicenseUpdateResultStatus.Error;
             }
         }
 
@@ -125,15 +125,15 @@ namespace Velnonor.Licensing.BackgroundApp.Converters
         {
             switch (item)
             {
-                case LicenseUpdateStatusEnum.NoLicenseUpdatesAvailable:
-                    return Core.Infrastructure.LicenseUpdateStatus.NoLicenseUpdatesAvailable;
-                case LicenseUpdateStatusEnum.ChecksumsMatching:
-                    return Core.Infrastructure.LicenseUpdateStatus.ChecksumsMatching;
-                case LicenseUpdateStatusEnum.Updating:
+                case LicenseUpdateStatusEnum.LicenseStatusReady:
+                    return Core.Infrastructure.LicenseUpdateStatus.Ready;
+                case LicenseUpdateStatusEnum.LicenseStatusUpdateQueued:
+                    return Core.Infrastructure.LicenseUpdateStatus.Queued;
+                case LicenseUpdateStatusEnum.LicenseStatusUpdating:
                     return Core.Infrastructure.LicenseUpdateStatus.Updating;
                 default:
-                    // Unknown update statuses are reported as having no updates.
-                    return Core.Infrastructure.LicenseUpdateStatus.NoLicenseUpdatesAvailable;
+                    // Unknown update statuses are reported as ready.
+                    return Core.Infrastructure.LicenseUpdateStatus.Ready;
             }
         }
     }

@@ -1,4 +1,4 @@
-using Velnonor.Licensing.Core.Infrastructure;
+using Velnonor.Licensing.Core.Notifications;
 using System.Windows.Forms;
 
 namespace Velnonor.Licensing.BackgroundApp.Helpers
@@ -12,18 +12,15 @@ namespace Velnonor.Licensing.BackgroundApp.Helpers
         {
             switch (notificationType)
             {
-                case NotificationType.LicenseUpdate_5:
-                case NotificationType.ServiceConnectionEstablished:
-                case NotificationType.ServiceMaintenance:
-                case NotificationType.ShowCloseToExpiringDialog:
+                // The labels name the NotificationType members that stand for the kinds this
+                // helper was written for (licence update, service up, close to expiring, update
+                // failed); the kinds with no such member have no label.
+                case NotificationType.LicenseUpdated:
+                case NotificationType.DriverUp:
                     return ToolTipIcon.Info;
-                case NotificationType.Close_To_Expiring_Notification:
+                case NotificationType.ProductIsAboutToExpire:
                     return ToolTipIcon.Warning;
-                case NotificationType.LicenseUpdate_50:
-                case NotificationType.LicenseUpdate_75:
-                case NotificationType.LicenseUpdate_100:
-                    // The higher licence-update levels 50, 75 and 100 are shown as errors, while
-                    // level 5 is only informational.
+                case NotificationType.LicenseUpdateError:
                     return ToolTipIcon.Error;
                 default:
                     return ToolTipIcon.None;

@@ -88,14 +88,14 @@ namespace Velnonor.Licensing.BackgroundApp.Managers
             // The element added is the whole sequence of entries for the model, and removal passes
             // a freshly built sequence, so it only matches an existing item if SearchIndexElement
             // equality treats them as equal.
-            AllLicenses.Add(indexElements);
+            AllLicenses.AddRange(indexElements);
             ApplySort();
         }
 
         private void RemoveItem(LicenseModel model)
         {
             var indexElements = TransformToSearchIndexElement(model);
-            AllLicenses.Remove(indexElements);
+            AllLicenses.RemoveMany(indexElements);
             ApplySort();
         }
 
@@ -125,18 +125,18 @@ namespace Velnonor.Licensing.BackgroundApp.Managers
             return new SearchIndexElement
             {
                 Name = model.Id,
-                IndexType = IndexType.License,
+                IndexType = IndexType.Container,
                 Action = () =>
                 {
                     _mediator.Send(new NavigationRequest
                     {
-                        Page = AppPage.Dashboard
+                        Page = AppPage.Licenses
                     });
 
                     _mediator.Send(new HighlightRequest
                     {
                         ElementToHighlight = model.Id,
-                        HighlightMethod = HighlightMethod.Single,
+                        HighlightMethod = HighlightMethod.Border,
                         ScrollToElement = true
                     });
                 }
@@ -148,18 +148,18 @@ namespace Velnonor.Licensing.BackgroundApp.Managers
             return new SearchIndexElement
             {
                 Name = model.Name,
-                IndexType = IndexType.Feature,
+                IndexType = IndexType.Product,
                 Action = () =>
                 {
                     _mediator.Send(new NavigationRequest
                     {
-                        Page = AppPage.Dashboard
+                        Page = AppPage.Licenses
                     });
 
                     _mediator.Send(new HighlightRequest
                     {
                         ElementToHighlight = model.Name,
-                        HighlightMethod = HighlightMethod.Single,
+                        HighlightMethod = HighlightMethod.Border,
                         ScrollToElement = true
                     });
                 }

@@ -8,6 +8,7 @@ using System.Diagnostics;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Core.Monitor;
+using Velnonor.Licensing.Core.Notifications;
 using Velnonor.Licensing.Core.RealtimeCache;
 using Velnonor.Licensing.Core.Helpers;
 using Velnonor.Licensing.Service.Library.AppToServer;
@@ -26,16 +27,25 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
         private long _isCacheInitialized;
         private long _isLoadingCache;
         private long _numberOfTimesTriedToStartService;
+        private bool _isTryingToStartService;
         private readonly long _maxNumberOfTimesToTryToStartService = 5;
         private readonly LicensingAppToServerAPI.LicensingAppToServerAPIClient _appServerToClient;
         private readonly System.Timers.Timer _checkTimer;
 
         public DriverStatus Status => _status;
 
+        public ServiceStatus ServiceStatus => new ServiceStatus
+        {
+            DriverStatus = _status,
+            IsTryingToStartService = _isTryingToStartService,
+            NumberOfAttemptsToStartService = (int)Interlocked.Read(ref _numberOfTimesTriedToStartService)
+        };
+
         public EventHandler<LicensingChangeArgs> OnContainerAdded { set; get; }
         public EventHandler<LicensingChangeArgs> OnContainerRemoved { set; get; }
         public EventHandler<LicensingUpdateChangeArgs> OnContainerChanged { set; get; }
         public EventHandler<DriverStatus> OnDriverStateChanged { set; get; }
+        public EventHandler<ServiceStatus> OnServiceStateChanged { set; get; }
 
         public LicensingMonitor(
             INotificationManager notificationManager,
@@ -113,11 +123,19 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
             if (Interlocked.Read(ref _numberOfTimesTriedToStartService) >= _maxNumberOfTimesToTryToStartService) return;
 
             //Try to start the service
+            SetTryingToStartService(true);
             await Task.Factory.StartNew(StartLicenseServerServiceAsync);
             // Counted after the attempt, so the trace in StartLicenseServerServiceAsync shows 0
             // for the first attempt and 4 for the fifth. The read and the write are separate
             // steps, so this is not one atomic increment.
             Interlocked.Exchange(ref _numberOfTimesTriedToStartService, Interlocked.Read(ref _numberOfTimesTriedToStartService)+1);
+            SetTryingToStartService(false);
+        }
+
+        private void SetTryingToStartService(bool isTrying)
+        {
+            _isTryingToStartService = isTrying;
+            OnServiceStateChanged?.Invoke(this, ServiceStatus);
         }
 
         private void StartLicenseServerServiceAsync()
@@ -200,21 +218,21 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
 
             switch (request.UpdateResult)
             {
-                // Default raises no notification here; every other known result raises one stamped
+                // NoUpdates raises no notification here; every other known result raises one stamped
                 // with local time.
-                case LicenseUpdateResultStatus.Default:
+                case LicenseUpdateResultStatus.NoUpdates:
                     break; //Default scenario - Already handled in UI base module (Config descript warning)
-                case LicenseUpdateResultStatus.Updated:
-                    _notificationManager.CreateLicense(NotificationType.LicenseUpdated, request.LicenseId, DateTime.Now);
+                case LicenseUpdateResultStatus.UpdateApplied:
+                    _notificationManager.CreateLicense(NotificationType.LicenseUpdated, request.LicenseId, DateTime.Now, null);
                     break;
-                case LicenseUpdateResultStatus.UpdateLicenseRemoteNotUpdatable:
-                    _notificationManager.CreateLicenseRemoteNotUpdatableError(request.LicenseId, DateTime.Now);
+                case LicenseUpdateResultStatus.RemoteNotUpdatable:
+                    _notificationManager.CreateLicenseRemoteNotUpdatableError(request.LicenseId, DateTime.Now, null);
                     break;
-                case LicenseUpdateResultStatus.UpdateLicenseNotSupported:
-                    _notificationManager.CreateLicenseNotSupportedError(request.LicenseId, DateTime.Now);
+                case LicenseUpdateResultStatus.NotSupported:
+                    _notificationManager.CreateLicenseNotSupportedError(request.LicenseId, DateTime.Now, null);
                     break;
-                case LicenseUpdateResultStatus.UpdateFailed:
-                    _notificationManager.CreateLicenseUpdateError(request.LicenseId, DateTime.Now);
+                case LicenseUpdateResultStatus.Error:
+                    _notificationManager.CreateLicenseUpdateError(request.LicenseId, DateTime.Now, null);
                     break;
             }
         }
@@ -273,6 +291,7 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
                 Task.Factory.StartNew(async () => await LoadLicensesAsync(_appServerToClient));
             _status = state;
             OnDriverStateChanged?.Invoke(this, _status);
+            OnServiceStateChanged?.Invoke(this, ServiceStatus);
         }
 
         private async Task LoadLicensesAsync(LicensingAppToServerAPI.LicensingAppToServerAPIClient apiClient)

@@ -4,7 +4,6 @@ using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.Monitor;
 using Velnonor.Licensing.ExperimentalFeatures;
 using Velnonor.Licensing.Service.Library.Common;
-using Velnonor.Licensing.Service.Library.Grpc;
 using Velnonor.Licensing.Service.Library.ServerToApp;
 using Velnonor.Licensing.UI.ViewModels;
 using Velnonor.Licensing.UI.Views.Controls;
@@ -48,7 +47,7 @@ namespace Velnonor.Licensing.BackgroundApp.Services
                 var viewModel = new MessageViewModel(
                 request.Title,
                 request.Type.Convert(),
-                DialogMode.OK)
+                DialogMode.Ok)
                 {
                     Message = request.Message
                 };
@@ -110,23 +109,23 @@ namespace Velnonor.Licensing.BackgroundApp.Services
             var mediatorRequest = new NavigationRequest();
             switch (request.Page)
             {
-                case AppPageEnum.Home:
-                    mediatorRequest.Page = AppPage.Home;
+                case AppPageEnum.AppPageHomepage:
+                    mediatorRequest.Page = AppPage.Licenses;
                     break;
-                case AppPageEnum.Library:
-                    mediatorRequest.Page = AppPage.Library;
+                case AppPageEnum.AppPageLicenses:
+                    mediatorRequest.Page = AppPage.Licenses;
                     break;
-                case AppPageEnum.Settings:
-                    mediatorRequest.Page = AppPage.Settings;
+                case AppPageEnum.AppPageActivation:
+                    mediatorRequest.Page = AppPage.ActivateLicense;
                     break;
-                case AppPageEnum.Troubleshooting:
+                case AppPageEnum.AppPageTransfer:
                     // With the feature off, Page is left unset on the request, so the main window
                     // opens without a chosen page.
                     if ( ExperimentalFeatureAPI.Instance().GetIsActive(ExperimentalFeatures.ExperimentalFeatures.SoftwareUpdates) == true)
-                        mediatorRequest.Page = AppPage.Troubleshooting;
+                        mediatorRequest.Page = AppPage.TransferLicense;
                     break;
                 default:
-                    mediatorRequest.Page = AppPage.Home;
+                    mediatorRequest.Page = AppPage.Licenses;
                     break;
             }
 

@@ -15,6 +15,13 @@ namespace Velnonor.Licensing.Core.Monitor
         DriverStatus Status { get; }
 
         /// <summary>
+        /// The driver status with the monitor's attempts to start the service; raised with
+        /// OnServiceStateChanged whenever it changes.
+        /// </summary>
+        ServiceStatus ServiceStatus { get; }
+        EventHandler<ServiceStatus> OnServiceStateChanged { get; set; }
+
+        /// <summary>
         /// Settable handler properties rather than events, so any holder of the interface can
         /// replace a subscriber.
         /// </summary>

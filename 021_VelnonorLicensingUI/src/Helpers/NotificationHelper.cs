@@ -18,7 +18,7 @@ public static class NotificationHelper
     /// <summary>
     /// Copies every field one-to-one; the mediator is handed to the view model, not stored here.
     /// </summary>
-    public static NotificationViewModel ToViewModel(this Notification notification, Core.Mediator.IMediator mediator)
+    public static NotificationViewModel ToViewModel(this Notification notification, Core.Infrastructure.IMediator mediator)
     {
         return new NotificationViewModel(mediator)
         {
@@ -41,13 +41,13 @@ public static class NotificationHelper
 
         switch (notificationType)
         {
-            case NotificationType.Error:
+            case NotificationType.GenericError:
                 notificationText = Resources.Notifications_Error;
                 break;
             case NotificationType.ProductExpired:
                 notificationText = Resources.Notifications_ProductExpired;
                 break;
-            case NotificationType.ProductExpiresSoon:
+            case NotificationType.ProductIsAboutToExpire:
                 notificationText = Resources.Notifications_ProductIsAboutToExpire;
                 break;
             case NotificationType.LicenseAdded:
@@ -68,16 +68,16 @@ public static class NotificationHelper
             case NotificationType.DriverDown:
                 notificationText = Resources.Notifications_DriverDown;
                 break;
-            case NotificationType.LicenseNoUpdates:
+            case NotificationType.LicenseHasNoUpdates:
                 notificationText = Resources.Notifications_LicenseNoUpdates;
                 break;
-            case NotificationType.LicenseTransferredFailure:
+            case NotificationType.LicenseTransferFailure:
                 notificationText = Resources.Notifications_LicenseTransferredFailure;
                 break;
-            case NotificationType.RemoteIsNotUpdatable:
+            case NotificationType.RemoteNotUpdatable:
                 notificationText = Resources.Notifications_RemoteNotUpdatableMessage;
                 break;
-            case NotificationType.ContainerNotSupported:
+            case NotificationType.LicenseNotSupported:
                 notificationText = Resources.Notifications_ContainerNotSupportedMessage;
                 break;
             case NotificationType.LicenseUpdateError:
@@ -93,7 +93,7 @@ public static class NotificationHelper
         var placeHoldersData = new string[datesCount + 1];
         // Relies on the declaration order of NotificationType: every type whose value is at most
         // ProductExpiresSoon takes this path, so reordering the enum changes which types do.
-        if (notificationType <= NotificationType.ProductExpiresSoon)
+        if (notificationType <= NotificationType.ProductIsAboutToExpire)
         {
             for (var i = 0; i < datesCount; i++)
             {
@@ -148,7 +148,7 @@ public static class NotificationHelper
     /// </summary>
     public static bool IsWarning(this NotificationType type)
     {
-        return type is NotificationType.ProductExpiresSoon or NotificationType.LicenseNoUpdates;
+        return type is NotificationType.ProductIsAboutToExpire or NotificationType.LicenseHasNoUpdates;
     }
 
     /// <summary>
@@ -157,14 +157,14 @@ public static class NotificationHelper
     public static bool IsError(this NotificationType type)
     {
         return type is
-            NotificationType.Error or
+            NotificationType.GenericError or
             NotificationType.LicenseRemoved or
             NotificationType.ProductExpired or
-            NotificationType.LicenseTransferredFailure or
+            NotificationType.LicenseTransferFailure or
             NotificationType.DriverDown or
-            NotificationType.ContainerNotSupported or
+            NotificationType.LicenseNotSupported or
             NotificationType.LicenseUpdateError or
-            NotificationType.RemoteIsNotUpdatable;
+            NotificationType.RemoteNotUpdatable;
     }
 
     /// <summary>

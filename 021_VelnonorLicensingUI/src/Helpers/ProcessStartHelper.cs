@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using Velnonor.Licensing.Logging;
-using Serilog;
 
 namespace Velnonor.Licensing.UI.Helpers;
 

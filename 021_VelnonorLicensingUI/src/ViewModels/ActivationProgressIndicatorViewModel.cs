@@ -1,5 +1,6 @@
 namespace Velnonor.Licensing.UI.ViewModels
 {
+    using Velnonor.Licensing.Core.Infrastructure;
     using Velnonor.Licensing.Core.Mediator;
 
     /// <summary>

@@ -1,5 +1,6 @@
 namespace Velnonor.Licensing.UI.ViewModels
 {
+    using Velnonor.Licensing.Core.Infrastructure;
     using Velnonor.Licensing.Core.Mediator;
     using Velnonor.Licensing.Core.Mediator.Requests;
     using Velnonor.Licensing.UI.Commands;
@@ -25,7 +26,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         /// </summary>
         private void CloseButtonCommand()
         {
-            this._navigationMediator.Send(new NavigationRequest { Page = AppPage.Main });
+            this._navigationMediator.Send(new NavigationRequest { Page = AppPage.Licenses });
         }
     }
 }

@@ -1,3 +1,4 @@
+using Velnonor.Licensing.UI.Commands;
 using System;
 using System.IO;
 using System.Windows;

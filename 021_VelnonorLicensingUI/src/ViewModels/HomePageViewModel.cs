@@ -1,3 +1,4 @@
+using Velnonor.Licensing.UI.Commands;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.UI.Helpers;
 using Velnonor.Licensing.UI.Infrastructure;
@@ -33,7 +34,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         /// </summary>
         private void RequestTrial()
         {
-            ProcessStartHelper.OpenURL("https://trial.vendor.example/en/Products/Software/Software-Trial?psint=BuildIT+Construction&pint=BuildIT", Resources.LicensingWizard_OfflineActivation);
+            ProcessStartHelper.OpenURL("https://trial.vendor.example/en/Products/Software/Software-Trial?psint=BuildIT+Construction&pint=BuildIT");
         }
 
         /// <summary>
@@ -43,7 +44,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         {
             _navigationMediator.Send(new NavigationRequest()
             {
-                Page = AppPage.Dashboard
+                Page = AppPage.Licenses
             });
         }
 
@@ -54,7 +55,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         {
             _navigationMediator.Send(new NavigationRequest()
             {
-                Page = AppPage.Return
+                Page = AppPage.TransferLicense
             });
         }
 
@@ -65,7 +66,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         {
             _navigationMediator.Send(new NavigationRequest()
             {
-                Page = AppPage.Activate
+                Page = AppPage.ActivateLicense
             });
         }
 
@@ -76,7 +77,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         {
             _navigationMediator.Send(new NavigationRequest()
             {
-                Page = AppPage.NetworkSettings
+                Page = AppPage.NetworkConfiguration
             });
         }
     }

@@ -87,9 +87,8 @@ namespace Velnonor.Licensing.UI.ViewModels
             };
             dlg.DataContext = viewModel;
             dlg.Owner = Application.Current.MainWindow;
-            // Show does not block, so DialogResult is read at once and the transfer only runs if
-            // it is already Ok when this line returns.
-            dlg.Show();
+            // ShowDialog blocks until the user answers, so DialogResult holds the answer.
+            dlg.ShowDialog();
 
             if (viewModel.DialogResult == MessageResult.Ok)
             {

@@ -1,3 +1,4 @@
+using Velnonor.Licensing.Core.Monitor;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -83,7 +84,7 @@ namespace Velnonor.Licensing.UI.ViewModels
                 .AddToDisposables(_disposables);
 
             // This subscription is not added to _disposables and lives as long as the cache.
-            _realTimeCache.CacheState.Subscribe(state => { AreLicensesLoaded = state == CacheState.LoadedLic; });
+            _realTimeCache.CacheState.Subscribe(state => { AreLicensesLoaded = state == CacheState.Initialized; });
         }
 
         private static bool IsLicenseInViewModel(IEnumerable<SimpleLicenseProduct> simpleLicenseProducts, LicenseModel model)

@@ -65,7 +65,7 @@ public class LicenseProductViewModel
     {
         get
         {
-            return (Accessibility & LicenseFeatureAccessibility.RemoteDesktopSession) == LicenseFeatureAccessibility.RemoteDesktopSession;
+            return (Accessibility & LicenseFeatureAccessibility.RemoteDesktop) == LicenseFeatureAccessibility.RemoteDesktop;
         }
     }
 
@@ -150,7 +150,7 @@ public class LicenseProductViewModel
     {
         get
         {
-            return LicenseType == LicenseModelType.All || LicenseType == LicenseModelType.Date;
+            return LicenseType == LicenseModelType.TimePeriod || LicenseType == LicenseModelType.ExpirationDate;
         }
     }
 
@@ -173,7 +173,7 @@ public class LicenseProductViewModel
         {
             // Starts from All and intersects every feature's flags, so a capability counts only if
             // every feature has it; with no features the result is All.
-            LicenseFeatureAccessibility value = LicenseFeatureAccessibility.All;
+            LicenseFeatureAccessibility value = LicenseFeatureAccessibility.RemoteDesktop | LicenseFeatureAccessibility.Network | LicenseFeatureAccessibility.VirtualMachine;
 
             foreach (var x in Features.Select(x => x.Accessibility))
             {
@@ -189,7 +189,7 @@ public class LicenseProductViewModel
         get
         {
             if (Features == null || Features.Count == 0)
-                return LicenseModelType.None;
+                return LicenseModelType.Unknown;
 
             // Any disagreement between features yields None instead of picking one value.
             var firstValue = Features.First().LicenseType;
@@ -197,7 +197,7 @@ public class LicenseProductViewModel
             var consistentValue = Features.All(x => x.LicenseType == firstValue);
 
             if (consistentValue == false)
-                return LicenseModelType.None;
+                return LicenseModelType.Unknown;
 
             return firstValue;
         }

@@ -44,7 +44,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         {
             // A new license starts idle, so UpdateText is empty and IsIdle is true until
             // UpdateStatus is set.
-            _status = LicenseUpdateStatus.Idle;
+            _status = LicenseUpdateStatus.Ready;
 
             #region Commands
 
@@ -107,9 +107,9 @@ namespace Velnonor.Licensing.UI.ViewModels
         /// </summary>
         public bool IsTrial => Products.Any(p => p.IsTrial);
 
-        public bool IsIdle => _status == LicenseUpdateStatus.Idle;
+        public bool IsIdle => _status == LicenseUpdateStatus.Ready;
 
-        public bool IsUpdateQueued => _status == LicenseUpdateStatus.UpdateQueued;
+        public bool IsUpdateQueued => _status == LicenseUpdateStatus.Queued;
 
         public bool IsUpdating => _status == LicenseUpdateStatus.Updating;
 
@@ -121,7 +121,7 @@ namespace Velnonor.Licensing.UI.ViewModels
             {
                 return _status switch
                 {
-                    LicenseUpdateStatus.UpdateQueued => Resources.LicensesPage_LicenseUpdateQueued,
+                    LicenseUpdateStatus.Queued => Resources.LicensesPage_LicenseUpdateQueued,
                     LicenseUpdateStatus.Updating => Resources.LicensesPage_LicenseUpdating,
                     _ => string.Empty,
                 };
@@ -160,13 +160,13 @@ namespace Velnonor.Licensing.UI.ViewModels
                 // products give New, but one New and one Old give Old.
                 if (Products == null || Products.Count == 0)
                 {
-                    return LicenseModelType.Old;
+                    return LicenseModelType.Unknown;
                 }
 
                 var firstType = Products.First().LicenseType;
                 return Products.All(x => x.LicenseType == firstType)
                     ? firstType
-                    : LicenseModelType.Old;
+                    : LicenseModelType.Unknown;
             }
         }
 

@@ -1,3 +1,4 @@
+using Velnonor.Licensing.Core.Monitor;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -161,7 +162,7 @@ public class LicensesViewModel : BaseViewModel, IDisposable
             .AddToDisposables(_disposables);
 
         _cache.CacheState
-            .Subscribe(state => LoadedLicenses = state == CacheState.Connected)
+            .Subscribe(state => LoadedLicenses = state == CacheState.Initialized)
             .AddToDisposables(_disposables);
     }
 
@@ -361,7 +362,7 @@ public class LicensesViewModel : BaseViewModel, IDisposable
 
                 // Counts as success if at least one result was committed; otherwise the offline
                 // panel stays open.
-                if (results.Results.Any(x => x.Result == Service.Library.Common.UpdateResultEnum.Committed))
+                if (results.Results.Any(x => x.Result == Service.Library.Common.UpdateResultEnum.UpdateApplied))
                 {
                     CancelOfflineCommand.Execute(model);
                     model.IsOfflineActivationShown = false;
@@ -420,7 +421,7 @@ public class LicensesViewModel : BaseViewModel, IDisposable
                 _licenseFilter = licenseViewModel => licenseViewModel.LicenseType == LicenseModelType.Perpetual;
                 break;
             case LicenseFilter.ExpirationDate:
-                _licenseFilter = licenseViewModel => licenseViewModel.LicenseType == LicenseModelType.Date || licenseViewModel.LicenseType == LicenseModelType.All;
+                _licenseFilter = licenseViewModel => licenseViewModel.LicenseType == LicenseModelType.ExpirationDate || licenseViewModel.LicenseType == LicenseModelType.TimePeriod;
                 break;
             case LicenseFilter.Transfer:
                 _licenseFilter = licenseViewModel => licenseViewModel.IsRehostable;

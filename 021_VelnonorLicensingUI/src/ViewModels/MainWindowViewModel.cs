@@ -1,3 +1,5 @@
+using Velnonor.Licensing.Core.Monitor;
+using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.Mediator;
 using System;
 using System.Collections.Generic;
@@ -43,6 +45,26 @@ namespace Velnonor.Licensing.UI.ViewModels
         private readonly IMediator _mediator;
         private readonly IMainThreadDispatcher _mainThreadDispatcher;
         private bool _isLoadingPage;
+
+        /// <summary>
+        /// The pages in the order of the window's tabs: a tab index is a position in this list.
+        /// </summary>
+        private static readonly AppPage[] TabPages =
+        {
+            AppPage.Licenses, AppPage.ActivateLicense, AppPage.NetworkConfiguration, AppPage.TransferLicense,
+            AppPage.Malfunction, AppPage.ActivationSuccess, AppPage.ActivationProgress
+        };
+
+        #endregion
+
+        #region Events
+
+        public event EventHandler SettingsPanelOpened;
+        public event EventHandler SettingsPanelClosed;
+        public event EventHandler SettingsPanelToggle;
+        public event EventHandler NotificationsPanelOpened;
+        public event EventHandler NotificationsPanelClosed;
+        public event EventHandler NotificationsPanelToggle;
 
         #endregion
 
@@ -141,6 +163,7 @@ namespace Velnonor.Licensing.UI.ViewModels
             _mediator.RegisterHandler<RemoveUiNotificationsRequest>(OnRemoveUiNotificationsRequest);
             _mediator.RegisterHandler<AddNotificationRequest>(OnAddNotificationRequest);
             _mediator.RegisterHandler<OpenNotificationRequest>(OnOpenNotificationRequest);
+            _mediator.RegisterHandler<PanelRequest>(OnPanelRequest);
 
             #region Bind commands
 
@@ -190,6 +213,22 @@ namespace Velnonor.Licensing.UI.ViewModels
             }
         }
 
+        public bool IsSettingsPanelOpen { get; private set; }
+
+        /// <summary>
+        /// Called by the host when the settings panel opens or closes.
+        /// </summary>
+        public void UpdateSettingsPanelOpenStatus(bool isOpen)
+        {
+            IsSettingsPanelOpen = isOpen;
+            OnPropertyChanged(nameof(IsSettingsPanelOpen));
+        }
+
+        public void AddNotification(Notification notification)
+        {
+            OnAddNotificationRequest(new AddNotificationRequest { Notification = notification });
+        }
+
         public void ViewNotificationDetails(int notificationId)
         {
             var model = Notifications.FirstOrDefault(x => x.Id == notificationId);
@@ -203,8 +242,8 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         private void SwitchLicenseManagerView()
         {
-            // The tab index is cast straight to AppPage, so tab order must match the enum values.
-            _mediator.Send(new NavigationRequest { Page = (AppPage)SelectedTabIndex });
+            // The tab index is a position in TabPages, so tab order must match that list.
+            _mediator.Send(new NavigationRequest { Page = TabPages[SelectedTabIndex] });
         }
 
         private void RefreshNotificationsBindings()
@@ -289,10 +328,10 @@ namespace Velnonor.Licensing.UI.ViewModels
         private BaseViewModel GetViewModel(AppPage appPage) => appPage switch
         {
             AppPage.Licenses => _serviceProvider.GetRequiredService<LicensesViewModel>(),
-            AppPage.Activation => _serviceProvider.GetRequiredService<ActivationViewModel>(),
-            AppPage.Transfer => _serviceProvider.GetRequiredService<KeyTransferViewModel>(),
+            AppPage.ActivateLicense => _serviceProvider.GetRequiredService<ActivationViewModel>(),
+            AppPage.TransferLicense => _serviceProvider.GetRequiredService<KeyTransferViewModel>(),
             AppPage.Malfunction => _serviceProvider.GetRequiredService<MalfunctionViewModel>(),
-            AppPage.ActivationSucceeded => _serviceProvider.GetRequiredService<ActivationSucceededViewModel>(),
+            AppPage.ActivationSuccess => _serviceProvider.GetRequiredService<ActivationSucceededViewModel>(),
             AppPage.ActivationProgress => _serviceProvider.GetRequiredService<ActivationProgressIndicatorViewModel>(),
             AppPage.NetworkConfiguration => _serviceProvider.GetRequiredService<NetworkConfigurationViewModel>(),
             _ => null
@@ -301,10 +340,10 @@ namespace Velnonor.Licensing.UI.ViewModels
         private Page CreatePage(AppPage appPage, BaseViewModel viewModel) => appPage switch
         {
             AppPage.Licenses => Page.Create<Views.Controls.LicensesPage>(viewModel),
-            AppPage.Activation => Page.Create<ActivationView>(viewModel),
-            AppPage.Transfer => Page.Create<KeyTransferView>(viewModel),
+            AppPage.ActivateLicense => Page.Create<ActivationView>(viewModel),
+            AppPage.TransferLicense => Page.Create<KeyTransferView>(viewModel),
             AppPage.Malfunction => Page.Create<MalfunctionView>(viewModel),
-            AppPage.ActivationSucceeded => Page.Create<ActivationSucceededControl>(viewModel),
+            AppPage.ActivationSuccess => Page.Create<ActivationSucceededControl>(viewModel),
             AppPage.ActivationProgress => Page.Create<ActivationProgressIndicatorControl>(viewModel),
             AppPage.NetworkConfiguration => Page.Create<NetworkConfigurationView>(viewModel),
             _ => null
@@ -348,6 +387,18 @@ namespace Velnonor.Licensing.UI.ViewModels
         private void OnOpenNotificationRequest(OpenNotificationRequest request)
         {
             ViewNotificationDetails(request.NotificationId);
+        }
+
+        private void OnPanelRequest(PanelRequest request)
+        {
+            var settings = request.Panel == MainWindowPanels.Settings;
+            var handler = request.Operation switch
+            {
+                PanelOperation.Open => settings ? SettingsPanelOpened : NotificationsPanelOpened,
+                PanelOperation.Close => settings ? SettingsPanelClosed : NotificationsPanelClosed,
+                _ => settings ? SettingsPanelToggle : NotificationsPanelToggle
+            };
+            handler?.Invoke(this, EventArgs.Empty);
         }
 
         public void ExecuteHighlightRequest(HighlightRequest request)
@@ -499,7 +550,7 @@ namespace Velnonor.Licensing.UI.ViewModels
             // Throws if the page is not cached; callers check _pages first. Setting the tab index
             // afterwards is a no-op when it is unchanged.
             SelectedPage = _pages[page];
-            SelectedTabIndex = (int)page;
+            SelectedTabIndex = Array.IndexOf(TabPages, page);
         }
 
         #endregion

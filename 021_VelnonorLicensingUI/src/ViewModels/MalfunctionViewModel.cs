@@ -1,3 +1,4 @@
+using Velnonor.Licensing.Core.Monitor;
 using Velnonor.Licensing.InTouchUtilities;
 using Velnonor.Licensing.UI.Helpers;
 using Velnonor.Licensing.UI.Models;

@@ -57,7 +57,7 @@ public class NetworkConfigurationViewModel : BaseViewModel
 
     public bool HasError => _resultCode != ResultCodes.Success;
 
-    public bool HasPasswordError => _resultCode == ResultCodes.Network_AccPasswordRequired;
+    public bool HasPasswordError => _resultCode == ResultCodes.HaspPasswordRequired;
 
     /// <summary>
     /// A password-required code counts as an error but is shown apart from other errors.
@@ -273,7 +273,7 @@ public class NetworkConfigurationViewModel : BaseViewModel
         Servers.AddRange(reply.ServerAddresses.Select(x => x));
 
         // Only RestrictByAccessRestrictions counts as enabled; any other mode shows as disabled.
-        IsAccessFromRemoteClientsEnabled = reply.AccessFromRemoteClients == AccessRestrictionMode.RestrictByAccessRestrictions;
+        IsAccessFromRemoteClientsEnabled = reply.AccessFromRemoteClients == AccessRestrictionMode.Secure;
         IsAccessToRemoteServersEnabled = reply.AccessToRemoteServers;
 
         IsRefreshing = false;
@@ -316,7 +316,7 @@ public class NetworkConfigurationViewModel : BaseViewModel
 
         var request = new EnableAccessFromRemoteClientRequest
         {
-            Access = enabled ? AccessRestrictionMode.RestrictByAccessRestrictions : AccessRestrictionMode.AllowAllConnections
+            Access = enabled ? AccessRestrictionMode.Secure : AccessRestrictionMode.AnyOne
         };
 
         AppToServerClient.EnableAccessFromRemoteClient(request);

@@ -1,3 +1,4 @@
+using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.Mediator.Requests;
 using Velnonor.Licensing.Core.Mediator;
 using Velnonor.Licensing.UI.Commands;

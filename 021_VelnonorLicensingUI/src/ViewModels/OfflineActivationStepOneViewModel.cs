@@ -1,3 +1,4 @@
+using Velnonor.Licensing.UI.Commands;
 using System;
 using System.IO;
 using System.Windows;
@@ -44,7 +45,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         {
             _mediator.Send(new NavigationRequest()
             {
-                Page = AppPage.Activate
+                Page = AppPage.ActivateLicense
             });
         }
 
@@ -53,7 +54,7 @@ namespace Velnonor.Licensing.UI.ViewModels
         {
             _mediator.Send(new NavigationRequest()
             {
-                Page = AppPage.OfflineActivateStep2
+                Page = AppPage.OfflineActivationStep2
             });
         }
 
@@ -103,7 +104,7 @@ namespace Velnonor.Licensing.UI.ViewModels
                         Message = Resources.Activation_FailedToApply
                     };
                     dialog.DataContext = message;
-                    dialog.Owner = App.Current.MainWindow;
+                    dialog.Owner = System.Windows.Application.Current.MainWindow;
                     dialog.Show();
                 }
             }

@@ -1,3 +1,4 @@
+using Velnonor.Licensing.UI.Commands;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -170,12 +171,12 @@ namespace Velnonor.Licensing.UI.ViewModels
             var result = AppToServerClient.UpdateLicenceFromFile(new UpdateLicenceFromFileRequest { V2CContent = V2CContent });
 
             // Any single success moves the wizard to step four, regardless of the other results.
-            if (result.Results.Any(x => x.Result == Service.Library.Common.UpdateResultEnum.Success))
+            if (result.Results.Any(x => x.Result == Service.Library.Common.UpdateResultEnum.UpdateApplied))
             {
                 ResetFlags();
-                _mediator.Send(new NavigationRequest { Page = AppPage.OfflineActivationStepFour });
+                _mediator.Send(new NavigationRequest { Page = AppPage.ActivationSuccess });
             }
-            else if (result.Results.All(x => x.Result == Service.Library.Common.UpdateResultEnum.NoChanges))
+            else if (result.Results.All(x => x.Result == Service.Library.Common.UpdateResultEnum.UpdateNoUpdates))
             {
                 NoUpdatesApplied = true;
             }
@@ -264,12 +265,12 @@ namespace Velnonor.Licensing.UI.ViewModels
         private void BackButtonClicked()
         {
             ResetFlags();
-            _mediator.Send(new NavigationRequest { Page = AppPage.OfflineActivationStepTwo });
+            _mediator.Send(new NavigationRequest { Page = AppPage.OfflineActivationStep2 });
         }
 
         private void OnNavigate()
         {
-            ProcessStartHelper.OpenURL(Resources.OfflineActivation_WebPortal, Resources.LicensingWizard_OfflineActivation);
+            ProcessStartHelper.OpenURL(Resources.OfflineActivation_WebPortal);
         }
 
         #endregion

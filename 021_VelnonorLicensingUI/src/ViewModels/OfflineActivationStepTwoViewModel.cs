@@ -1,3 +1,4 @@
+using Velnonor.Licensing.UI.Commands;
 using System;
 using System.Diagnostics;
 using System.Windows;
@@ -45,12 +46,12 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         private void NextButtonClicked()
         {
-            _mediator.Send(new NavigationRequest { Page = AppPage.OfflineActivationStepThree });
+            _mediator.Send(new NavigationRequest { Page = AppPage.OfflineActivationStep3 });
         }
 
         private void BackButtonClicked()
         {
-            _mediator.Send(new NavigationRequest { Page = AppPage.OfflineActivationStepOne });
+            _mediator.Send(new NavigationRequest { Page = AppPage.OfflineActivationStep1 });
         }
 
         private void OnNavigate()

@@ -1,3 +1,4 @@
+using Velnonor.Licensing.UI.Commands;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;

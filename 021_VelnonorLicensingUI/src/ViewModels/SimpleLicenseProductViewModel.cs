@@ -76,7 +76,7 @@ public class SimpleLicenseProductViewModel
     /// <summary>
     /// True only while an update is starting or running; every other status counts as idle.
     /// </summary>
-    public bool IsUpdating => UpdateStatus is LicenseUpdateStatus.StartingUpdate or LicenseUpdateStatus.Updating;
+    public bool IsUpdating => UpdateStatus is LicenseUpdateStatus.Queued or LicenseUpdateStatus.Updating;
     public bool CanBeUpdated { get; }
 
     /// <summary>

@@ -11,5 +11,5 @@ public class TrialInfoViewModel
     /// Starting is allowed with no trial info at all, or with days left at zero or more while the
     /// trial is not logged in; the &amp;&amp; binds before the ||.
     /// </summary>
-    public bool CanStart => Trial == null || Trial.DaysLeft >= 0 && Trial.State != LicenseStateEnum.Loggedin;
+    public bool CanStart => Trial == null || Trial.DaysLeft >= 0 && Trial.State != LicenseStateEnum.LicenseStateStarted;
 }

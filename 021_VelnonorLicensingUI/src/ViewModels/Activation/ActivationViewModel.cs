@@ -1,3 +1,4 @@
+using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Communications;
 using Velnonor.Licensing.Core.Mediator;
 using Velnonor.Licensing.Service.Library.AppToServer;
@@ -279,14 +280,14 @@ public class OfflineActivationViewModel : BaseViewModel
         var response = this.AppToServerClient.UpdateLicenceFromFile(new UpdateLicenceFromFileRequest() { V2CContent = V2CContent });
 
         // One normal result is enough to count as success, even if other results failed.
-        if(response.Results.Any(x=>x.Result == Service.Library.Common.UpdateResultEnum.Normal))
+        if(response.Results.Any(x=>x.Result == Service.Library.Common.UpdateResultEnum.UpdateApplied))
         {
             ResetFlags();
 
             //Display licensing screen
-            _navigationMediator.Send(new NavigationRequest { Page = AppPage.ConfigureLicensing });
+            _navigationMediator.Send(new NavigationRequest { Page = AppPage.Licenses });
         }
-        else if(response.Results.All(x=> x.Result == Service.Library.Common.UpdateResultEnum.NullUpdate)) 
+        else if(response.Results.All(x=> x.Result == Service.Library.Common.UpdateResultEnum.UpdateNoUpdates)) 
         {
             NoUpdatesApplied = true; 
         }

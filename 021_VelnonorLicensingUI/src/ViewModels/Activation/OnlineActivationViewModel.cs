@@ -1,3 +1,4 @@
+using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Communications;
 using Velnonor.Licensing.Core.Mediator;
 using Velnonor.Licensing.Core.Mediator.Requests;
@@ -158,7 +159,7 @@ public class OnlineActivationViewModel : BaseViewModel
                 // Clearing the key runs ProductKeyChanged again, disabling the button before
                 // navigation.
                 ProductKey = string.Empty;
-                _navigationMediator.Send(new NavigationRequest { Page = AppPage.ConfigureLicensing });
+                _navigationMediator.Send(new NavigationRequest { Page = AppPage.Licenses });
             }
             else
             {

@@ -1,3 +1,4 @@
+using Velnonor.Licensing.UI.Commands;
 using Velnonor.Licensing.Core.Infrastructure;
 
 using Velnonor.Licensing.Service.Library.AppToServer;
@@ -195,7 +196,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
             // notified here.
             OnPropertyChanged(nameof(LicenseServerAddress));
             OnPropertyChanged(nameof(LicenseServerAddressNonEmpty));
-            _mediator.Send(new NavigationRequest() { Page = AppPage.MainPage });
+            _mediator.Send(new NavigationRequest() { Page = AppPage.HomePage });
         }
         private async Task RemoveSelected()
         {
@@ -274,7 +275,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
         // Opens the ACC page for seamless licensing
         private void OpenACC()
         {
-            Velnonor.Licensing.UI.Helpers.ProcessStartHelper.OpenURL("http://localhost:1947/_int_/config_to.html", Resources.LicensingWizard_SetupClientLicenseSetup);
+            Velnonor.Licensing.UI.Helpers.ProcessStartHelper.OpenURL("http://localhost:1947/_int_/config_to.html");
         }
         // The command to refresh the client information
         // Example: the password might have changed therefore some information might have to be acquired from the host.

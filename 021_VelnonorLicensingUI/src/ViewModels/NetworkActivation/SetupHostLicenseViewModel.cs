@@ -1,3 +1,4 @@
+using Velnonor.Licensing.UI.Commands;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Service.Library.AppToServer;
 using Velnonor.Licensing.Service.Library.Interfaces;
@@ -133,7 +134,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
         private void EnableAccesFromRemoteClientCommand(bool enabled)
         {
             // A bool maps onto only these two modes.
-            AccessRestrictionMode accessRestrictionMode = enabled ? AccessRestrictionMode.Enabled : AccessRestrictionMode.Disabled;
+            AccessRestrictionMode accessRestrictionMode = enabled ? AccessRestrictionMode.AnyOne : AccessRestrictionMode.NoOne;
             EnableAccessFromRemoteClientRequest requestAccess = new EnableAccessFromRemoteClientRequest()
             {
                 Access = accessRestrictionMode
@@ -196,21 +197,21 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
         // Opens the ACC configuration page for seamless configuration
         private void OpenACC()
         {
-            ProcessStartHelper.OpenURL("http://localhost:1947/_int_/config_from.html", Resources.LicensingWizard_HostMachineSetup);
+            ProcessStartHelper.OpenURL("http://localhost:1947/_int_/config_from.html");
         }
         private void BackButtonClicked()
         {
             AccessRestrictionAddress = "";
             // The setter notifies only the enabled flag, so the cleared text is notified here.
             OnPropertyChanged(nameof(AccessRestrictionAddress));
-            _mediator.Send(new NavigationRequest() { Page = AppPage.MainPage });
+            _mediator.Send(new NavigationRequest() { Page = AppPage.HomePage });
         }
         private bool IsEnableAccesFromRemoteClient()
         {
             IsAccessFromRemoteClientEnabledRequest requestAccess = new IsAccessFromRemoteClientEnabledRequest();
             IsAccessFromRemoteClientEnabledReply replyAccess = AppToServerClient.IsAccessFromRemoteClientEnabled(requestAccess);
             // Any mode other than Enabled reads as off.
-            return replyAccess.Access == AccessRestrictionMode.Enabled;
+            return replyAccess.Access == AccessRestrictionMode.AnyOne;
         }
         private async Task AddAllowHostAsync()
         {

@@ -10,9 +10,9 @@ using Velnonor.Licensing.Persistence.Repositories;
 using Velnonor.Licensing.UI.Commands;
 using VELNONOR.Rx.Extensions.Schedulers;
 using DynamicData.Binding;
-using VELNONOR.Presentation.ViewModel;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.UI.Helpers;
+using Velnonor.Licensing.UI.Models;
 using LibraryDynamicData = DynamicData;
 
 namespace Velnonor.Licensing.UI.ViewModels.Settings;
@@ -59,7 +59,7 @@ public class ManageLicenseSelectionViewModel : BaseViewModel
         
         // Not marshalled to the dispatcher, so the property change may be raised on the cache's
         // thread.
-        _realTimeCache.CacheState.Subscribe(state => { AreLicensesLoaded = (state == CacheState.Loaded); });
+        _realTimeCache.CacheState.Subscribe(state => { AreLicensesLoaded = (state == CacheState.Initialized); });
     }
 
     /// <summary>
@@ -125,7 +125,7 @@ public class ManageLicenseSelectionViewModel : BaseViewModel
             result.AddRange(query.LoginAnyProductQuery.Select(p => p.Name));
         }
 
-        var longestCommonText = result.GetLongestCommonText();
+        var longestCommonText = TextHelper.GetLongestCommonText(result);
         if(longestCommonText != null)
         {
             return [longestCommonText];
