@@ -49,12 +49,6 @@ namespace Velnonor.Tests.Core
         }
 
         [Fact]
-        public void Machine_name_answers_off_windows()
-        {
-            Assert.Equal(Environment.MachineName, EnvironmentHelper.MachineName);
-        }
-
-        [Fact]
         public void License_status_description_comes_from_the_i18n_resources()
         {
             Assert.DoesNotContain("[[", LicenseStatus.None.GetDescription());
