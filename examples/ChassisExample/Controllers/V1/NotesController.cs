@@ -13,12 +13,19 @@ namespace ChassisExample.Controllers.V1
         public string Text { get; set; }
     }
 
+    // The notes, one store for the whole host (a singleton of the StructureMap container).
+    public class NoteStore : ConcurrentDictionary<int, Note>
+    {
+    }
+
     // The chassis filters turn the exceptions into 404, 409 and 400 replies, and an invalid body into a 400.
     [ApiController]
     [Route("api/v{version:apiVersion}/notes")]
     public class NotesController : ControllerBase
     {
-        private static readonly ConcurrentDictionary<int, Note> Notes = new ConcurrentDictionary<int, Note>();
+        private readonly NoteStore Notes;
+
+        public NotesController(NoteStore notes) => Notes = notes;
 
         [HttpGet("{id}")]
         public Note Get(int id) => Notes.TryGetValue(id, out var note) ? note : throw new NotFoundException($"Note {id} not found.");
