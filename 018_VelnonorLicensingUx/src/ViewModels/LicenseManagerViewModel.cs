@@ -16,7 +16,7 @@ using Velnonor.Licensing.Core.Infrastructure;
 
 namespace Velnonor.Licensing.Ux.ViewModels
 {
-    public class LicenseManagerViewModel : BaseLicensingViewModel
+    public class LicenseManagerViewModel : BaseLicensingViewModel, System.ComponentModel.INotifyPropertyChanged
     {        
         #region Private fields
 
@@ -31,6 +31,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
         private readonly IntPtr _parentHandle;
 
         private bool _isOptionsPanelExpanded;
+        private string _productDetails;
         
         private LicensingFacade.RevalidationDelegate _handle;
 
@@ -202,6 +203,20 @@ namespace Velnonor.Licensing.Ux.ViewModels
             set 
             {
                 _isOptionsPanelExpanded = value;
+                OnPropertyChanged("IsOptionsPanelExpanded");
+            }
+        }
+
+        /// <summary>
+        /// The description of the product last chosen in the list, shown in the view's expander.
+        /// </summary>
+        public string ProductDetails
+        {
+            get { return _productDetails; }
+            private set
+            {
+                _productDetails = value;
+                OnPropertyChanged("ProductDetails");
             }
         }
         /// <summary>
@@ -400,8 +415,11 @@ namespace Velnonor.Licensing.Ux.ViewModels
         private void ShowProductDetails(object obj)
         {
             var item = obj as ProductItem;
+            // No selection clears the details; a product opens the expander on its description.
+            ProductDetails = item?.ToolTip;
             if(item != null)
             {
+                IsOptionsPanelExpanded = true;
             }
         }
 
@@ -616,6 +634,17 @@ namespace Velnonor.Licensing.Ux.ViewModels
 
             _disposed = true;
         }
+        #endregion
+
+        #region INotifyPropertyChanged implementation
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged(string propertyName)
+        {
+            this.PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
         #endregion
     }
 }

@@ -25,6 +25,8 @@ namespace Velnonor.Licensing.Ux.ViewModels
             // raised.
             OkCommand = new RelayCommand(OkCommandHandler, CanClickOk);
             CancelCommand = new RelayCommand(CancelCommandHandler, CanCancel);
+            // Closing the window without OK (Escape or the title bar) keeps the saved order.
+            DialogResult = OkCancelDialogResult.Cancel;
             _products = products;
             ProductItems = new ObservableCollection<string>();
             // Only product names are kept, so duplicate names show as duplicate rows and the list

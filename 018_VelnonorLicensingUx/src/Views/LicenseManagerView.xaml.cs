@@ -35,6 +35,8 @@ namespace Velnonor.Licensing.Ux.Views
       var vm = (LicenseManagerViewModel)this.DataContext;
 
       vm.SelectedProductItems = listView.SelectedItems.Cast<ProductItem>().ToList();
+      // The expander shows the details of the product chosen last.
+      vm.ProductDetailsCommand.Execute(listView.SelectedItem);
     }
 
     private void HandleKeyDown(object sender, KeyEventArgs e)
