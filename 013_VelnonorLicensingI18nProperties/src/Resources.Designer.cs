@@ -3419,6 +3419,24 @@ namespace Velnonor.Licensing.I18n.Properties {
             }
         }
         
+        public static string Notifications_ProductsAdded {
+            get {
+                return ResourceManager.GetString("Notifications_ProductsAdded", resourceCulture);
+            }
+        }
+        
+        public static string Notifications_ProductsRemoved {
+            get {
+                return ResourceManager.GetString("Notifications_ProductsRemoved", resourceCulture);
+            }
+        }
+        
+        public static string Notifications_ProductsUpdated {
+            get {
+                return ResourceManager.GetString("Notifications_ProductsUpdated", resourceCulture);
+            }
+        }
+        
         public static string Notifications_RemoteNotUpdatable {
             get {
                 return ResourceManager.GetString("Notifications_RemoteNotUpdatable", resourceCulture);

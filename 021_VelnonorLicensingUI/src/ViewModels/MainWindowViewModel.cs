@@ -82,6 +82,12 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         public ObservableCollection<NotificationViewModel> Notifications { get; private set; }
 
+        /// <summary>
+        /// The search bar of the window; built with this view model, so on the UI thread that its
+        /// timer needs.
+        /// </summary>
+        public SearchBarViewModel SearchBarViewModel { get; }
+
         public bool HasNewNotifications
         {
             // Any, Count and the error and warning checks are recomputed on each read, so
@@ -179,6 +185,7 @@ namespace Velnonor.Licensing.UI.ViewModels
             #endregion
 
             Notifications = new ObservableCollection<NotificationViewModel>();
+            SearchBarViewModel = serviceProvider.GetRequiredService<SearchBarViewModel>();
             // Clears all application and shared resource dictionaries before any page is created,
             // so that pages pick up whatever theme is applied afterwards.
             ApplyTheme();
@@ -521,13 +528,13 @@ namespace Velnonor.Licensing.UI.ViewModels
 
             Dialog dialog = new ManageLicenseSelectionWindow
             {
-                DataContext = viewModel,
                 Owner = Application.Current.MainWindow
             };
 
-            // The close command is wired to the dialog after it is built, so the view model can
-            // close its own window.
+            // The close command is wired to the dialog before the data context is set, so the
+            // close button's binding reads it (CloseCommand raises no change).
             viewModel.CloseCommand = new DelegateCommand(dialog.Close);
+            dialog.DataContext = viewModel;
 
             dialog.ShowDialog();
         }

@@ -52,8 +52,10 @@ public class ManageLicenseSelectionViewModel : BaseViewModel
 
     private void Initialize()
     {
+        // Empty change sets are let through, so the saved selections are listed (as missing)
+        // even while the cache holds no licence.
         _realTimeCache.Licenses
-        .Connect()
+        .Connect(suppressEmptyChangeSets: false)
         .ObserveOn(_schedulers.Dispatcher)
         .Subscribe(OnLicensesChanged);
         
