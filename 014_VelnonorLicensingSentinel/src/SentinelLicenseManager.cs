@@ -50,6 +50,7 @@ namespace Velnonor.Licensing.Sentinel
         private readonly Core.AdminApiResponse<bool> _getAccessConfigApiResponse;
         private readonly Core.AdminApiResponse<string> _getInternalLocalServerGuidApiResponse;
         private readonly IProductDiscoverer _productDiscoverer;
+        private readonly Managers.SentinelConfigurationManager _configurationManager = new Managers.SentinelConfigurationManager();
 
         public event EventHandler LicenseContextChanged;
 
@@ -104,23 +105,48 @@ namespace Velnonor.Licensing.Sentinel
             return _localServerGuid;
         }
 
+        /// <summary>
+        /// The licence manager's server addresses, read through the Admin API; a refused read gives
+        /// an empty list and the Admin API's status.
+        /// </summary>
         public Core.AdminApiResponse<List<string>> GetServerAddresses()
         {
+            var configuration = _configurationManager.GetConfiguration();
             var response = new Core.AdminApiResponse<List<string>>
             {
-                Data = new List<string>(),
-                Status = AdminApiStatus.StatusOk
+                Data = configuration.Data?.ServerAddresses?.ToList() ?? new List<string>(),
+                Status = (AdminApiStatus)configuration.Status
             };
+            TraceUtil.TraceIt($"Get Server Addresses result [{response.Status}]");
 
             return response;
         }
 
+        /// <summary>
+        /// Changes the licence manager's server addresses through the Admin API: with clearFirst
+        /// the items replace the list, otherwise each is added to it, up to the first refusal.
+        /// </summary>
         public Core.AdminApiResponse<bool> AddServerAddresses(List<string> items, bool clearFirst = false)
         {
+            var status = AdminApiStatus.StatusOk;
+            if (clearFirst)
+            {
+                status = (AdminApiStatus)_configurationManager.SetServerAddresses(items).Status;
+            }
+            else
+            {
+                foreach (var item in items)
+                {
+                    status = (AdminApiStatus)_configurationManager.AddServerAddress(item).Status;
+                    if (status != AdminApiStatus.StatusOk) break;
+                }
+            }
+            TraceUtil.TraceIt($"Add Server Addresses [{string.Join(", ", items)}] - Clear First [{clearFirst}] - Result [{status}]");
+
             var response = new Core.AdminApiResponse<bool>
             {
-                Data = true,
-                Status = AdminApiStatus.StatusOk
+                Data = status == AdminApiStatus.StatusOk,
+                Status = status
             };
 
             return response;
@@ -651,7 +677,13 @@ namespace Velnonor.Licensing.Sentinel
         /// </summary>
         public IUpdateLicenseResult TransferHaspKey(string haspId)
         {
-            var transferInfo = GetTransferInfo(haspId, GetHostId(string.Empty));
+            var transferInfo = GetTransferInfo(haspId, GetHostId(string.Empty), out var status);
+            // A refused transfer gives no V2C to apply: its own status is the result.
+            if (status != HaspStatus.StatusOk)
+            {
+                return new HaspOperationResult(LicenseUpdateResultStatus.Error, string.Empty, status.ToString(), status);
+            }
+
             return UpdateLicense(transferInfo);
         }
 
@@ -1613,7 +1645,7 @@ namespace Velnonor.Licensing.Sentinel
             return info;
         }
 
-        private string GetTransferInfo(string keyId, string localId)
+        private string GetTransferInfo(string keyId, string localId, out HaspStatus status)
         {
             const string format = "<?xml version=\"1.0\" encoding=\"UTF-8\" ?><rehost><hasp id=\"{0}\" /></rehost>";
             const string scope = "<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspscope>    <hasp id=\"{0}\" /></haspscope>";
@@ -1621,8 +1653,8 @@ namespace Velnonor.Licensing.Sentinel
             var hasp = string.Format(scope, keyId);
             string info = null;
 
-            var status = Hasp.Transfer(rehost, hasp, _initializationArgs.VendorCode, localId, ref info);
-            Console.WriteLine(@"GetTransferInfo Status={0}", status);
+            status = Hasp.Transfer(rehost, hasp, _initializationArgs.VendorCode, localId, ref info);
+            TraceUtil.TraceIt($"Get Transfer Info result [{status}]");
             return info;
         }
 

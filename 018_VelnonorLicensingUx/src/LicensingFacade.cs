@@ -193,7 +193,7 @@ namespace Velnonor.Licensing.Ux
             LoginResult loginResult = InternalLoginFeature(new LicenseFeature(feature));
 
             FeatureLoginResult result;
-            // In Single mode each successful feature is remembered in _requiredFeatures, and later
+            // In AllProduct mode each successful feature is remembered in _requiredFeatures, and later
             // logins request all of them together through GetRequestedFeatures.
             if (_featureOccupationStrategy == FeatureOccupationStrategy.AllProduct)
             {
@@ -242,7 +242,7 @@ namespace Velnonor.Licensing.Ux
             try
             {
                 // Unlike LoginFeature(int), this does not add the feature to _requiredFeatures in
-                // Single mode.
+                // AllProduct mode.
                 result = _featureOccupationStrategy == FeatureOccupationStrategy.AllProduct
                     ? GetLoginFeatureAllProductResult(licenseFeature, silentMode)
                     : GetLoginFeatureSimpleResult(licenseFeature);
@@ -828,7 +828,7 @@ namespace Velnonor.Licensing.Ux
 
         private LoginResult InternalLoginFeature(LicenseFeature licenseFeature)
         {
-            // In Single mode every earlier successful feature is requested again along with this
+            // In AllProduct mode every earlier successful feature is requested again along with this
             // one, so all of them are checked out together.
             IEnumerable<LicenseFeature> requiredLicenseFeature = _featureOccupationStrategy == FeatureOccupationStrategy.AllProduct
                 ? GetRequestedFeatures(licenseFeature)

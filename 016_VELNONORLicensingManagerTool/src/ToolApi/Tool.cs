@@ -4,8 +4,11 @@ using System.Linq;
 using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Sentinel.Helpers;
 using Velnonor.Licensing.Ux;
+using Velnonor.Licensing.Ux.Infrastructure;
 using ApplicationArguments = Velnonor.Licensing.Ux.Model.ApplicationArguments;
+using ServerArguments = Velnonor.Licensing.Ux.Model.ServerArguments;
 
 namespace VELNONOR.Licensing.ManagerTool.ToolApi
 {
@@ -36,9 +39,11 @@ namespace VELNONOR.Licensing.ManagerTool.ToolApi
             try
             {
                 ProvisionalLicenseInfo trial = applicationParameters.TrialInfo;
-                var arguments = new ApplicationArguments(applicationParameters.AppName, string.Empty, trial.TrialLength,
-                    trial.FeatureId, trial.ApplicationCode);
-                LicensingFacade.Instance.Initialize(arguments);
+                var arguments = new ApplicationArguments(applicationParameters.AppName, GetVersion(applicationParameters),
+                    trial.TrialLength, trial.FeatureId, trial.ApplicationCode);
+                // The vendor code is the one the Licensing Service uses for this maker's keys.
+                var serverArguments = new ServerArguments { VendorCode = VendorCodesMapper.GetVendorCode(VendorCodeType.VELNONOR) };
+                LicensingFacade.Instance.Initialize(arguments, serverArguments, new LicenseOptions());
                 LicensingFacade.Instance.UpdateProductList(applicationParameters.Products.Select(ToLicenseProduct).ToList());
                 _parameters = applicationParameters;
                 return true;
@@ -149,6 +154,17 @@ namespace VELNONOR.Licensing.ManagerTool.ToolApi
         private LoginLicenseResult LoginFirst(List<LicenseProduct> licenseProducts)
         {
             return LicensingFacade.Instance.LoginFirstProduct(licenseProducts).FirstOrDefault(x => x.Success);
+        }
+
+        /// <summary>
+        /// The parameters carry no version of their own: it is the first one a product name holds
+        /// after the application name, e.g. "2.3" from "App Perpetual 2.3"; empty when none does.
+        /// </summary>
+        private static string GetVersion(ApplicationParameters applicationParameters)
+        {
+            var parser = new ProductVersionParser();
+            return applicationParameters.Products.Select(x => parser.ParseVersion(applicationParameters.AppName, x.Name))
+                .FirstOrDefault(x => x.Length > 0) ?? string.Empty;
         }
 
         private static LicenseProduct ToLicenseProduct(ProductInfo info)

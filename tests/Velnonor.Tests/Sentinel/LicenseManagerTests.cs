@@ -78,6 +78,18 @@ namespace Velnonor.Tests.Sentinel
         }
 
         [Fact]
+        public void Transfer_of_a_key_answers_the_transfer_status()
+        {
+            var manager = new Velnonor.Licensing.Sentinel.SentinelLicenseManager(
+                new SentinelManagerInitializationArgs(VendorCode, new LicenseFeature(1), FeatureOccupationStrategy.Simple));
+
+            var result = (HaspOperationResult)manager.TransferHaspKey("123456");
+
+            Assert.False(result.Success);
+            Assert.Equal(HaspStatus.KeyIdNotFound, result.ResponseStatus);
+        }
+
+        [Fact]
         public void Status_text_comes_from_the_resources()
         {
             Assert.Equal("Wrong vendor code", HaspStatus.UnknownVcode.GetDescription());
