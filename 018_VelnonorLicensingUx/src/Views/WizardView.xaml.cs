@@ -96,6 +96,13 @@ namespace Velnonor.Licensing.Ux.Views
 
       OfflineEmailActivationPageSuccess.CloseButtonClicked += OnOfflineEmailActivationPageSuccessCloseButtonClicked;
 
+      // Both offline ways save this host's fingerprint (C2V) in step one and import the answer
+      // (V2C) in step three.
+      OfflineWebPortalActivationPageStepOne.C2VButtonClicked += OnOfflineActivationC2VButtonClicked;
+      OfflineEmailActivationPageStepOne.C2VButtonClicked += OnOfflineActivationC2VButtonClicked;
+      OfflineWebPortalActivationPageStepThree.V2CButtonClicked += OnOfflineActivationV2CButtonClicked;
+      OfflineEmailActivationPageStepThree.V2CButtonClicked += OnOfflineActivationV2CButtonClicked;
+
       // Final step
       ProductKeyValidatedPage.CloseButtonClicked += OnProductKeyValidatedPageCloseButtonClicked;
     }
@@ -488,6 +495,23 @@ namespace Velnonor.Licensing.Ux.Views
     private void OnOfflineEmailActivationPageSuccessCloseButtonClicked(object sender, EventArgs e)
     {
       OnClickCloseButton(sender, null);
+    }
+
+    /// <summary>
+    /// When the C2V button is clicked on either offline activation step one page
+    /// </summary>
+    private void OnOfflineActivationC2VButtonClicked(object sender, EventArgs e)
+    {
+      ((WizardViewModel)DataContext).CollectInformationCommand.Execute(null);
+    }
+
+    /// <summary>
+    /// When the V2C button is clicked on either offline activation step three page; the page
+    /// shows the result and lets Next on only for an applied file.
+    /// </summary>
+    private void OnOfflineActivationV2CButtonClicked(object sender, EventArgs e)
+    {
+      ((WizardViewModel)DataContext).UpdateFromFileCommand.Execute(null);
     }
 
     #endregion

@@ -17,8 +17,8 @@ namespace Velnonor.Licensing.Ux.Views.NetworkLicenseWorkflow
             // DataContext must already be a WizardViewModel when the control loads. The direct
             // cast throws on any other type, and a null context fails on the next line.
             var dataContext = (ViewModels.WizardViewModel)DataContext;
-            // A successful activation is passed on as NextButtonClicked, so the host moves forward
-            // exactly as if Next had been pressed.
+            // The Next button runs the view model's server search (NetworkLicenseCommand); only a
+            // successful activation is passed on as NextButtonClicked, so the host moves forward.
             dataContext.NetworkLicenseProductActivated += OnNextButtonClicked;
             dataContext.NetworkLicenseProductActivationFailed += OnNetworkLicenseProductActivationFailed;
 

@@ -10,8 +10,8 @@ namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
     public partial class OfflineEmailActivationStepThreeControl : UserControl
     {
         /// <summary>
-        /// Raised with the Next button as sender; the host moves the wizard on, so any check that a
-        /// licence was imported belongs to whoever handles this event.
+        /// Raised with the Next button as sender; the button is enabled only once the view model
+        /// has applied a V2C (V2CValidated), so the host moves on with the licence imported.
         /// </summary>
         public event EventHandler NextButtonClicked;
 

@@ -40,12 +40,26 @@ namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
             (DataContext as ViewModels.WizardViewModel).ProductActivationFailed += OnActivationFailed;
         }
 
+        /// <summary>
+        /// Shows each step's message on the progress line; an error report is the failure, shown
+        /// with its own message.
+        /// </summary>
         private void ReportProgress(ProgressState progressState)
         {
+            if (progressState.MessageType == ProgressMessageType.Error)
+            {
+                RequestFailed.Text = progressState.Message;
+                OnActivationFailed(this, null);
+                return;
+            }
+
+            RequestProgression.Text = progressState.Message;
         }
 
         private void OnActivationFailed(object sender, RoutedEventArgs e)
         {
+            RequestProgression.Visibility = Visibility.Hidden;
+            RequestFailed.Visibility = Visibility.Visible;
         }
 
         /// <summary>
@@ -86,17 +100,22 @@ namespace Velnonor.Licensing.Ux.Views.ProductKeyValidationWorkflow
             ResetUserControl();
             (DataContext as ViewModels.WizardViewModel).ProductActivated += OnNextButtonClick;
             (DataContext as ViewModels.WizardViewModel).ProductActivationFailed += OnActivationFailed;
+            // The activation reports its steps to this page. The handler is made here, on the UI
+            // thread, so the reports come back to it.
+            (DataContext as ViewModels.WizardViewModel).ProgressHandler = new Progress<ProgressState>(ReportProgress);
             // Each call adds the handlers again without removing them first, so after repeated
             // calls one success raises NextButtonClicked several times.
             await (DataContext as ViewModels.WizardViewModel).ActivateProductKeyCommand.ExecuteAsync(null);
         }
 
         /// <summary>
-        /// Puts the screen back to "Activating..." with every warning hidden, and sets the counter
-        /// back to one.
+        /// Puts the screen back to the activation's first progress message with every warning
+        /// hidden and the failure text back to its own, and sets the counter back to one.
         /// </summary>
         private void ResetUserControl()
         {
+            RequestProgression.Text = Properties.Resources.Activation_Progress;
+            RequestFailed.Text = Properties.Resources.Activation_Failed;
             RequestProgression.Visibility = Visibility.Visible;
             RequestFailed.Visibility = Visibility.Hidden;
             RequestCanceled.Visibility = Visibility.Hidden;
