@@ -4,8 +4,10 @@ using System.Linq;
 using Velnonor.Licensing.Core;
 using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Models;
+using Velnonor.Licensing.Sentinel.Helpers;
 using Velnonor.Licensing.Ux;
 using ApplicationArguments = Velnonor.Licensing.Ux.Model.ApplicationArguments;
+using ServerArguments = Velnonor.Licensing.Ux.Model.ServerArguments;
 
 namespace VELNONOR.Licensing.ManagerTool.ToolApi
 {
@@ -36,9 +38,11 @@ namespace VELNONOR.Licensing.ManagerTool.ToolApi
             try
             {
                 ProvisionalLicenseInfo trial = applicationParameters.TrialInfo;
-                var arguments = new ApplicationArguments(applicationParameters.AppName, string.Empty, trial.TrialLength,
-                    trial.FeatureId, trial.ApplicationCode);
-                LicensingFacade.Instance.Initialize(arguments);
+                var arguments = new ApplicationArguments(applicationParameters.AppName, string.Empty,
+                    trial.TrialLength, trial.FeatureId, trial.ApplicationCode);
+                // The vendor code is the one the Licensing Service uses for this maker's keys.
+                var serverArguments = new ServerArguments { VendorCode = VendorCodesMapper.GetVendorCode(VendorCodeType.VELNONOR) };
+                LicensingFacade.Instance.Initialize(arguments, serverArguments, new LicenseOptions());
                 LicensingFacade.Instance.UpdateProductList(applicationParameters.Products.Select(ToLicenseProduct).ToList());
                 _parameters = applicationParameters;
                 return true;
