@@ -52,6 +52,7 @@ namespace Velnonor.Licensing.BackgroundApp
         private System.Windows.Forms.NotifyIcon _notifyIcon = null;
         private bool _isExit = false;
         private Server _server;
+        private AppToServerClient _appToServerClient;
         private Timer _notificationTimer;
         private CompositeDisposable _disposables = new CompositeDisposable();
 
@@ -418,6 +419,10 @@ namespace Velnonor.Licensing.BackgroundApp
             };
 
             _server.Start();
+
+            // The service's watchdog starts once the service can call back: it polls the service
+            // and ends the app when the service stops answering.
+            _appToServerClient = ServiceProvider.GetRequiredService<AppToServerClient>();
         }
 
         /// <summary>

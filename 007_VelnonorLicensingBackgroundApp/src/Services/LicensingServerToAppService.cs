@@ -2,11 +2,14 @@ using Velnonor.Licensing.BackgroundApp.Converters;
 using Velnonor.Licensing.BackgroundApp.Managers;
 using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.Monitor;
+using Velnonor.Licensing.Core.RealtimeCache;
 using Velnonor.Licensing.ExperimentalFeatures;
 using Velnonor.Licensing.Service.Library.Common;
 using Velnonor.Licensing.Service.Library.ServerToApp;
 using Velnonor.Licensing.UI.ViewModels;
+using Velnonor.Licensing.UI.Views;
 using Velnonor.Licensing.UI.Views.Controls;
+using VELNONOR.Rx.Extensions.Schedulers;
 using VELNONOR.Utils.Diagnostics;
 using Google.Protobuf;
 using Grpc.Core;
@@ -27,12 +30,16 @@ namespace Velnonor.Licensing.BackgroundApp.Services
         private readonly App _app;
         private readonly Velnonor.Licensing.Core.Monitor.ILicensingMonitor _licensingMonitor;
         private readonly IMediator _mediator;
+        private readonly IRealTimeCache _realTimeCache;
+        private readonly ISchedulerProvider _schedulers;
 
-        public LicensingServerToAppService(WindowManager windowManager, AppManager appManager, ILicensingMonitor licensingMonitor, IMediator mediator)
+        public LicensingServerToAppService(WindowManager windowManager, AppManager appManager, ILicensingMonitor licensingMonitor, IMediator mediator, IRealTimeCache realTimeCache, ISchedulerProvider schedulers)
         {
             _windowManager = windowManager;
             _licensingMonitor = licensingMonitor;
             _mediator = mediator;
+            _realTimeCache = realTimeCache;
+            _schedulers = schedulers;
             _app = appManager.App;
         }
 
@@ -59,6 +66,33 @@ namespace Velnonor.Licensing.BackgroundApp.Services
             // rebuild it with new Guid(byte[]) to get the same value.
             return Task.FromResult(new ShowMessageReply { WindowId = new UUID() { Value = ByteString.CopyFrom(windowId.ToByteArray()) }, Success = windowId != Guid.Empty });
             }
+
+        /// <summary>
+        /// A licensed app's login found several products: the chooser is shown modally on the UI
+        /// thread and this call answers when it closes. Success only when a product was chosen;
+        /// the chosen product is answered as the service sent it.
+        /// </summary>
+        public override Task<ShowLicenseSelectionWindowReply> ShowLicenseSelectionWindow(ShowLicenseSelectionWindowRequest request, ServerCallContext context)
+        {
+            var reply = new ShowLicenseSelectionWindowReply();
+            _app.Dispatcher.Invoke(() =>
+            {
+                var viewModel = new LicenseChooserViewModel(_realTimeCache, _licensingMonitor, _schedulers, request.LicenseProduct.Select(x => x.Convert()).ToList());
+                var window = new LicenseChooserView { DataContext = viewModel };
+                viewModel.CloseWindow = window.Close;
+                window.ShowDialog();
+
+                var chosen = viewModel.SelectedProductLicense;
+                if (viewModel.DialogResult == System.Windows.Forms.DialogResult.OK && chosen != null)
+                {
+                    reply.Success = true;
+                    reply.SelectedLicenseProduct = request.LicenseProduct.First(x => x.LicenseId == chosen.LicenseId && x.LicenseProductId == chosen.LicenseProductId);
+                    reply.RememberLogin = viewModel.RememberLogin;
+                }
+            });
+
+            return Task.FromResult(reply);
+        }
 
         public override Task<CloseWindowReply> CloseWindow(CloseWindowRequest request, ServerCallContext context)
         {

@@ -78,8 +78,9 @@ namespace Velnonor.Licensing.UI.ViewModels
                 .Subscribe(changes =>
                 {
                     // Rows may change between expired and valid, so command state is re-evaluated
-                    // on every change.
+                    // on every change; the rows arrive after the load state, so HasAnyLicense too.
                     ChooseProductLicenseCommand.RaiseCanExecuteChanged();
+                    OnPropertyChanged(nameof(HasAnyLicense));
                 })
                 .AddToDisposables(_disposables);
 
@@ -161,8 +162,8 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         private static bool CanExecuteChooseProductLicenseCommand(SimpleLicenseProductViewModel license)
         {
-            // Expired products cannot be chosen; a null argument throws here.
-            return !license.IsExpired;
+            // Expired products cannot be chosen, nor nothing (a button asks before its parameter is bound).
+            return license is { IsExpired: false };
         }
 
         /// <summary>

@@ -242,8 +242,12 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         private void SwitchLicenseManagerView()
         {
-            // The tab index is a position in TabPages, so tab order must match that list.
-            _mediator.Send(new NavigationRequest { Page = TabPages[SelectedTabIndex] });
+            // The tab index is a position in TabPages, so tab order must match that list. A page
+            // that is no tab (the home page) leaves no tab selected (-1) and sends nothing.
+            if (SelectedTabIndex >= 0)
+            {
+                _mediator.Send(new NavigationRequest { Page = TabPages[SelectedTabIndex] });
+            }
         }
 
         private void RefreshNotificationsBindings()
@@ -327,6 +331,7 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         private BaseViewModel GetViewModel(AppPage appPage) => appPage switch
         {
+            AppPage.HomePage => _serviceProvider.GetRequiredService<HomePageViewModel>(),
             AppPage.Licenses => _serviceProvider.GetRequiredService<LicensesViewModel>(),
             AppPage.ActivateLicense => _serviceProvider.GetRequiredService<ActivationViewModel>(),
             AppPage.TransferLicense => _serviceProvider.GetRequiredService<KeyTransferViewModel>(),
@@ -339,6 +344,7 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         private Page CreatePage(AppPage appPage, BaseViewModel viewModel) => appPage switch
         {
+            AppPage.HomePage => Page.Create<HomePage>(viewModel),
             AppPage.Licenses => Page.Create<Views.Controls.LicensesPage>(viewModel),
             AppPage.ActivateLicense => Page.Create<ActivationView>(viewModel),
             AppPage.TransferLicense => Page.Create<KeyTransferView>(viewModel),
@@ -374,14 +380,13 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         private void OnAddNotificationRequest(AddNotificationRequest request)
         {
-            // The add is queued on the main thread and not awaited, so the refresh below may run
-            // before the new item is present.
+            // The add is queued on the main thread and not awaited; the badges are refreshed there,
+            // after the new item is present.
             _mainThreadDispatcher.RunAsync(() =>
             {
                 Notifications.Add(NotificationHelper.ToViewModel(request.Notification, _mediator));
+                RefreshNotificationsBindings();
             });
-
-            RefreshNotificationsBindings();
         }
 
         private void OnOpenNotificationRequest(OpenNotificationRequest request)

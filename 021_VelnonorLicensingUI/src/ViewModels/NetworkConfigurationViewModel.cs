@@ -220,9 +220,9 @@ public class NetworkConfigurationViewModel : BaseViewModel
 
         OpenClientAccCommand = new ActionCommand(OpenAccClient);
 
-        EnableAccessToRemoteServerCommand = new ActionCommand(() => ChangeAccesToRemoteHosts(true));
+        EnableAccessToRemoteServerCommand = new ActionCommand(async () => await ChangeAccesToRemoteHosts(true));
 
-        DisableAccessToRemoteServerCommand = new ActionCommand(() => ChangeAccesToRemoteHosts(false));
+        DisableAccessToRemoteServerCommand = new ActionCommand(async () => await ChangeAccesToRemoteHosts(false));
 
         AddServerCommand = new ActionCommand(async () => await AddServer());
 
@@ -230,9 +230,9 @@ public class NetworkConfigurationViewModel : BaseViewModel
 
         OpenHostAccCommand = new ActionCommand(OpenAccHost);
 
-        EnableAccessFromRemoteClientsCommand = new ActionCommand(() => ChangeAccesFromRemoteClients(true));
+        EnableAccessFromRemoteClientsCommand = new ActionCommand(async () => await ChangeAccesFromRemoteClients(true));
 
-        DisableAccessFromRemoteClientsCommand = new ActionCommand(() => ChangeAccesFromRemoteClients(false));
+        DisableAccessFromRemoteClientsCommand = new ActionCommand(async () => await ChangeAccesFromRemoteClients(false));
 
         AllowHostCommand = new ActionCommand(async () => await AddAccessRestriction(true));
 
@@ -299,18 +299,19 @@ public class NetworkConfigurationViewModel : BaseViewModel
         ProcessStartHelper.OpenURL($"http://localhost:1947/_int_/{AccessRestrictionsSection}.html");
     }
 
-    private void ChangeAccesToRemoteHosts(bool enabled)
+    private async Task ChangeAccesToRemoteHosts(bool enabled)
     {
         // Skipped during refresh, because setting the bound flags from the reply can fire these
         // commands.
         if (_isRefreshing) { return; }
 
         var request = new EnableRemoteAccessRequest() { Enable = enabled };
-        // Sent without waiting and without a refresh, so the view keeps the user's toggle state.
-        AppToServerClient.EnableRemoteAccess(request);
+        // The switch then shows the state the service holds, as after adding a server.
+        await AppToServerClient.EnableRemoteAccessAsync(request);
+        await Refresh();
     }
 
-    private void ChangeAccesFromRemoteClients(bool enabled)
+    private async Task ChangeAccesFromRemoteClients(bool enabled)
     {
         if (_isRefreshing) { return; }
 
@@ -319,7 +320,8 @@ public class NetworkConfigurationViewModel : BaseViewModel
             Access = enabled ? AccessRestrictionMode.Secure : AccessRestrictionMode.AnyOne
         };
 
-        AppToServerClient.EnableAccessFromRemoteClient(request);
+        await AppToServerClient.EnableAccessFromRemoteClientAsync(request);
+        await Refresh();
     }
 
     private async Task AddServer()

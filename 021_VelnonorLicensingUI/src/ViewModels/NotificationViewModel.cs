@@ -36,6 +36,11 @@ namespace Velnonor.Licensing.UI.ViewModels
 
         public DelegateCommand CloseCommand { get; set; }
 
+        /// <summary>
+        /// The notification's text as the tray shows it, filled from TextData and Date.
+        /// </summary>
+        public string Text => NotificationHelper.GetText(NotificationType, TextData, Date);
+
         public bool IsError => NotificationHelper.IsError(NotificationType);
 
         public bool IsWarning => NotificationHelper.IsWarning(NotificationType);

@@ -15,7 +15,7 @@ namespace Velnonor.Tests.Server
     /// <summary>
     /// The License Manager as the service sees it: a process under its name (a copy of sleep, which
     /// ILicensingManager.IsRunning finds) and its LicensingServerToAppAPI on 127.0.0.1:4551, which
-    /// records the calls that arrive. ShowLicenseSelectionWindow is not served, as in 007.
+    /// records the calls that arrive. ShowLicenseSelectionWindow is not served (007 answers it from its chooser).
     /// </summary>
     public sealed class ManagerReceiver : LicensingServerToAppAPI.LicensingServerToAppAPIBase, IDisposable
     {

@@ -13,7 +13,9 @@ namespace Velnonor.Licensing.BackgroundApp.Notifications.DataLayer
         public DbSet<Notification> Notifications { get; set; }
         public DbSet<ShownExpiration> ShownExpirations { get; set; }
 
-        public BackgroundAppContext(DbContextOptions options) : base(options) { }
+        // The typed options: the licensing database's context registers its own, and the untyped
+        // DbContextOptions resolves to whichever context was registered last.
+        public BackgroundAppContext(DbContextOptions<BackgroundAppContext> options) : base(options) { }
 
         protected override void OnModelCreating(ModelBuilder modelBuilder)
         {
