@@ -204,7 +204,7 @@ namespace Velnonor.Licensing.Ux.Views
 
     /// <summary>
     /// This method wires the transfer key button on the home screen and the two transfer pages.
-    /// Back on the first page returns to the home screen.
+    /// Back on the first page returns to the home screen, on the success page to the first page.
     /// </summary>
     private void TransferKeySetup()
     {
@@ -212,6 +212,7 @@ namespace Velnonor.Licensing.Ux.Views
       TransferKeyPage.BackButtonClicked += OnTransferKeyPageBackButtonClicked;
       TransferKeyPage.NextButtonClicked += OnTransferKeyPageNextButtonClicked;
       TransferKeyPage.CloseButtonClicked += OnTransferKeyPageCloseButtonClicked;
+      TransferKeySuccessPage.BackButtonClicked += OnTransferKeySuccessPageBackButtonClicked;
       TransferKeySuccessPage.CloseButtonClicked += OnTransferKeySuccessPageCloseButtonClicked;
     }
 
@@ -637,6 +638,14 @@ namespace Velnonor.Licensing.Ux.Views
     private void OnTransferKeyPageCloseButtonClicked(object sender, EventArgs e)
     {
       OnClickCloseButton(sender, null);
+    }
+
+    /// <summary>
+    /// When the back button is clicked on transfer key success page
+    /// </summary>
+    private void OnTransferKeySuccessPageBackButtonClicked(object sender, EventArgs e)
+    {
+      SelectTabItem(TransferKeyWorkflow, "TransferKey");
     }
 
     /// <summary>
