@@ -2,7 +2,6 @@ using Velnonor.Licensing.Core.Infrastructure;
 using Velnonor.Licensing.Core.Model;
 using Velnonor.Licensing.Service.Library.Common;
 using Velnonor.Licensing.Service.Library.ServerToApp;
-using Velnonor.Licensing.UI.Helpers;
 using Velnonor.Licensing.UI.ViewModels;
 using System;
 using System.Linq;
@@ -57,12 +56,49 @@ namespace Velnonor.Licensing.BackgroundApp.Converters
             }
         }
 
-        /// <summary>
-        /// A pushed licence goes through the same conversion as a listed one (GetLicensesList).
-        /// </summary>
         internal static LicenseModel Convert(this LicenseMsg apiObject)
         {
-            return apiObject.ToDto();
+            return new LicenseModel
+            {
+                Id = apiObject.Id,
+                Type = apiObject.Type,
+                IsLocked = apiObject.IsLocked,
+                IsRehostable = apiObject.IsRehostable,
+                HostName = apiObject.HostName,
+                Products = apiObject.Products.Select(x => Convert(x))
+            };
+        }
+
+        internal static LicenseProductModel Convert(this ProductMsg apiObject)
+        {
+            return new LicenseProductModel
+            {
+                Id = apiObject.Id,
+                Name = apiObject.Name,
+                IsCommuter = apiObject.IsCommuter,
+                MaxDetachDays = apiObject.MaxDetachDays,
+                ParentId = apiObject.ParentId,
+                ParentHostName = apiObject.ParentHostName,
+                Features = apiObject.Features.Select(x => Convert(x)),
+                SeatsFree = apiObject.SeatsFree
+            };
+        }
+
+        internal static LicenseFeatureModel Convert(this FeatureMsg apiObject)
+        {
+            return new LicenseFeatureModel
+            {
+                Id = apiObject.Id,
+                Name = apiObject.Name,
+                Concurrency = (apiObject.Concurrency >= 0) ? apiObject.Concurrency : null,
+                ExpirationDate = apiObject.ExpirationDate?.ToDateTime(),
+                Accessibility = (LicenseFeatureAccessibility)(int)apiObject.Accessibility,
+                LicenseType = Enum.Parse<LicenseModelType>(apiObject.LicenseType),
+                Detachable = apiObject.Detachable,
+                DetachEnabled = apiObject.DetachEnabled,
+                Usable = apiObject.Usable,
+                TrialDuration = (apiObject.TrialDuration >= 0) ? TimeSpan.FromSeconds(apiObject.TrialDuration) : null,
+            };
         }
 
         internal static SimpleLicenseProduct Convert(this SimpleLicenseProductMsg apiObject)

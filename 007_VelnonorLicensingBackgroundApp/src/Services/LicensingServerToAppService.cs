@@ -6,6 +6,7 @@ using Velnonor.Licensing.Core.RealtimeCache;
 using Velnonor.Licensing.ExperimentalFeatures;
 using Velnonor.Licensing.Service.Library.Common;
 using Velnonor.Licensing.Service.Library.ServerToApp;
+using Velnonor.Licensing.UI.Helpers;
 using Velnonor.Licensing.UI.ViewModels;
 using Velnonor.Licensing.UI.Views;
 using Velnonor.Licensing.UI.Views.Controls;
@@ -174,7 +175,7 @@ namespace Velnonor.Licensing.BackgroundApp.Services
             //invoke monitor
             var args = new LicensingChangeArgs()
             {
-                Containers = request.Licenses.Select(x => x.Convert())
+                Containers = request.Licenses.Select(x => x.ToDto())
             };
             // Select is lazy, so each license is converted only when a handler enumerates
             // Containers, and again on every enumeration.
@@ -190,7 +191,7 @@ namespace Velnonor.Licensing.BackgroundApp.Services
             //invoke monitor
             var args = new LicensingChangeArgs()
             {
-                Containers = request.Licenses.Select(x => x.Convert())
+                Containers = request.Licenses.Select(x => x.ToDto())
             };
             _licensingMonitor.InvokeOnContainerRemoved(args);
 
@@ -205,8 +206,8 @@ namespace Velnonor.Licensing.BackgroundApp.Services
             IEnumerable<LicenseContainerUpdate> changes = request.Changes.Select(license =>
             new LicenseContainerUpdate()
             {
-                Previous = license.Previous.Convert(),
-                Current = license.Current.Convert()
+                Previous = license.Previous.ToDto(),
+                Current = license.Current.ToDto()
             });
 
             var args = new LicensingUpdateChangeArgs()
