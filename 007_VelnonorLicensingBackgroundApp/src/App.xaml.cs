@@ -150,7 +150,7 @@ namespace Velnonor.Licensing.BackgroundApp
         public void ShowMainWindow()
         {
             var mediator = ServiceProvider.GetRequiredService<IMediator>();
-            mediator.Send(new NavigationRequest { Page = AppPage.Licenses });
+            mediator.Send(new NavigationRequest { Page = AppPage.HomePage });
 
             if (!MainWindow.IsVisible)
             {
@@ -600,7 +600,7 @@ namespace Velnonor.Licensing.BackgroundApp
             notificationManager.CreateDriverStatus(e.Alive, DateTime.Now, null);
 
             var mediator = ServiceProvider.GetRequiredService<IMediator>();
-            mediator.Send(new NavigationRequest() { Page = e.Alive ? AppPage.Licenses : AppPage.Malfunction });
+            mediator.Send(new NavigationRequest() { Page = e.Alive ? AppPage.HomePage : AppPage.Malfunction });
         }
 
         private void OnContainerAdded(object sender, LicensingChangeArgs e)

@@ -1,6 +1,7 @@
 // Stand-in for the Files API web service and its sign-in authority (not rebuilt here), on 127.0.0.1 and a
 // free port: the chassis health route, a client-credentials token endpoint, and the version 1 routes that
-// the Files API SDK (003) calls, over an in-memory store keyed by the resource's path.
+// the Files API SDK (003) calls, over an in-memory store keyed by the resource's path; a file context's
+// configurations are the last ones upserted, and its tokens are issued on request.
 using System;
 using System.Collections.Concurrent;
 using System.Linq;
@@ -59,10 +60,11 @@ namespace Files.Api
             // The query objects carry no members that the SDK sets, so both lists answer every file of the context.
             api.MapGet("/file-contexts/{fileContextId:guid}/files", (Guid fileContextId) => Files(fileContextId));
             api.MapGet("/file-contexts/{fileContextId:guid}/files/differential", (Guid fileContextId) => Files(fileContextId));
-            api.MapGet("/file-contexts/{fileContextId:guid}/storage-configuration", Get);
-            api.MapGet("/file-contexts/{fileContextId:guid}/storage-token", Get);
-            api.MapGet("/file-contexts/{fileContextId:guid}/cdn-configuration", Get);
-            api.MapGet("/file-contexts/{fileContextId:guid}/cdn-token", Get);
+            // The upsert commands name no file context, so a known context answers the last configuration of that kind.
+            api.MapGet("/file-contexts/{fileContextId:guid}/storage-configuration", (Guid fileContextId) => Configuration(fileContextId, "/storage-configurations"));
+            api.MapGet("/file-contexts/{fileContextId:guid}/storage-token", (Guid fileContextId) => FileContextToken(fileContextId));
+            api.MapGet("/file-contexts/{fileContextId:guid}/cdn-configuration", (Guid fileContextId) => Configuration(fileContextId, "/cdn-configurations"));
+            api.MapGet("/file-contexts/{fileContextId:guid}/cdn-token", (Guid fileContextId) => FileContextToken(fileContextId));
         }
 
         public Task StartAsync() => _app.StartAsync();
@@ -109,6 +111,17 @@ namespace Files.Api
             _store[Key(request)] = item;
             return Results.Json(item);
         }
+
+        private IResult Configuration(Guid fileContextId, string kind) =>
+            _store.ContainsKey(Root + "/file-contexts/" + fileContextId) && _store.TryGetValue(Root + kind, out var configuration)
+                ? Results.Json(configuration)
+                : Results.NotFound();
+
+        // A new random token, issued to the file context named.
+        private IResult FileContextToken(Guid fileContextId) =>
+            _store.ContainsKey(Root + "/file-contexts/" + fileContextId)
+                ? Results.Json(new { fileContextId, token = Convert.ToHexString(RandomNumberGenerator.GetBytes(32)) })
+                : Results.NotFound();
 
         private IResult Files(Guid fileContextId)
         {

@@ -85,17 +85,20 @@ namespace Velnonor.Licensing.BackgroundApp.Managers
         private void AddNewItem(LicenseModel model)
         {
             var indexElements = TransformToSearchIndexElement(model);
-            // The element added is the whole sequence of entries for the model, and removal passes
-            // a freshly built sequence, so it only matches an existing item if SearchIndexElement
-            // equality treats them as equal.
+            // The element added is the whole sequence of entries for the model; removal matches
+            // entries by name and index type, since SearchIndexElement has no equality of its own.
             AllLicenses.AddRange(indexElements);
             ApplySort();
         }
 
         private void RemoveItem(LicenseModel model)
         {
-            var indexElements = TransformToSearchIndexElement(model);
-            AllLicenses.RemoveMany(indexElements);
+            foreach (var element in TransformToSearchIndexElement(model))
+            {
+                var indexed = AllLicenses.FirstOrDefault(e => e.Name == element.Name && e.IndexType == element.IndexType);
+                if (indexed != null)
+                    AllLicenses.Remove(indexed);
+            }
             ApplySort();
         }
 

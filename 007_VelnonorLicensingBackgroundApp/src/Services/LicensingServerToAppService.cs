@@ -145,7 +145,7 @@ namespace Velnonor.Licensing.BackgroundApp.Services
             switch (request.Page)
             {
                 case AppPageEnum.AppPageHomepage:
-                    mediatorRequest.Page = AppPage.Licenses;
+                    mediatorRequest.Page = AppPage.HomePage;
                     break;
                 case AppPageEnum.AppPageLicenses:
                     mediatorRequest.Page = AppPage.Licenses;
@@ -160,7 +160,7 @@ namespace Velnonor.Licensing.BackgroundApp.Services
                         mediatorRequest.Page = AppPage.TransferLicense;
                     break;
                 default:
-                    mediatorRequest.Page = AppPage.Licenses;
+                    mediatorRequest.Page = AppPage.HomePage;
                     break;
             }
 

@@ -46,7 +46,7 @@ namespace Files.Sdk.Flow.Streams.Internal
             {
                 operation.FinishedFilesSizeByHash[hash] = size;
                 var finished = operation.FinishedFilesSizeByHash.Values.Sum();
-                operation.Progress = 100.0 * finished / operation.Size;
+                operation.Progress = operation.Size == 0 ? 100.0 : 100.0 * finished / operation.Size;
                 if (operation.Status == OperationStatus.Unknown && finished >= operation.Size)
                 {
                     operation.Status = OperationStatus.Successfull;
