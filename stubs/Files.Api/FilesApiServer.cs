@@ -112,20 +112,22 @@ namespace Files.Api
             return Results.Json(item);
         }
 
+        private static string FileContext(Guid fileContextId) => Root + "/file-contexts/" + fileContextId;
+
         private IResult Configuration(Guid fileContextId, string kind) =>
-            _store.ContainsKey(Root + "/file-contexts/" + fileContextId) && _store.TryGetValue(Root + kind, out var configuration)
+            _store.ContainsKey(FileContext(fileContextId)) && _store.TryGetValue(Root + kind, out var configuration)
                 ? Results.Json(configuration)
                 : Results.NotFound();
 
         // A new random token, issued to the file context named.
         private IResult FileContextToken(Guid fileContextId) =>
-            _store.ContainsKey(Root + "/file-contexts/" + fileContextId)
+            _store.ContainsKey(FileContext(fileContextId))
                 ? Results.Json(new { fileContextId, token = Convert.ToHexString(RandomNumberGenerator.GetBytes(32)) })
                 : Results.NotFound();
 
         private IResult Files(Guid fileContextId)
         {
-            var context = Root + "/file-contexts/" + fileContextId;
+            var context = FileContext(fileContextId);
             if (!_store.ContainsKey(context))
                 return Results.NotFound();
             var prefix = context + "/files/";
