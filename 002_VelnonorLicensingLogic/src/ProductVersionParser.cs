@@ -31,9 +31,9 @@ namespace Velnonor.Licensing.Logic
             var parts = CleanDashes(appName).Split(' ').Where(x => x != null && x.Length > 0).ToArray();
             foreach (var p in parts)
             {
-                // Replace removes every occurrence of each word, including those inside longer
-                // words of the product name.
-                productName = productName.Replace(p, string.Empty);
+                // Removes each word only where it stands alone, so parts of longer words and of
+                // dotted numbers in the product name are kept.
+                productName = Regex.Replace(productName, @"(?<![\w.])" + Regex.Escape(p) + @"(?![\w.])", string.Empty, RegexOptions.CultureInvariant);
             }
 
             return productName;
