@@ -99,9 +99,9 @@ namespace VELNONOR.Licensing.HASPDriverDeploy
                 RegistryKey regKey = null;
                 try
                 {
-                    // The key is opened writable. If opening fails, regKey stays null and the run
+                    // The key is opened read-only. If opening fails, regKey stays null and the run
                     // is treated as a fresh install.
-                    regKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Aladdin Knowledge Systems\\HASP\\Driver\\Installer", true);
+                    regKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Aladdin Knowledge Systems\\HASP\\Driver\\Installer", false);
                 }
 
                 catch (Exception ex)
