@@ -48,7 +48,11 @@ namespace Velnonor.Licensing.BackgroundApp.Managers
                 _dispatcher.Invoke(() =>
                 {
                     var window = new WindowType();
-                    _windows.AddOrUpdate(windowId, window, (_, _) => window);
+                    if (!_windows.TryUpdate(windowId, window, null))
+                    {
+                        window.Close();
+                        return;
+                    }
 
                     // The initializer runs before the data context is read, so it may set
                     // DataContext; the cast below requires a BaseViewModel there.
@@ -93,9 +97,20 @@ namespace Velnonor.Licensing.BackgroundApp.Managers
                 return;
             }
 
-            // A window that is still only reserved is stored as null here, and Close would then be
-            // called on null.
+            // A window that is still only reserved is stored as null here; its reservation is then
+            // removed so the window is never created.
             var window = _windows[id];
+            if (window == null)
+            {
+                if (_windows.TryRemove(new KeyValuePair<Guid, Window>(id, null)))
+                {
+                    return;
+                }
+                if (!_windows.TryGetValue(id, out window) || window == null)
+                {
+                    return;
+                }
+            }
 
             if(window.Dispatcher.CheckAccess())   //if calling thread == thread of window => direct call to close, avoids possible deadlock
             {
