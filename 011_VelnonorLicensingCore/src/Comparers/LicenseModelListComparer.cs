@@ -125,8 +125,8 @@ namespace Velnonor.Licensing.Core.Comparers
         /// <returns></returns>
         public static IEnumerable<LicenseModel> Except(IEnumerable<LicenseModel> x, IEnumerable<LicenseModel> y)
         {
-            // When one side is empty, the other side is returned as it is, not de-duplicated.
-            if (!x.Any()) return y;
+            // When x is empty it is returned; when y is empty, x is returned as it is, not de-duplicated.
+            if (!x.Any()) return x;
             if (!y.Any()) return x;
 
             var tmp = new List<LicenseModel>();

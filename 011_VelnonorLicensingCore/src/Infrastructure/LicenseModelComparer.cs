@@ -172,14 +172,13 @@ namespace Velnonor.Licensing.Core.Infrastructure
         }
 
         /// <summary>
-        /// With one side empty the other is returned whole, so an empty x gives y rather than
-        /// nothing.
+        /// With one side empty x is returned whole, so an empty x gives nothing.
         /// </summary>
         public static IEnumerable<LicenseModel> Except(IEnumerable<LicenseModel> x, IEnumerable<LicenseModel> y)
         {
             if (!x.Any())
             {
-                return y;
+                return x;
             }
 
             if (!y.Any())
