@@ -23,7 +23,7 @@ namespace Velnonor.Licensing.Core.Infrastructure
         /// <summary>
         /// Placeholder status: alive, code -1, no text, licenses not initialised, IsEmpty set.
         /// </summary>
-        public static DriverStatus EmptyDriverStatus => new DriverStatus(true, -1, string.Empty, true);
+        public static DriverStatus EmptyDriverStatus => new DriverStatus(true, -1, string.Empty, true, false);
 
         private bool IsEmpty { get; }
 

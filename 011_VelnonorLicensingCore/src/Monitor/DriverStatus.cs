@@ -22,14 +22,15 @@ namespace Velnonor.Licensing.Core.Monitor
         }
 
         /// <summary>
-        /// A new value on each read, built through the public constructor: alive, status code 0,
-        /// empty text, licenses not initialized. It compares equal to any status with those values.
+        /// A new value on each read: alive, status code 0, empty text, licenses not initialized,
+        /// IsEmpty set. It compares equal to other empty statuses only, never to a real status.
         /// </summary>
         public static DriverStatus EmptyDriverStatus =>
             new DriverStatus(
                 true,
                 0,
                 string.Empty,
+                true,
                 false
             );
 
