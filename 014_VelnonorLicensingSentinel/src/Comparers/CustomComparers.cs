@@ -15,11 +15,12 @@ namespace Velnonor.Licensing.Sentinel.Comparers
         }
 
         /// <summary>
-        /// The loopback host sorts before all others; if both are loopback, x still wins. Other
+        /// The loopback host sorts before all others; if both are loopback, they compare equal. Other
         /// hosts compare by their untrimmed address string.
         /// </summary>
         public static int HostScopeComparison(XmlHost x, XmlHost y)
         {
+            if (x.IpAddress.Trim() == LocalhostIpAddress && y.IpAddress.Trim() == LocalhostIpAddress) return 0;
             if (x.IpAddress.Trim() == LocalhostIpAddress) return -1;
             if (y.IpAddress.Trim() == LocalhostIpAddress) return 1;
             return x.IpAddress.CompareTo(y.IpAddress);
