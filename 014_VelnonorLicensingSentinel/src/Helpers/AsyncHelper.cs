@@ -145,10 +145,15 @@ namespace Velnonor.Licensing.Sentinel.Helpers
 
             // Blocks, running queued continuations, until the task ends; an exception from the
             // task surfaces here as an AggregateException.
-            synch.BeginMessageLoop();
-
-            // The old context is only restored when the loop ends without throwing.
-            SynchronizationContext.SetSynchronizationContext(oldContext);
+            try
+            {
+                synch.BeginMessageLoop();
+            }
+            finally
+            {
+                // The old context is restored whether or not the loop throws.
+                SynchronizationContext.SetSynchronizationContext(oldContext);
+            }
         }
 
         /// <summary>
@@ -187,9 +192,14 @@ namespace Velnonor.Licensing.Sentinel.Helpers
 
             synch.Post(SendOrPostCallback, null);
 
-            synch.BeginMessageLoop();
-
-            SynchronizationContext.SetSynchronizationContext(oldContext);
+            try
+            {
+                synch.BeginMessageLoop();
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(oldContext);
+            }
             return ret;
         }
     }
