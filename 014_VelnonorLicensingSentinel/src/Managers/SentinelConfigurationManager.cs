@@ -14,11 +14,10 @@ namespace Velnonor.Licensing.Sentinel.Managers
     {
         /// <summary>
         /// Default target is the local service on port 1947 with an empty password. The config
-        /// format is built only here.
+        /// format is built by the host and port constructor.
         /// </summary>
         public SentinelConfigurationManager() : this("localhost", 1947)
         {
-            _format = new HaspFormatBuilder("admin").AddElement("config").AddSimpleElement("*").Build();
         }
 
         /// <summary>
@@ -29,6 +28,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
             _host = host;
             _port = port;
             _password = password;
+            _format = new HaspFormatBuilder("admin").AddElement("config").AddSimpleElement("*").Build();
         }
 
         public AdminApiResponse<XmlAdminConfig> GetConfiguration()
@@ -196,7 +196,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
         public AdminApiResponse<bool> ClearRemoteServerAddresses()
         {
             string action = new HaspActionBuilder()
-                .AddElement("serveraddr_clear")
+                .AddElement("serveraddrs_clear")
                 .CloseElement()
                 .AddElement("writeconfig")
                 .Build();
@@ -207,14 +207,15 @@ namespace Velnonor.Licensing.Sentinel.Managers
         {
             Log.For(this).Verbose("GetSessionInformation Start [{productId}] [{haspId}]", productId, haspId);
             var scopeBuilder = new HaspScopeBuilder();
+            HaspScopeBuilderBase productParent = scopeBuilder;
             if (!string.IsNullOrWhiteSpace(haspId))
             {
-                // Or scope: sessions match either the hasp id or the product id. Without a hasp
-                // id, only the product id is used.
-                scopeBuilder.Or().HaspId(haspId);
+                // And scope: the product is nested in the hasp, so sessions must match both the hasp
+                // id and the product id. Without a hasp id, only the product id is used.
+                productParent = scopeBuilder.And().HaspId(haspId);
             }
             // The product id is always part of the scope, even when it is 0.
-            scopeBuilder.Or().ProductId(productId.ToString());
+            productParent.And().ProductId(productId.ToString());
             string scope = scopeBuilder.Build();
 
             string format = new HaspFormatBuilder("admin").AddElement("session").AddSimpleElement("*").Build();
