@@ -78,9 +78,11 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// </summary>
         public override int GetHashCode()
         {
-            // The hash is reference based, so two instances that Equals treats as equal will
-            // usually hash differently in dictionaries or sets.
-            return base.GetHashCode();
+            // The hash uses only the hasp id and product id, which Equals requires to match.
+            unchecked
+            {
+                return ((_haspId?.GetHashCode() ?? 0) * 397) ^ _productId;
+            }
         }
 
         /// <summary>
@@ -241,8 +243,8 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// </summary>
         internal bool Logout()
         {
-            // All stops at the first failed logout, so features after it are never logged out.
-            return _features.All(feature => feature.Logout());
+            // Every feature is logged out, even after a failed logout.
+            return _features.Select(feature => feature.Logout()).ToList().All(loggedOut => loggedOut);
         }
 
         /// <summary>
@@ -250,9 +252,8 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// </summary>
         internal bool Logout(IEnumerable<LicenseFeature> features)
         {
-            // Same short-circuit as above: a failed logout leaves the remaining matched features
-            // logged in.
-            return GetMatchingFeatures(features).All(feature => feature.Logout());
+            // Same as above: every matched feature is logged out, even after a failed logout.
+            return GetMatchingFeatures(features).Select(feature => feature.Logout()).ToList().All(loggedOut => loggedOut);
         }
 
         /// <summary>
@@ -312,8 +313,7 @@ namespace Velnonor.Licensing.Sentinel.Model
         /// </summary>
         public void Dispose()
         {
-            // Same short-circuit as Logout, so disposing may leave some features logged in after
-            // the first failure.
+            // Same as Logout, so every feature is logged out even after a failure.
             Logout();
         }
     }
