@@ -115,9 +115,8 @@ namespace Velnonor.Licensing.Sentinel
                 // the new entries.
                 requestString.Append("<serveraddrs_clear />");
             }
-            // The writeconfig element is appended only when at least one item is present. With
-            // clearFirst and an empty or null list, the request holds the clear but no
-            // writeconfig.
+            // The writeconfig element is appended when at least one item is present, or when
+            // clearFirst is set so that the clear is persisted.
             if (itemsToSave != null && itemsToSave.Count > 0)
             {
                 foreach (var item in itemsToSave)
@@ -126,6 +125,10 @@ namespace Velnonor.Licensing.Sentinel
                     // becomes "a&amp;b" and "<" becomes "&lt;".
                     requestString.Append("<serveraddr>" + SecurityElement.Escape(item) + "</serveraddr>");
                 }
+                requestString.Append("<writeconfig />");
+            }
+            else if (clearFirst)
+            {
                 requestString.Append("<writeconfig />");
             }
             requestString.Append("</config>");
@@ -158,10 +161,9 @@ namespace Velnonor.Licensing.Sentinel
             // Get Response
             var xmlFormat = sbFormat.ToString();
             var response = string.Empty;
-            // The status code returned here does not affect the result, which is true whenever
-            // connect succeeds.
+            // The result reflects the status code returned here.
             var responseCode = adminApi.adminSet(xmlFormat, ref response);
-            return true;
+            return responseCode == AdminStatus.StatusOk;
         }
 
         /// <summary>
@@ -351,9 +353,9 @@ namespace Velnonor.Licensing.Sentinel
             // Get Response
             var xmlFormat = sbFormat.ToString();
             var response = string.Empty;
-            // The status code is not checked; the method returns true whenever connect succeeds.
+            // The method returns true only when the set request succeeds.
             var responseCode = adminApi.adminSet(xmlFormat, ref response);
-            return true;
+            return responseCode == AdminStatus.StatusOk;
         }
         
         /// <summary>
@@ -382,10 +384,10 @@ namespace Velnonor.Licensing.Sentinel
                 {
                     format.Append("<access_restriction>" + SecurityElement.Escape(restriction) + "</access_restriction>");
                 }
-                // If there are no restrictions, writeconfig is not appended and only the clear is
-                // sent.
-                format.Append("<writeconfig/>");
             }
+            // writeconfig is always appended so that the clear is persisted even with no
+            // restrictions.
+            format.Append("<writeconfig/>");
             format.Append("</config>");
             var request = format.ToString();
             responseCode = adminApi.adminSet(request, ref responseString);
@@ -594,7 +596,7 @@ namespace Velnonor.Licensing.Sentinel
             this.Connect(adminApi);
 
             var request = new HaspActionBuilder()
-                .AddElement("serveraddr_clear")
+                .AddElement("serveraddrs_clear")
                 .AddElement("writeconfig")
                 .Build();
             responseCode = adminApi.adminSet(request, ref responseString);
