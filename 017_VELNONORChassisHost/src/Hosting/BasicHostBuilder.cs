@@ -103,12 +103,13 @@ public class BasicHostBuilder : IBasicHostBuilder
             .ConfigureAppConfiguration((hostingContext, configBuilder) =>
             {
                 AddConfigurations(hostingContext, configBuilder);
-                // Captured here so the ConfigureServices callback below can use it; the host runs
-                // app configuration before services, so it is set by then.
-                configuration = configBuilder.Build();
             })
-            .ConfigureServices(services =>
+            .ConfigureServices((hostContext, services) =>
             {
+                // The host runs all app configuration callbacks before services, so this holds
+                // every configuration source added to the builder.
+                configuration = hostContext.Configuration;
+
                 services.AddLogging();
 
                 // Monitoring options may be null when monitoring was enabled without custom
