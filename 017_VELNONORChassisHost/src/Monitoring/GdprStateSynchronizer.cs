@@ -1,6 +1,5 @@
 using System;
 using System.Reactive.Linq;
-using System.Reactive.Threading.Tasks;
 using VELNONOR.Chassis.Host.Contracts.Monitoring;
 using GDPR.Core;
 using Microsoft.Extensions.Options;
@@ -10,16 +9,14 @@ namespace VELNONOR.Chassis.Host.Monitoring
     public class GdprStateSynchronizer : IGdprStateSynchronizer
     {
         private readonly IObservable<(bool canFunction, bool canMonitor)> _gdpr;
+        private volatile bool _canMonitor;
 
         public bool IsMonitoringEnabled
         {
             get
             {
-                // Waits on the first consent value, so a consent stream that never emits blocks
-                // the caller; each read subscribes again.
-                var tup = _gdpr.Take(1).ToTask().Result;
-                // Item2 is canMonitor.
-                return tup.Item2;
+                // Returns the latest consent value seen; monitoring stays off until one arrives.
+                return _canMonitor;
             }
         }
 
@@ -27,6 +24,7 @@ namespace VELNONOR.Chassis.Host.Monitoring
             IOptions<MonitorOptions> monitorOptions)
         {
             _gdpr = gdprClient.GDPRForCurrentUser(monitorOptions.Value.AppName);
+            _gdpr.Subscribe(t => _canMonitor = t.canMonitor);
         }
     }
 }
