@@ -21,7 +21,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
         /// <summary>
         /// Runs the task on the thread pool and raises Finished with the result after it completes.
         /// </summary>
-        public async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
+        public virtual async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
         {
             Succeeded = await Task.Run(() => _task(_taskArgument, progress));
             OnThresholdReached(new TaskEventArgs(Succeeded));
@@ -39,8 +39,8 @@ namespace Velnonor.Licensing.Ux.Infrastructure
     {
         protected CancellationTokenSource _cts;
         /// <summary>
-        /// Hides the base _task field; the constructor sets only the base field, so this one stays
-        /// null.
+        /// Hides the base _task field; the constructor wraps the given task so it accepts the
+        /// token source.
         /// </summary>
         protected new readonly Func<T, IProgress<ProgressState>, CancellationTokenSource, bool> _task;
 
@@ -54,16 +54,18 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             base(taskArgument, task)
         {
             _cts = cts;
+            _task = (arg, p, c) => task(arg, p);
         }
         /// <summary>
-        /// Hides rather than overrides the base method, so a call made through the base type runs
-        /// the base version, and this version never raises Finished.
+        /// Overrides the base method, so a call made through the base type runs this version,
+        /// which raises Finished.
         /// </summary>
-        public new async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
+        public override async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
         {
             // If the token is already cancelled before the task starts, the await throws
             // TaskCanceledException instead of returning false.
             Succeeded = await Task.Run(() => _task(_taskArgument, progress, _cts), _cts.Token);
+            OnThresholdReached(new TaskEventArgs(Succeeded));
             return Succeeded;
         }
     }
