@@ -93,9 +93,18 @@ namespace Velnonor.Licensing.Server.Monitors
             // In order to prevent overlaps
             _checkTimer.Stop();
 
-            Check();
-
-            _checkTimer.Start();
+            try
+            {
+                Check();
+            }
+            catch (Exception exception)
+            {
+                TraceUtil.TraceIt("HeartBeat - Check error [" + exception.Message + "]");
+            }
+            finally
+            {
+                _checkTimer.Start();
+            }
         }
 
         public void Check()
