@@ -19,7 +19,7 @@ namespace Velnonor.Licensing.UI.Behaviors
         /// The <see cref="VisibleIfFeatureIsOnProperty"/> when the value IsOn internally then the <see cref="UIElement"/> visibility converted on <see cref="Visibility.Visible"/> when the feature is set to OFF the UIElement it is <see cref="Visibility.Collapsed"/>
         /// </summary>
         public static readonly DependencyProperty VisibleIfFeatureIsOnProperty =
-            DependencyProperty.RegisterAttached("VisibleIfFeatureIsOn", typeof(ExperimentalFeaturesNames), typeof(UIElement));
+            DependencyProperty.RegisterAttached("VisibleIfFeatureIsOn", typeof(ExperimentalFeaturesNames), typeof(UIElement), new PropertyMetadata(OnVisibleIfFeatureIsOnChanged));
 
         private static void OnVisibleIfFeatureIsOnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -52,7 +52,7 @@ namespace Velnonor.Licensing.UI.Behaviors
         /// The <see cref="HiddenIfFeatureIsOnProperty"/> when the value IsOn internally then the <see cref="UIElement"/> visibility converted is <see cref="Visibility.Collapsed"/> and the element is not <see cref="UIElement.IsEnabled"/> is set to false when the feature is set to OFF the UIElement it is <see cref="Visibility.Visible"/>
         /// </summary>
         public static readonly DependencyProperty HiddenIfFeatureIsOnProperty =
-            DependencyProperty.RegisterAttached("HiddenIfFeatureIsOn", typeof(ExperimentalFeaturesNames), typeof(UIElement));
+            DependencyProperty.RegisterAttached("HiddenIfFeatureIsOn", typeof(ExperimentalFeaturesNames), typeof(UIElement), new PropertyMetadata(OnHiddenIfFeatureIsOnChanged));
 
         private static void OnHiddenIfFeatureIsOnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -84,7 +84,7 @@ namespace Velnonor.Licensing.UI.Behaviors
         /// The <see cref="DisabledIfFeatureIsOnProperty"/> when the value IsOn internally then the <see cref="UIElement"/> is not <see cref="UIElement.IsEnabled"/> is set to false when the feature is set to OFF the UIElement it is <see cref="UIElement.IsEnabled"/> is set to true
         /// </summary>
         public static readonly DependencyProperty DisabledIfFeatureIsOnProperty =
-            DependencyProperty.RegisterAttached("DisabledIfFeatureIsOn", typeof(ExperimentalFeaturesNames), typeof(UIElement));
+            DependencyProperty.RegisterAttached("DisabledIfFeatureIsOn", typeof(ExperimentalFeaturesNames), typeof(UIElement), new PropertyMetadata(OnDisabledIfFeatureIsOnChanged));
 
         private static void OnDisabledIfFeatureIsOnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
