@@ -11,11 +11,11 @@ namespace Velnonor.Licensing.UI.Infrastructure.Behaviors
     public class ExperimentalFeatureBehavior
     {
         /// <summary>
-        /// No change callback is registered, so the handlers run only through the Set accessors
-        /// below and not through a direct SetValue call or a binding.
+        /// A change callback is registered, so the handler also runs for a direct SetValue call
+        /// or a binding, not only through the Set accessor below.
         /// </summary>
         public static readonly DependencyProperty VisibleIfFeatureIsOnProperty = DependencyProperty.RegisterAttached("VisibleIfFeatureIsOn",
-          typeof(ExperimentalFeatures), typeof(UIElement));
+          typeof(ExperimentalFeatures), typeof(UIElement), new PropertyMetadata(OnVisibleIfFeatureIsOnChanged));
 
         private static void OnVisibleIfFeatureIsOnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -44,7 +44,7 @@ namespace Velnonor.Licensing.UI.Infrastructure.Behaviors
         }
 
         public static readonly DependencyProperty HiddenIfFeatureIsOnProperty = DependencyProperty.RegisterAttached("HiddenIfFeatureIsOn",
-             typeof(ExperimentalFeatures), typeof(UIElement));
+             typeof(ExperimentalFeatures), typeof(UIElement), new PropertyMetadata(OnHiddenIfFeatureIsOnChanged));
 
         private static void OnHiddenIfFeatureIsOnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -72,7 +72,7 @@ namespace Velnonor.Licensing.UI.Infrastructure.Behaviors
         }
 
         public static readonly DependencyProperty DisabledIfFeatureIsOnProperty = DependencyProperty.RegisterAttached("DisabledIfFeatureIsOn",
-            typeof(ExperimentalFeatures), typeof(UIElement));
+            typeof(ExperimentalFeatures), typeof(UIElement), new PropertyMetadata(OnDisabledIfFeatureIsOnChanged));
 
         private static void OnDisabledIfFeatureIsOnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
