@@ -19,14 +19,16 @@ namespace Velnonor.Licensing.UI.Infrastructure
             :base(taskArgument,task)
         {
             _cts = cts;
+            _task = (arg, p, c) => task(arg, p);
         }
-        public async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
+        public override async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
         {
             // The token only prevents a task that has not started yet. Once the task is running,
-            // stopping is up to the delegate through the source passed to it. Unlike the base
-            // method, this one raises no Finished event.
+            // stopping is up to the delegate through the source passed to it. Like the base
+            // method, this one raises Finished.
             var value = await Task.Run(() => _task.Invoke(_taskArgument, progress, _cts),_cts.Token);
             Succeeded = value;
+            OnThresholdReached(new TaskEventArgs(Succeeded));
             return Succeeded;
         }
         

@@ -20,7 +20,7 @@ namespace Velnonor.Licensing.UI.Infrastructure
         }
         public bool Succeeded { get; set; }
 
-        public async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
+        public virtual async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
         {
             var value = await Task.Run(() => _taskFunc.Invoke(_taskArgument, progress));
             Succeeded = value;
