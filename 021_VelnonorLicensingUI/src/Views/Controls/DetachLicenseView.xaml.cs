@@ -56,8 +56,9 @@ public partial class DetachLicenseView : Dialog
                 .Remove(this.txtDurationDays.SelectionStart, this.txtDurationDays.SelectionLength)
                 .Insert(this.txtDurationDays.SelectionStart, e.Text);
             // An empty result counts as 0; a value above MaxDetachDays is rejected. Long digit
-            // runs can exceed int range and make Parse throw.
-            if ((string.IsNullOrEmpty(proposedText)?0:int.Parse(proposedText)) > _model.MaxDetachDays)
+            // runs beyond int range are rejected as well.
+            int proposedValue = 0;
+            if ((!string.IsNullOrEmpty(proposedText) && !int.TryParse(proposedText, out proposedValue)) || proposedValue > _model.MaxDetachDays)
             {
                 isException = true;
             }
