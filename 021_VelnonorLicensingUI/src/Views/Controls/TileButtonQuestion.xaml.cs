@@ -18,7 +18,7 @@ namespace Velnonor.Licensing.UI.Views.Controls
         /// Identifies the <see cref="Warning"/> DependencyProperty.
         /// </summary>
         public static readonly DependencyProperty WarningProperty =
-            DependencyProperty.Register(nameof(Warning), typeof(bool), typeof(TileButtonQuestion), new UIPropertyMetadata(null));
+            DependencyProperty.Register(nameof(Warning), typeof(bool), typeof(TileButtonQuestion), new UIPropertyMetadata(false));
 
         /// <summary>
         /// Identifies the <see cref="WarningText"/> DependencyProperty.
@@ -30,7 +30,7 @@ namespace Velnonor.Licensing.UI.Views.Controls
         /// Identifies the <see cref="WarningBackground"/> DependencyProperty.
         /// </summary>
         public static readonly DependencyProperty WarningBackgroundProperty =
-            DependencyProperty.Register(nameof(WarningBackground), typeof(Color), typeof(TileButtonQuestion), new UIPropertyMetadata(null));
+            DependencyProperty.Register(nameof(WarningBackground), typeof(Color), typeof(TileButtonQuestion), new UIPropertyMetadata(default(Color)));
 
         /// <summary>
         /// Identifies the <see cref="WarningForeground"/> DependencyProperty.
