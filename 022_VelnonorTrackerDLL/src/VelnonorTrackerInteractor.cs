@@ -209,14 +209,17 @@ namespace VelnonorTrackerDLL
         }
         
         /// <summary>
-        /// Requires tkr to be set, because it is dereferenced without a check. Only three listeners
-        /// are unregistered from the tracker, while more fields are cleared.
+        /// Requires tkr to be set, because it is dereferenced without a check. Every listener that
+        /// AddListeners registered is unregistered from the tracker.
         /// </summary>
         public void RemoveListeners()
         {
             tkr.removeConnectListener(connectListener);
             tkr.removeCommandCompleteListener(cmdCompleteListener);
             tkr.removeBkndMeasureDataListener(bkndMeasureDataListener);
+            tkr.removeBusyListener(busyListener);
+            tkr.removeApplicationListener(velnonorApplicationListener);
+            tkr.removeMeasureDataListener(measureDataListener);
 
             connectListener = null;
             searchCmdCompleteListener = null;
@@ -540,7 +543,7 @@ namespace VelnonorTrackerDLL
                                     // and zenith angles the point data reports.
                                     Debug.WriteLine("Bkgnd Pos: r= {0}, az={1}, zen={2}", measurePtData.distance(), measurePtData.azimuth(), measurePtData.zenith());
                                 }
-                                else
+                                if (measurePtData != null)
                                 {
                                     if (measurePtData.status() == DataInaccurateStatus || measurePtData.status() == DataErrorStatus)
                                     {

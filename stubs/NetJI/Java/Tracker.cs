@@ -109,6 +109,9 @@ namespace smx.tracker
         public void removeConnectListener(NativeListener l) => Remove(l);
         public void removeCommandCompleteListener(NativeListener l) => Remove(l);
         public void removeBkndMeasureDataListener(NativeListener l) => Remove(l);
+        public void removeBusyListener(NativeListener l) => Remove(l);
+        public void removeApplicationListener(NativeListener l) => Remove(l);
+        public void removeMeasureDataListener(NativeListener l) => Remove(l);
 
         /// <summary>Starts the thread that delivers events to the listeners.</summary>
         public void startAsync()
