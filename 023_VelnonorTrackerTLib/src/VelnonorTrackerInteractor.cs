@@ -185,6 +185,8 @@ namespace VelnonorTrackerTLib
             {
                 // Get the exception from the event. It will not be null if something went wrong.
                 TrackerException relatedExp = cmdCompleteEvent.getRelatedException();
+                if (relatedExp == null)
+                    return;
                 String excText = relatedExp.getText();
                 try
                 {
@@ -331,8 +333,8 @@ namespace VelnonorTrackerTLib
                                     System.Diagnostics.Debug.WriteLine("Bkgnd Pos: r= {0}, az={1}, zen={2}", dataPoint.distance(),
                                                          dataPoint.azimuth(), dataPoint.zenith());
                                 }
-                                else if ((dataPoint.status() == JObject.NPSTATUS_INACCURATE) ||
-                                    (dataPoint.status() == JObject.NPSTATUS_ERROR))
+                                else if (dataPoint != null && ((dataPoint.status() == JObject.NPSTATUS_INACCURATE) ||
+                                    (dataPoint.status() == JObject.NPSTATUS_ERROR)))
                                 {
                                     System.Diagnostics.Debug.WriteLine("Data Inaccurate or Data Error", dataPoint.time());
                                 }
@@ -603,6 +605,9 @@ namespace VelnonorTrackerTLib
                 tkr.removeConnectListener(connectListener);
                 tkr.removeCommandCompleteListener(cmdCompleteListener);
                 tkr.removeBkndMeasureDataListener(bkndMeasureDataListener);
+                tkr.removeBusyListener(busyListener);
+                tkr.removeApplicationListener(velnonorApplicationListener);
+                tkr.removeMeasureDataListener(measureDataListener);
             }
 
             connectListener = null;
