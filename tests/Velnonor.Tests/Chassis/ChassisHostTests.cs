@@ -2,19 +2,26 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using System.Reactive.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.ApplicationInsights.Extensibility;
+using GDPR.Core;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Hosting;
+using Microsoft.Extensions.Options;
 using Refit;
 using VELNONOR.Chassis.Host;
+using VELNONOR.Chassis.Host.Hosting;
+using VELNONOR.Chassis.Host.Monitoring;
 using VELNONOR.Chassis.Host.Contracts.Hosting;
 using VELNONOR.Chassis.Host.Contracts.Hosting.WebApi;
+using VELNONOR.Chassis.Host.Contracts.Monitoring;
 using VELNONOR.Chassis.Host.Contracts.Termination;
 using VELNONOR.Chassis.Host.StructureMap.Extensions;
 using VELNONOR.Chassis.HttpClient.Authentication;
@@ -177,6 +184,33 @@ namespace Velnonor.Tests.Chassis
                 .Build();
             try { Assert.Equal(5, await host.RunAsync()); }
             finally { Environment.ExitCode = 0; }
+        }
+
+        [Fact]
+        public void Service_callbacks_read_the_configuration_added_to_the_builder()
+        {
+            string region = null;
+            using var host = new BasicHostBuilder(new string[0])
+                .AddBuilderConfigurations(builder => builder.ConfigureAppConfiguration(config =>
+                    config.AddInMemoryCollection(new Dictionary<string, string> { ["Orders:Region"] = "north" })))
+                .AddServices((configuration, _) => region = configuration["Orders:Region"])
+                .Build();
+            Assert.Equal("north", region);
+        }
+
+        [Fact]
+        public void Monitoring_stays_off_without_blocking_while_no_consent_has_arrived()
+        {
+            var synchronizer = new GdprStateSynchronizer(new SilentConsentClient(), Options.Create(new MonitorOptions { AppName = "orders" }));
+            var read = Task.Run(() => synchronizer.IsMonitoringEnabled);
+            Assert.True(read.Wait(TimeSpan.FromSeconds(5)));
+            Assert.False(read.Result);
+        }
+
+        private sealed class SilentConsentClient : IGDPRCoreClient
+        {
+            public IObservable<(bool canFunction, bool canMonitor)> GDPRForCurrentUser(string appName) =>
+                Observable.Never<(bool canFunction, bool canMonitor)>();
         }
     }
 }

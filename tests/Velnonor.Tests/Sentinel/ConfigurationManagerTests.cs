@@ -45,5 +45,22 @@ namespace Velnonor.Tests.Sentinel
                 _manager.SetServerAddresses(before);
             }
         }
+
+        [Fact]
+        public void Cleared_server_addresses_are_not_read_back()
+        {
+            var before = _manager.GetConfiguration().Data.ServerAddresses;
+            try
+            {
+                _manager.SetServerAddresses(new[] { "licence-server" });
+                Assert.True(_manager.ClearRemoteServerAddresses().Data);
+
+                Assert.Empty(_manager.GetConfiguration().Data.ServerAddresses);
+            }
+            finally
+            {
+                _manager.SetServerAddresses(before);
+            }
+        }
     }
 }
