@@ -18,9 +18,9 @@ namespace Velnonor.Tests.HASPDriverDeploy
         {
             var bin = new DirectoryInfo(AppContext.BaseDirectory);
             var root = bin;
-            while (!Directory.Exists(Path.Combine(root.FullName, "004_VELNONORLicensingHASPDriverDeplo")))
+            while (!Directory.Exists(Path.Combine(root.FullName, "Velnonor.Licensing.HASPDriverDeploy")))
                 root = root.Parent;
-            string exe = Path.Combine(root.FullName, "004_VELNONORLicensingHASPDriverDeplo", "bin", bin.Parent.Name, "net48", "Velnonor.Licensing.HASPDriverDeploy.exe");
+            string exe = Path.Combine(root.FullName, "Velnonor.Licensing.HASPDriverDeploy", "bin", bin.Parent.Name, "net48", "Velnonor.Licensing.HASPDriverDeploy.exe");
             var psi = new ProcessStartInfo("mono", $"\"{exe}\" {args}") { WorkingDirectory = _dir, RedirectStandardOutput = true };
             psi.Environment["TMPDIR"] = _dir;
             psi.Environment["MONO_REGISTRY_PATH"] = Path.Combine(_dir, "registry");
