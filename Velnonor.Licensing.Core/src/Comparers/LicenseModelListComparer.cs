@@ -129,23 +129,23 @@ namespace Velnonor.Licensing.Core.Comparers
             if (!x.Any()) return x;
             if (!y.Any()) return x;
 
-            var tmp = new List<LicenseModel>();
+            var combined = new List<LicenseModel>();
 
-            tmp.AddRange(x.Distinct());
-            tmp.AddRange(y.Distinct());
+            combined.AddRange(x.Distinct());
+            combined.AddRange(y.Distinct());
 
             // After sorting by Id, a record present in both lists sits next to its twin, so
             // adjacent equal neighbours mark the shared ones.
-            tmp = tmp.OrderBy(p => p.Id).ToList();
+            combined = combined.OrderBy(p => p.Id).ToList();
 
             var result = new List<LicenseModel>();
             result.AddRange(x.Distinct());
 
-            for (var i = 0; i < tmp.Count - 1; i++)
+            for (var i = 0; i < combined.Count - 1; i++)
             {
-                if (LicenseModelComparer.Equals(tmp[i], tmp[i + 1]))
+                if (LicenseModelComparer.Equals(combined[i], combined[i + 1]))
                 {
-                    result.RemoveAll(item => LicenseModelComparer.Equals(item, tmp[i]));
+                    result.RemoveAll(item => LicenseModelComparer.Equals(item, combined[i]));
                     // Skips the twin so it is not paired again with the next record.
                     i++;
                 }

@@ -187,21 +187,21 @@ namespace Velnonor.Licensing.Core.Infrastructure
             }
 
             // Merges both lists sorted by Id so matching containers sit next to each other.
-            var tmp = new List<LicenseModel>();
-            tmp.AddRange(x.Distinct());
-            tmp.AddRange(y.Distinct());
-            tmp = tmp.OrderBy(p => p.Id).ToList();
+            var combined = new List<LicenseModel>();
+            combined.AddRange(x.Distinct());
+            combined.AddRange(y.Distinct());
+            combined = combined.OrderBy(p => p.Id).ToList();
             var exceptedLicenses = new List<LicenseModel>();
             exceptedLicenses.AddRange(x.Distinct());
 
             var i = 0;
-            while (i < tmp.Count - 1)
+            while (i < combined.Count - 1)
             {
                 // An adjacent equal pair means the container is in both lists, so all its copies
                 // leave the result.
-                if (LicenseModelComparer.Equals(tmp[i], tmp[i + 1]))
+                if (LicenseModelComparer.Equals(combined[i], combined[i + 1]))
                 {
-                    exceptedLicenses.RemoveAll(item => LicenseModelComparer.Equals(item, tmp[i]));
+                    exceptedLicenses.RemoveAll(item => LicenseModelComparer.Equals(item, combined[i]));
                     // Skips the pair's second item so it is not matched again with the next one.
                     i++;
                 }

@@ -6,6 +6,6 @@ namespace Velnonor.Licensing.Core.Infrastructure
         /// The mediator stores one Handler per request type, and it may hold several chained
         /// handlers.
         /// </summary>
-        public delegate void Handler(IRequest handler);
+        public delegate void Handler(IRequest request);
     }
 }

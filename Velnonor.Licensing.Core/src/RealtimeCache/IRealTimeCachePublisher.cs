@@ -14,7 +14,7 @@ namespace Velnonor.Licensing.Core.RealtimeCache
         /// <summary>
         /// Entries are removed by license id, the same string key the cache uses.
         /// </summary>
-        void Remove(IEnumerable<string> licensesIds);
+        void Remove(IEnumerable<string> licenseIds);
         void AddOrUpdate(IEnumerable<LicenseModel> licenses);
     }
 

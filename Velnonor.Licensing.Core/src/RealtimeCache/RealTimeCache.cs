@@ -73,9 +73,9 @@ namespace Velnonor.Licensing.Core.RealtimeCache
             });
         }
 
-        public void Remove(IEnumerable<string> licenses)
+        public void Remove(IEnumerable<string> licenseIds)
         {
-            _sourceCache.RemoveKeys(licenses);
+            _sourceCache.RemoveKeys(licenseIds);
         }
 
         private void UpdateCacheState(CacheState newCacheState)
