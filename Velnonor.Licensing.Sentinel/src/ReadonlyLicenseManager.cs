@@ -309,7 +309,7 @@ namespace Velnonor.Licensing.Sentinel
 
             var vendorKey = license.VendorId;
             var vendorCode = VendorCodes[vendorKey];
-            var hostName = GetHostId(string.Empty, vendorCode);
+            var hostId = GetHostId(string.Empty, vendorCode);
             // Days become seconds for the detach descriptor, e.g. 7 days gives 7 * 86400 = 604800
             // seconds.
             var duration = durationDays * 86400;
@@ -318,7 +318,7 @@ namespace Velnonor.Licensing.Sentinel
 
             var scope = new HaspScopeBuilder().AddLicenseManager(license.HostName)
                 .AddHaspId(containerId).Build();
-                var result = _haspOperation.Transfer(detachDescriptor, scope, vendorCode, hostName);
+                var result = _haspOperation.Transfer(detachDescriptor, scope, vendorCode, hostId);
 
                 if (result.Status == HaspStatus.HASP_STATUS_OK)
                 {
@@ -370,13 +370,13 @@ namespace Velnonor.Licensing.Sentinel
             // The recipient is the parent key's host. When it is null or blank, GetHostId uses
             // localhost.
             var parentHostName = remoteProduct?.ParentHostName;
-            var hostName = GetHostId(parentHostName, vendorCode);
+            var hostId = GetHostId(parentHostName, vendorCode);
             string transferInfoPattern =
                 "<?xml version=\"1.0\" encoding=\"UTF-8\" ?>" +
                 "<cancel><hasp id=\"" + containerId + "\"/> </cancel>";
             var scope = new HaspScopeBuilder().AddHaspId(containerId).Build();
             string c2v = null;
-            var result = _haspOperation.Transfer(transferInfoPattern, scope, vendorCode, hostName);
+            var result = _haspOperation.Transfer(transferInfoPattern, scope, vendorCode, hostId);
             c2v = result.Result;
             switch (result.Status)
             {
@@ -515,7 +515,7 @@ namespace Velnonor.Licensing.Sentinel
                     if (key.IsRehostable && this.HostIsRemote(host))
                     {
                         var license = FromHaspInfo(key, host);
-                        var license2 = new LicenseModel()
+                        var remoteLicense = new LicenseModel()
                         {
                             Id = license.Id,
                             Type = license.Type,
@@ -525,8 +525,8 @@ namespace Velnonor.Licensing.Sentinel
                             Products = license.Products
                         };
 
-                        if (license2.Products.Any())
-                            licenses.Add(license2);
+                        if (remoteLicense.Products.Any())
+                            licenses.Add(remoteLicense);
                     }
                 }
             }

@@ -592,26 +592,26 @@ namespace Velnonor.Licensing.Sentinel
 
         public bool LogoutAll()
         {
-            // Despite its name, this flag is true only when every logout succeeded. A key whose
+            // This flag is true only when every logout succeeded. A key whose
             // logout fails stays in the map, but the product list is still cleared.
-            var failures = true;
+            var allLoggedOut = true;
             foreach (var key in _loggedInFeatures.Keys.ToList())
             {
-                failures &= ForceLogout(key);
+                allLoggedOut &= ForceLogout(key);
             }
             _loggedInProducts.Clear();
-            return failures;
+            return allLoggedOut;
         }
 
         public bool LogoutFeature(int featureId)
         {
-            var failures = true;
+            var allLoggedOut = true;
             // Closes the feature under every product it was logged in through.
             foreach (var key in _loggedInFeatures.Keys.Where(x => x.Item2 == featureId).ToList())
             {
-                failures &= ForceLogout(key);
+                allLoggedOut &= ForceLogout(key);
             }
-            return failures;
+            return allLoggedOut;
         }
 
         public bool LogoutFeatures(IEnumerable<LicenseFeature> features)
@@ -898,19 +898,19 @@ namespace Velnonor.Licensing.Sentinel
             if (onlyLocal) featureList.AppendFormat("</license_manager>");
 
             var scope = $"<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspscope>{featureList}</haspscope>";
-            string result3 = null;
+            string info = null;
             var status = Hasp.GetInfo(scope,
                 "<?xml version = \"1.0\" encoding=\"UTF-8\" ?><haspformat root = \"hasp_info\"><license_manager><attribute name = \"ip\"/><attribute name = \"hostname\"/><hasp><attribute name = \"id\"/><attribute name = \"type\"/><attribute name = \"configuration\"/><attribute name = \"key_model\"/><attribute name = \"rehost\"/><product><attribute name = \"id\"/><attribute name = \"name\"/><attribute name = \"detachable\"/><feature><attribute name = \"id\"/><attribute name = \"name\"/><attribute name = \"locked\"/><attribute name = \"expired\"/><attribute name = \"disabled\"/><attribute name = \"usable\"/><attribute name = \"license\"/><attribute name = \"detachable\"/><attribute name = \"vmenabled\"/><attribute name = \"concurrency\"/></feature></product></hasp></license_manager></haspformat>",
-                _initializationArgs.VendorCode, ref result3);
+                _initializationArgs.VendorCode, ref info);
             TraceUtil.TraceIt($"Find Features - Status [{status}]");
-            return result3;
+            return info;
         }
 
         /// <summary>
         /// Static copy of the overload above for callers without an instance, using the vendor code
         /// they pass in.
         /// </summary>
-        public static string FindFeatures(IEnumerable<int> features, bool onlyLocal, string _vendorCode)
+        public static string FindFeatures(IEnumerable<int> features, bool onlyLocal, string vendorCode)
         {
             var featureList = new StringBuilder();
 
@@ -921,12 +921,12 @@ namespace Velnonor.Licensing.Sentinel
             if (onlyLocal) featureList.AppendFormat("</license_manager>");
 
             var scope = $"<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspscope>{featureList}</haspscope>";
-            string result3 = null;
+            string info = null;
             var status = Hasp.GetInfo(scope,
                 "<?xml version = \"1.0\" encoding=\"UTF-8\" ?><haspformat root = \"hasp_info\"><license_manager><attribute name = \"ip\"/><attribute name = \"hostname\"/><hasp><attribute name = \"id\"/><attribute name = \"type\"/><attribute name = \"configuration\"/><attribute name = \"key_model\"/><attribute name = \"rehost\"/><product><attribute name = \"id\"/><attribute name = \"name\"/><attribute name = \"detachable\"/><feature><attribute name = \"id\"/><attribute name = \"name\"/><attribute name = \"locked\"/><attribute name = \"expired\"/><attribute name = \"disabled\"/><attribute name = \"usable\"/><attribute name = \"license\"/><attribute name = \"detachable\"/><attribute name = \"vmenabled\"/><attribute name = \"concurrency\"/></feature></product></hasp></license_manager></haspformat>",
-                _vendorCode, ref result3);
+                vendorCode, ref info);
             TraceUtil.TraceIt($"Find Features - Status [{status}]");
-            return result3;
+            return info;
         }
 
         public static string GetSentinelAccessCodeMessage(AdminApiStatus statusCode)
@@ -1142,15 +1142,15 @@ namespace Velnonor.Licensing.Sentinel
         /// </summary>
         private List<XmlHostKey> FindHostKeys(string availableFeatures)
         {
-            var keysToDelete = new List<XmlHostKey>();
+            var matchingKeys = new List<XmlHostKey>();
             foreach (var hostKeyId in _loggedInProducts.Select(r => r.HostKey.Id))
             {
                 var newFeatureInfo = XmlUtil.Deserialize<XmlHaspInfo>(availableFeatures);
-                var keysToDeleteRequest = newFeatureInfo.Hosts.SelectMany(x => x.HostKeys)
+                var keysWithSameId = newFeatureInfo.Hosts.SelectMany(x => x.HostKeys)
                     .Where(k => k.Id.Equals(hostKeyId));
-                if (newFeatureInfo.Hosts.Any()) keysToDelete.AddRange(keysToDeleteRequest);
+                if (newFeatureInfo.Hosts.Any()) matchingKeys.AddRange(keysWithSameId);
             }
-            return keysToDelete;
+            return matchingKeys;
         }
 
         /// <summary>
@@ -2070,9 +2070,9 @@ namespace Velnonor.Licensing.Sentinel
                     foreach (var productOriginal in hostKey.Product)
                     {
                         if (!productOriginal.Equals(product)) continue;
-                        var haspInfoStarted =
+                        var scopeFormat =
                             "<haspscope><license_manager hostname = \"{0}\"><hasp id=\"{1}\"><product id=\"{2}\" /></hasp></license_manager></haspscope>";
-                        productScope.Scope = string.Format(haspInfoStarted, host.HostName, hostKey.Id, productOriginal.Id);
+                        productScope.Scope = string.Format(scopeFormat, host.HostName, hostKey.Id, productOriginal.Id);
                         productScope.Host = host;
                         productScope.HostKey = hostKey;
                         productScope.Product = productOriginal;
@@ -2134,7 +2134,7 @@ namespace Velnonor.Licensing.Sentinel
             var c2V = string.Empty;
             // The caller's key type and id are put into the scope without escaping. An empty id
             // gives a scope covering every key of that type.
-            var haspInfoStarted = "<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspscope>" +
+            var scopeFormat = "<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspscope>" +
                                   "<license_manager hostname =\"localhost\" >" +
                                   "<hasp type=\"" + keyType + "\" >" +
                                   "{0}" +
@@ -2142,16 +2142,16 @@ namespace Velnonor.Licensing.Sentinel
                                   "</license_manager>" +
                                   "</haspscope>";
 
-            var haspId = string.Empty;
+            var haspIdElement = string.Empty;
             if (!string.IsNullOrEmpty(haspID))
             {
-                haspId = $"<hasp id=\"{haspID}\"/>";
+                haspIdElement = $"<hasp id=\"{haspID}\"/>";
             }
 
-            var haspInfo = String.Format(haspInfoStarted, haspId);
-            var status = Hasp.GetInfo(haspInfo, "<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspformat format=\"updateinfo\" />",
+            var scope = String.Format(scopeFormat, haspIdElement);
+            var status = Hasp.GetInfo(scope, "<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspformat format=\"updateinfo\" />",
                 _initializationArgs.VendorCode, ref c2V);
-            TraceUtil.TraceIt("GetActivationC2VContent - FeatureScope [" + haspId + "]");
+            TraceUtil.TraceIt("GetActivationC2VContent - FeatureScope [" + haspIdElement + "]");
             TraceUtil.TraceIt($"GetActivationC2VContent - Status [{status}]");
             return c2V;
         }
@@ -2219,12 +2219,12 @@ namespace Velnonor.Licensing.Sentinel
             if (onlyLocal) featureList.AppendFormat("</license_manager>");
 
             var scope = $"<?xml version=\"1.0\" encoding=\"UTF-8\" ?><haspscope>{featureList}</haspscope>";
-            string result3 = null;
+            string info = null;
             var status = Hasp.GetInfo(scope,
                 "<?xml version = \"1.0\" encoding=\"UTF-8\" ?><haspformat root = \"hasp_info\"><license_manager><attribute name = \"ip\"/><attribute name = \"hostname\"/><hasp><attribute name = \"id\"/><attribute name = \"type\"/><attribute name = \"configuration\"/><attribute name = \"key_model\"/><attribute name = \"rehost\"/><product><attribute name = \"id\"/><attribute name = \"name\"/><attribute name = \"detachable\"/><feature><attribute name = \"id\"/><attribute name = \"name\"/><attribute name = \"locked\"/><attribute name = \"expired\"/><attribute name = \"disabled\"/><attribute name = \"usable\"/><attribute name = \"license\"/><attribute name = \"detachable\"/><attribute name = \"vmenabled\"/><attribute name = \"concurrency\"/></feature></product></hasp></license_manager></haspformat>",
-                _initializationArgs.VendorCode, ref result3);
+                _initializationArgs.VendorCode, ref info);
             TraceUtil.TraceIt($"Find Features With Range - Status [{status}]");
-            return result3;
+            return info;
         }
 
         private string FindFeatures(bool onlyLocal)
@@ -2242,14 +2242,14 @@ namespace Velnonor.Licensing.Sentinel
             var result = new List<string>();
             foreach (var item in _loggedInFeatures.Values)
             {
-                var initialStatus = string.Empty;
+                var sessionInfo = string.Empty;
                 // One session query per tracked feature. A null session slot left by
                 // LogoutInternalProduct throws here.
                 item.GetSessionInfo("<haspformat><hasp><element name=\"id\" /></hasp></haspformat>",
-                    ref initialStatus);
+                    ref sessionInfo);
 
                 var xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(initialStatus);
+                xmlDoc.LoadXml(sessionInfo);
                 result.Add(xmlDoc["hasp_info"]["hasp"]["id"].InnerText.Trim());
             }
 

@@ -382,36 +382,36 @@ namespace Velnonor.Licensing.Sentinel.Infrastructure
             // Reverse loops allow RemoveAt while walking the lists.
             for (int i = haspInfo.Hosts.Count - 1; i >= 0; i--)
             {
-                XmlHost imaginaryHost = haspInfo.Hosts[i];
-                for (int j = imaginaryHost.HostKeys.Count - 1; j >= 0; j--)
+                XmlHost host = haspInfo.Hosts[i];
+                for (int j = host.HostKeys.Count - 1; j >= 0; j--)
                 {
-                    XmlHostKey imaginareOne = imaginaryHost.HostKeys[j];
-                    for (int k = imaginareOne.Product.Count - 1; k >= 0; k--)
+                    XmlHostKey hostKey = host.HostKeys[j];
+                    for (int k = hostKey.Product.Count - 1; k >= 0; k--)
                     {
                         // A product is kept if any one of its features falls within any requested
                         // range, bounds included: range 100–199 keeps a product with feature 150.
-                        if (XmlProductBelengsToRange(imaginareOne.Product[k], rangeFeatures))
+                        if (XmlProductBelongsToRange(hostKey.Product[k], rangeFeatures))
                         {
                             continue;
                         }
 
-                        imaginareOne.Product.RemoveAt(k);
+                        hostKey.Product.RemoveAt(k);
                     }
 
-                    if (imaginareOne.Product.Count == 0)
+                    if (hostKey.Product.Count == 0)
                     {
-                        imaginaryHost.HostKeys.RemoveAt(j);
+                        host.HostKeys.RemoveAt(j);
                     }
                 }
 
-                if (imaginaryHost.HostKeys.Count == 0)
+                if (host.HostKeys.Count == 0)
                 {
                     haspInfo.Hosts.RemoveAt(i);
                 }
             }
         }
 
-        private static bool XmlProductBelengsToRange(XmlProduct xmlProduct, List<LicenseFeature> rangeFeatures)
+        private static bool XmlProductBelongsToRange(XmlProduct xmlProduct, List<LicenseFeature> rangeFeatures)
         {
             bool belongsToRng = false;
             foreach (LicenseFeature licenseFeature in rangeFeatures)

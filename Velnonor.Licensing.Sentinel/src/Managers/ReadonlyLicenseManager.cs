@@ -421,7 +421,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
                     if (key.IsRehostable && HostIsRemote(host))
                     {
                         var license = FromHaspInfo(key, host);
-                        var license2 = new LicenseModel()
+                        var remoteLicense = new LicenseModel()
                         {
                             Id = license.Id,
                             Type = license.Type,
@@ -432,9 +432,9 @@ namespace Velnonor.Licensing.Sentinel.Managers
                         };
                         // Keys without products are skipped, matching the filter in
                         // GetLicensesInfo.
-                        if (license2.Products.Any())
+                        if (remoteLicense.Products.Any())
                         {
-                            licenses.Add(license2);
+                            licenses.Add(remoteLicense);
                         }
                     }
                 }

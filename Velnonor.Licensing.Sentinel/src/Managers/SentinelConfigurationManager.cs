@@ -393,9 +393,9 @@ namespace Velnonor.Licensing.Sentinel.Managers
         }
 
         /// <summary>
-        /// Internal processing, use specific predicate to get data or set data in Admin API.
+        /// Internal processing, use specific request to get data or set data in Admin API.
         /// </summary>
-        private AdminResult InternalAdminRequest(Func<AdminApi, AdminResult> predicate, Func<AdminResult, bool> retryPredicate)
+        private AdminResult InternalAdminRequest(Func<AdminApi, AdminResult> request, Func<AdminResult, bool> retryPredicate)
         {
             AdminApi adminApi;
 
@@ -413,14 +413,14 @@ namespace Velnonor.Licensing.Sentinel.Managers
                     return new AdminResult(status);
                 }
 
-                return RetryAdminAction(() => predicate(adminApi), retryPredicate);
+                return RetryAdminAction(() => request(adminApi), retryPredicate);
             }
         }
 
         /// <summary>
         /// Retry an action till it raises a successfully status or the retryPredicate says to stop.
         /// </summary>
-        private AdminResult RetryAdminAction(Func<AdminResult> predicate, Func<AdminResult, bool> retryPredicate)
+        private AdminResult RetryAdminAction(Func<AdminResult> action, Func<AdminResult, bool> retryPredicate)
         {
             // take advantage of the retry and timeout policies over the new sentinel admin api
             Task<AdminResult> task = Task.Run(() =>
@@ -430,7 +430,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
                 // After RetryCount failed tries, the last result is returned as it is.
                 for (int i = 1; i <= RetryCount; i++)
                 {
-                    result = predicate();
+                    result = action();
                     Log.For(this).Verbose($"HASP Admin API request (Try {i} of {RetryCount}), status = [{result.Status}]");
                     // Retrying stops as soon as retryPredicate returns false, including for an
                     // error status the predicate accepts.
@@ -450,7 +450,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
                 return new AdminResult(AdminStatus.HASP_CONTACT_SERVER);
             }
 
-            // Reached only when the task finished in time. An exception thrown inside predicate
+            // Reached only when the task finished in time. An exception thrown inside action
             // comes out here wrapped in an AggregateException.
             return task.Result;
         }

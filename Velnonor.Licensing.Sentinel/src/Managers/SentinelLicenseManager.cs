@@ -358,7 +358,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
             var result = string.Empty;
             // The status of the key query is only logged; the XML result is deserialized whatever
             // it returned.
-            var r = Hasp.GetInfo(scope, _format, _vendorCode, ref result);
+            var status = Hasp.GetInfo(scope, _format, _vendorCode, ref result);
 
             var haspInfo = XmlUtil.Deserialize<XmlHaspInfo>(result);
 
@@ -367,7 +367,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
             ListFilterHelper.CleanEmptyHosts(haspInfo);
 
             Log.For(this)
-                .Debug("GetHaspInfo End, Status [{status}]", r);
+                .Debug("GetHaspInfo End, Status [{status}]", status);
 
             return haspInfo;
         }
