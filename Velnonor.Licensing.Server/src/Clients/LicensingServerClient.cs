@@ -211,7 +211,7 @@ namespace Velnonor.Licensing.Server.Clients
         private (SimpleLicenseProduct selectedProduct, LicenseProduct product, bool rememberLogin, UiStatusEnum status) SelectProductToLogin(IEnumerable<LicenseProduct> licenseProducts)
         {
             List<SimpleLicenseProduct> foundProductsToLoginWith = new List<SimpleLicenseProduct>();
-            Dictionary<(string, int), LicenseProduct> getTheRightProduct = new Dictionary<(string, int), LicenseProduct>();
+            Dictionary<(string, int), LicenseProduct> productByLicenseKey = new Dictionary<(string, int), LicenseProduct>();
 
             foreach (var licenseProduct in licenseProducts)
             {
@@ -220,10 +220,10 @@ namespace Velnonor.Licensing.Server.Clients
                 foreach (var simplelicense in productsToLoginWith)
                 {
                     var key = (simplelicense.LicenseId, simplelicense.LicenseProductId);
-                    if (!getTheRightProduct.TryGetValue(key, out var existingProduct) ||
+                    if (!productByLicenseKey.TryGetValue(key, out var existingProduct) ||
                         licenseProduct.Features.Count > existingProduct.Features.Count)
                     {
-                        getTheRightProduct[key] = licenseProduct;
+                        productByLicenseKey[key] = licenseProduct;
                     }
                 }
             }
@@ -234,7 +234,7 @@ namespace Velnonor.Licensing.Server.Clients
 
             if (result.selectedProduct != null)
             {
-                result.product = getTheRightProduct.GetValueOrDefault((result.selectedProduct.LicenseId, result.selectedProduct.LicenseProductId));
+                result.product = productByLicenseKey.GetValueOrDefault((result.selectedProduct.LicenseId, result.selectedProduct.LicenseProductId));
                 return result;
             }
             return result;

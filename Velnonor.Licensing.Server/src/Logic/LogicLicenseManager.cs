@@ -71,9 +71,9 @@ public class LogicLicenseManager : ILogicLicenseManager
                 var success = false;
                 // Every returned V2C is applied; one successful apply is enough to report
                 // UpdateApplied, otherwise NoUpdates.
-                for (int c2VContentIndex = 0; c2VContentIndex < updateResult.DataToApply.Length; c2VContentIndex++)
+                for (int v2cContentIndex = 0; v2cContentIndex < updateResult.DataToApply.Length; v2cContentIndex++)
                 {
-                    var v2cContent = updateResult.DataToApply[c2VContentIndex];
+                    var v2cContent = updateResult.DataToApply[v2cContentIndex];
                     var updatedLicenseData = _readonlyLicenseManager.ApplyV2C(v2cContent);
                     success |= (updatedLicenseData.UpdateStatus == LicenseUpdateResultStatus.UpdateApplied);
                 }

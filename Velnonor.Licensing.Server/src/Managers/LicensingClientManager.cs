@@ -40,9 +40,9 @@ namespace Velnonor.Licensing.Server.Managers
             string vendorCode = VendorCodesMapper.GetVendorCode(vendorCodeType);
             // Each client gets its own license manager built with its id and vendor code, while
             // the other dependencies come from the service provider.
-            var detachManager = new SentinelLicenseManager(clientId, vendorCode, _provider.GetRequiredService<ILogInManager>());
+            var licenseManager = new SentinelLicenseManager(clientId, vendorCode, _provider.GetRequiredService<ILogInManager>());
             
-            var client = new LicensingServerClient(featureStrategy, detachManager, _provider.GetRequiredService<IReadonlyLicenseManager>(), 
+            var client = new LicensingServerClient(featureStrategy, licenseManager, _provider.GetRequiredService<IReadonlyLicenseManager>(), 
                 _provider.GetRequiredService<ILicensingManagerUi>(), _provider.GetRequiredService<Persistence.Repositories.IRepositoryFactory>(), _provider.GetRequiredService<IMapper>(), clientId);
             _licensingClients[clientId] = client;
 

@@ -77,11 +77,11 @@ internal static class SavedLoginManager
             // has been removed.
             return;
         }
-        var hasInfo = licenseManager.GetLicensesInfo(selectedProduct.LicenseId);
+        var licenseInfo = licenseManager.GetLicensesInfo(selectedProduct.LicenseId);
        
         // The name comes from the license info when the product id is found there, otherwise from
         // the passed product, which is dereferenced here and so must not be null.
-        var hasProductName = hasInfo.Products.FirstOrDefault(p => p.Id == selectedProduct.LicenseProductId)?.Name ?? product.Name;
+        var productName = licenseInfo.Products.FirstOrDefault(p => p.Id == selectedProduct.LicenseProductId)?.Name ?? product.Name;
 
         repo.Save(new SavedLoginSelection()
         {
@@ -90,7 +90,7 @@ internal static class SavedLoginManager
             LoginQuery = new SavedLoginQuery()
             {
                 LoginAnyProductQuery = licenseProducts,
-                SelectedProduct = new Models.LicenseProduct(product.Id, hasProductName, product.IsLocked, product.Features)
+                SelectedProduct = new Models.LicenseProduct(product.Id, productName, product.IsLocked, product.Features)
             }
         });
     }
@@ -114,9 +114,9 @@ internal static class SavedLoginManager
             return;
         }
         // The result is dereferenced at once, so the license id must resolve to license info.
-        var hasInfo = licenseManager.GetLicensesInfo(selectedProduct.LicenseId);
+        var licenseInfo = licenseManager.GetLicensesInfo(selectedProduct.LicenseId);
         // If the product is not found the name stays null and is saved that way.
-        var hasProductName = hasInfo.Products.FirstOrDefault(p => p.Id == selectedProduct.LicenseProductId)?.Name;
+        var productName = licenseInfo.Products.FirstOrDefault(p => p.Id == selectedProduct.LicenseProductId)?.Name;
 
         repo.Save(new SavedLoginSelection()
         {
@@ -125,7 +125,7 @@ internal static class SavedLoginManager
             LoginQuery = new SavedLoginQuery()
             {
                 LoginAllFeaturesQuery = licenseFeatures,
-                SelectedProduct = new Models.LicenseProduct(selectedProduct.LicenseProductId, hasProductName, false, licenseFeatures.ToList())
+                SelectedProduct = new Models.LicenseProduct(selectedProduct.LicenseProductId, productName, false, licenseFeatures.ToList())
             }
         });
     }

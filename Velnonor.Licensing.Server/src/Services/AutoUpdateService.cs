@@ -121,10 +121,10 @@ namespace Velnonor.Licensing.Server.Services
                 return;
             }
 
-            var realTimeCache = _realTimeCache.Licenses.Items;
+            var cachedLicenses = _realTimeCache.Licenses.Items;
 
             List<string> realTimeLicensesToUpdate =
-                realTimeCache
+                cachedLicenses
                     .Where(IsValidLicenseToUpdate)
                     .Select(lic => lic.Id)
                     .ToList();

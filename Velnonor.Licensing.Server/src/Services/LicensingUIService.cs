@@ -261,9 +261,9 @@ namespace Velnonor.Licensing.Server.Services
             {
                 var result = new ReturnHaspKeyReply();
 
-                var detachResult = _readonlyLicenseManager.ReturnProduct(request.ContainerId);
-                result.Success = detachResult.Success;
-                result.Message = detachResult.Message;
+                var returnResult = _readonlyLicenseManager.ReturnProduct(request.ContainerId);
+                result.Success = returnResult.Success;
+                result.Message = returnResult.Message;
                 return result;
             });
 
@@ -568,16 +568,16 @@ namespace Velnonor.Licensing.Server.Services
         {
             var reply = ExecuteOperation(() =>
             {
-                List<string> servers = new List<string>();
+                List<string> restrictions = new List<string>();
 
                 foreach (var host in request.HoststoRemove)
                 {
-                    servers.Add(host);
+                    restrictions.Add(host);
                 }
 
                 // The request's hosts are passed as the complete new set of access-restriction
                 // addresses.
-                AdminApiResponse<bool> result = _logicLicenseManager.SetAccessRestrictionAddresses(servers);
+                AdminApiResponse<bool> result = _logicLicenseManager.SetAccessRestrictionAddresses(restrictions);
 
                 return new RemoveAccessRestrictionAddressReply
                 {

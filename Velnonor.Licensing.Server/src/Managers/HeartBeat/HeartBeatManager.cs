@@ -194,10 +194,10 @@ internal class HeartBeatManager : IHeartBeatManager, IDisposable
         var currentTime = _systemTime.GetCurrentTimeInUtc();
         lock (_heartBeatControlLock)
         {
-            var List = _heartBeatControl.Where(kvp => !IsTimeWithingRange(kvp.Value, currentTime));
+            var outdatedEntries = _heartBeatControl.Where(kvp => !IsTimeWithinRange(kvp.Value, currentTime));
             // ToList materialises inside the lock; a deferred query would enumerate the dictionary
             // after the lock is released.
-            return List.Select(kvp => kvp.Key).ToList();
+            return outdatedEntries.Select(kvp => kvp.Key).ToList();
         }
     }
 
@@ -205,7 +205,7 @@ internal class HeartBeatManager : IHeartBeatManager, IDisposable
     /// Uses the absolute difference, so a timestamp in the future (clock moved back) also counts as
     /// outdated once 90 s away; exactly 90 s is already outdated.
     /// </summary>
-    private bool IsTimeWithingRange(DateTime sourceDateTime, DateTime currentDateTime)
+    private bool IsTimeWithinRange(DateTime sourceDateTime, DateTime currentDateTime)
     {
         // Calculate difference between two dates
         DateTime later;
