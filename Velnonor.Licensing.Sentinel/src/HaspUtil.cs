@@ -10,8 +10,7 @@ namespace Velnonor.Licensing.Sentinel
             // byte itself is discarded.
             var statusFile = session.GetFile(HaspFileId.ReadWrite);
             byte[] buffer = new byte[1];
-            var status = statusFile.Read(buffer, 0, buffer.Length);
-            return status;
+            return statusFile.Read(buffer, 0, buffer.Length);
         }
     }
 }

@@ -486,9 +486,7 @@ namespace Velnonor.Licensing.Sentinel
             }
 
             string activationScope = string.Format(activationScopeFormat, scope);
-            string result = _haspOperation.GetInfo(activationScope, _c2vFormat, VendorCodes[license.VendorId]).Result;
-
-            return result;
+            return _haspOperation.GetInfo(activationScope, _c2vFormat, VendorCodes[license.VendorId]).Result;
         }
 
         private IEnumerable<LicenseModel> GetRehostableLicensesInfoForVendorCode(string vendorCode)

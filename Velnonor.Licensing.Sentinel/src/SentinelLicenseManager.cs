@@ -882,9 +882,7 @@ namespace Velnonor.Licensing.Sentinel
             }
             // The product list is not used to narrow the scope. It only triggers the remote-access
             // refresh before an unfiltered query.
-            var features = FindFeatures(Enumerable.Empty<int>(), !_allowAccessToRemoteLicenses);
-
-            return features;
+            return FindFeatures(Enumerable.Empty<int>(), !_allowAccessToRemoteLicenses);
         }
 
         public string FindFeatures(IEnumerable<int> features, bool onlyLocal)
@@ -1753,8 +1751,7 @@ namespace Velnonor.Licensing.Sentinel
 
             if (string.IsNullOrEmpty(hostIdLock)) return string.Empty;
 
-            var firstHostKey = GetC2VContent(hostIdLock);
-            return firstHostKey;
+            return GetC2VContent(hostIdLock);
         }
 
         /// <summary>

@@ -26,8 +26,7 @@ namespace Velnonor.Licensing.Sentinel
 
                 using (TextReader reader = new StringReader(xmlText))
                 {
-                    var result = (T)serializer.Deserialize(reader);
-                    return result;
+                    return (T)serializer.Deserialize(reader);
                 }
             }
             catch (Exception ex)

@@ -88,11 +88,9 @@ namespace Velnonor.Licensing.Server
 
         private static X509Certificate2 GetServerCertificate()
         {
-            var cert = new X509Certificate2(
+            return new X509Certificate2(
                             DataManager.ServerGetBytes(Resources.server_pfx),
                             DataManager.ServerGetString(Resources.server_pfx_key));
-
-            return cert;
         }
 
         private static void PrepareToCatchExceptions()

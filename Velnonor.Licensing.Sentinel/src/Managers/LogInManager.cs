@@ -137,8 +137,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
         {
             if (!_products.ContainsKey(clientId))
             {
-                var result = new System.Collections.Generic.Dictionary<int, bool>();
-                return result;
+                return new System.Collections.Generic.Dictionary<int, bool>();
             }
 
             return _products[clientId].GetDetailedLoginState(features);

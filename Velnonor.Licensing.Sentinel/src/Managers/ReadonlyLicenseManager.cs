@@ -366,8 +366,7 @@ namespace Velnonor.Licensing.Sentinel.Managers
                 .AddSimpleElement("is_embedded_lm").Build();
 
             // Only the driver's XML text is returned. A failing status is not checked here.
-            var result = _haspOperation.GetInfo(scopeString, formatString, vendorcode).Result;
-            return result;
+            return _haspOperation.GetInfo(scopeString, formatString, vendorcode).Result;
         }
 
         /// <summary>

@@ -293,9 +293,7 @@ namespace Velnonor.Licensing.Sentinel.Model
         {
             // ToHashSet comes from a helper namespace imported at the top of this file.
             var ownFeatureIds = _features.Select(f => f.FeatureId).ToHashSet();
-            var result = featureIds.All(id => ownFeatureIds.Contains(id));
-
-            return result;
+            return featureIds.All(id => ownFeatureIds.Contains(id));
         }
 
         /// <summary>

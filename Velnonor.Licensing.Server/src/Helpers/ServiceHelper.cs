@@ -51,9 +51,7 @@ namespace Velnonor.Licensing.Server.Helpers
         {
             try
             {
-                ILicensingServerClient licensingClient = licensingClientManager.GetClient(clientId);
-
-                return licensingClient;
+                return licensingClientManager.GetClient(clientId);
             }
             catch (Exception ex)
             {

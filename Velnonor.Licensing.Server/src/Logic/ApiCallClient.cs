@@ -49,7 +49,7 @@ public class ApiCallClient: IApiCallClient
 
     public async Task<HttpResponseMessage> PostAsync(string endpoint, string body, TimeSpan? timeout = default)
     {
-        var response = await _policyAsync.ExecuteAsync(async () =>
+        return await _policyAsync.ExecuteAsync(async () =>
         {
             // Try/catch not needed here, it is already handled in LicenseServerApi.ApiCallAsync
             var content = new StringContent(body, Encoding.UTF8, "application/json");
@@ -68,8 +68,6 @@ public class ApiCallClient: IApiCallClient
             await response;
             return response.Result;
         });
-
-        return response;
     }
 
     private string GetServerAddress(bool isDevEnvironment)

@@ -23,9 +23,7 @@ internal class LicenseServerApi
         {
             var body = JsonConvert.SerializeObject(args);
             var response = await _apiCallClient.PostAsync(endpoint, body, timeout);
-            var content = response.IsSuccessStatusCode ? await response.Content.ReadAsStringAsync() : string.Empty;
-
-            return content;
+            return response.IsSuccessStatusCode ? await response.Content.ReadAsStringAsync() : string.Empty;
         }
         catch (HttpRequestException hre)
         {
@@ -47,8 +45,7 @@ internal class LicenseServerApi
         {
             // An empty string deserialises to null here, so a failed call yields null rather than
             // an exception.
-            var activationResult = JsonConvert.DeserializeObject<LicenseActivationResult>(result);
-            return activationResult;
+            return JsonConvert.DeserializeObject<LicenseActivationResult>(result);
         }
         catch (Exception ex)
         {
@@ -65,8 +62,7 @@ internal class LicenseServerApi
         
         try
         {
-            var updateResult = JsonConvert.DeserializeObject<LicenseUpdateResult>(result);
-            return updateResult;
+            return JsonConvert.DeserializeObject<LicenseUpdateResult>(result);
         }
         catch (Exception ex)
         {

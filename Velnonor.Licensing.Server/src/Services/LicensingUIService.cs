@@ -102,11 +102,10 @@ namespace Velnonor.Licensing.Server.Services
                 // synchronous Func<T>. A failure inside the task surfaces here as an
                 // AggregateException, which the general catch in ExecuteOperation logs.
                 var updateResult = _updateManager.UpdateLicensesAsync(request.LicenseContainers.Select(x => x.Id)).Result;
-                var result = new UpdateLicencesReply
+                return new UpdateLicencesReply
                 {
                     Results = { updateResult.Select(r => new LicenseUpdateResultMsg { Id = r.Id, Result = _mapper.Map<Service.Library.Common.UpdateResultEnum>(r.Status) }) }
                 };
-                return result;
             });
 
             return Task.FromResult(reply);
@@ -301,8 +300,7 @@ namespace Velnonor.Licensing.Server.Services
             var reply = ExecuteOperation(() =>
             {
                 // Success is constant; only AreLicensesInitialized carries state.
-                var reply = new ServerRunningStateReply {Success = true, AreLicensesInitialized = AreLicensesInitialized};
-                return reply;
+                return new ServerRunningStateReply {Success = true, AreLicensesInitialized = AreLicensesInitialized};
             });
 
             return Task.FromResult(reply);
