@@ -45,10 +45,10 @@ namespace VELNONOR.Licensing.HASPDriverDeploy
         {
             try
             {
-                DateTime utcDate = DateTime.Now;
+                DateTime now = DateTime.Now;
                 // The fields are timestamp, a one-letter type (I, E, S or W), session id and text,
                 // in that order.
-                string line = $"{utcDate:yyyy-MM-dd HH:mm:ss};{type};{sessionId};{content}";
+                string line = $"{now:yyyy-MM-dd HH:mm:ss};{type};{sessionId};{content}";
 
                 string filePath = this.GetDailyFilename(_filename);
                 // The named mutex serialises appends across processes that use the same name, so
