@@ -64,8 +64,8 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             viewModel.Percentage = 0;
             var progressView = new ProgressView { DataContext = viewModel };
 
-            var taskWindow = new WindowInteropHelper(progressView);
-            taskWindow.Owner = parentHandle;
+            var interopHelper = new WindowInteropHelper(progressView);
+            interopHelper.Owner = parentHandle;
             // ShowDialog blocks until the dialog closes, so Succeeded is read only after the task
             // context has finished.
             progressView.ShowDialog();
@@ -88,8 +88,8 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             viewModel.MessageIcon = MessageViewModel.GetIconSource(System.Drawing.SystemIcons.Information);
             var progressView = new WizardProgressView { DataContext = viewModel };
 
-            var taskWindow = new WindowInteropHelper(progressView);
-            taskWindow.Owner = parentHandle;
+            var interopHelper = new WindowInteropHelper(progressView);
+            interopHelper.Owner = parentHandle;
             // The Finished handler below is attached only after ShowDialog returns, so it has no
             // effect on the dialog while it is open.
             progressView.ShowDialog();
@@ -279,20 +279,20 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
         //Gets list of the product releases compatible with the given features
         private IEnumerable<ProductReleaseGetDto> GetListOfCompatibleReleases(List<LicenseFeature> features,
-            List<ProductReleaseGetDto> list)
+            List<ProductReleaseGetDto> releases)
         {
             var compatibleReleases = new List<ProductReleaseGetDto>();
             List<int> lockedFeatures;
-            foreach (var product in list)
+            foreach (var release in releases)
             {
                 // Features is a comma-separated id list; entries starting with "!" are skipped,
                 // and any other non-numeric entry makes int.Parse throw.
-                lockedFeatures = product.Features.Split(',')
+                lockedFeatures = release.Features.Split(',')
                     .Where(y => !y.StartsWith("!"))
                     .Select(int.Parse).ToList();
-                if (AContainsB(lockedFeatures, features))
+                if (SharesAnyFeatureId(lockedFeatures, features))
                 {
-                    compatibleReleases.Add(product);
+                    compatibleReleases.Add(release);
                 }
             }
 
@@ -300,7 +300,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
         }
 
         //Check if any of the feature ids is contained in the features
-        private bool AContainsB(List<int> featureIds, List<LicenseFeature> features)
+        private bool SharesAnyFeatureId(List<int> featureIds, List<LicenseFeature> features)
         {
             // True when the two id lists share at least one id, so a single shared feature is
             // enough.
@@ -378,8 +378,8 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             viewModel.MessageIcon = MessageViewModel.GetIconSource(System.Drawing.SystemIcons.Information);
             var progressView = new ProgressView { DataContext = viewModel };
 
-            var taskWindow = new WindowInteropHelper(progressView);
-            taskWindow.Owner = parentHandle;
+            var interopHelper = new WindowInteropHelper(progressView);
+            interopHelper.Owner = parentHandle;
             progressView.ShowDialog();
 
             ((ProgressCancellableTaskContext<string[]>)viewModel.TaskContext).Finished += (sender, e) => { progressView.Close(); };

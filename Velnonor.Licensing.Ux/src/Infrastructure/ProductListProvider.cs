@@ -34,7 +34,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
         {
             var hasp = XmlUtil.GetHaspInfo(featureInfo);
 
-            var vm = new List<ProductItem>();
+            var productItems = new List<ProductItem>();
 
             foreach (var host in hasp.Hosts)
             {
@@ -66,7 +66,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
                             var scope = GetScope(host, hostKey);
 
-                            var productExists = new ProductItem
+                            var productItem = new ProductItem
                             {
                                 EmsId = product.Id,
                                 Scope = scope,
@@ -78,26 +78,26 @@ namespace Velnonor.Licensing.Ux.Infrastructure
 
                             // Set after construction because the login check needs the EMS id
                             // taken from the product.
-                            productExists.LoggedIn = GetLogInState(hostKey, licenseProduct, loggedInProducts, managerLoggedInProducts, productExists.EmsId);
+                            productItem.LoggedIn = GetLogInState(hostKey, licenseProduct, loggedInProducts, managerLoggedInProducts, productItem.EmsId);
 
-                            productExists.LicenseType = Sentinel.Infrastructure.FeaturesExtensionMethods.IsTrialFeaturesList(product.Features)
+                            productItem.LicenseType = Sentinel.Infrastructure.FeaturesExtensionMethods.IsTrialFeaturesList(product.Features)
                                 ? LicenseType.Trial.ToString()
                                 : GetFormattedLicenseType(featureForType);
 
-                            productExists.ExpirationDate = GetExpirationDate(featureForType);
-                            productExists.DaysLeftText = GetDaysLeft(featureForType);
-                            productExists.DaysLeft = GetDaysLeft(productExists.ExpirationDate);
+                            productItem.ExpirationDate = GetExpirationDate(featureForType);
+                            productItem.DaysLeftText = GetDaysLeft(featureForType);
+                            productItem.DaysLeft = GetDaysLeft(productItem.ExpirationDate);
                             // Must run after ExpirationDate is assigned, since it compares that
                             // date with now.
-                            productExists.SetExpirationState();
-                            productExists.ToolTip = BuildToolTip(productExists, product, licenseProduct, featureForType, scope, host);
+                            productItem.SetExpirationState();
+                            productItem.ToolTip = BuildToolTip(productItem, product, licenseProduct, featureForType, scope, host);
 
                             // ProductItem does not override Equals, so Contains and the later
                             // Distinct compare references and never remove rows with equal
                             // content.
-                            if (!vm.Contains(productExists))
+                            if (!productItems.Contains(productItem))
                             {
-                                vm.Add(productExists);
+                                productItems.Add(productItem);
                                 break;
                             }
                         }
@@ -105,12 +105,10 @@ namespace Velnonor.Licensing.Ux.Infrastructure
                 }
             }
 
-            var vmmm = vm.Distinct()
+            return productItems.Distinct()
                 .OrderBy(x => x.ProductName)
                 .ThenBy(x => x.LicenseType)
                 .ToList();
-
-            return vmmm;
         }
 
         private string GetLicenseType(XmlHostKey hostKey, XmlProduct product)
@@ -124,13 +122,13 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             // just "HL", and wraps the result in parentheses.
             string lockType = GetLockType(hostKey);
             string network = GetNetworkFlag(product);
-            string type = GetLicenseType2(product);
+            string type = GetLicenseKindLabel(product);
             string licenseType = (lockType + " " + network).Trim() + " " + type;
             licenseType = licenseType.Trim();
             return licenseType.Length > 0 ? $"({licenseType})" : string.Empty;
         }
 
-        private string GetLicenseType2(XmlProduct product)
+        private string GetLicenseKindLabel(XmlProduct product)
         {
             if (product == null)
             {

@@ -347,7 +347,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
         private void SaveConfigurationToFile(IEnumerable<LicenseProduct> orderedProducts)
         {
             var userAppDataFilePath = GetConfigurationFullPath();
-            var fileContent = GetContentFromProduts(orderedProducts);
+            var fileContent = GetContentFromProducts(orderedProducts);
 
             var folderPath = Path.GetDirectoryName(userAppDataFilePath);
             // Failures while creating the folder or writing the file are swallowed, so the new
@@ -362,7 +362,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
             }
         }
 
-        private string GetContentFromProduts(IEnumerable<LicenseProduct> orderedProducts)
+        private string GetContentFromProducts(IEnumerable<LicenseProduct> orderedProducts)
         {
             StringBuilder builder = new StringBuilder();
             foreach(LicenseProduct product in orderedProducts)
@@ -393,10 +393,10 @@ namespace Velnonor.Licensing.Ux.ViewModels
             // only applied when the configuration dialog is shown.
             var listProvider = new ProductListProvider(TrialFeature, new ProductVersionParser());
 
-            var sortedProductsByUiPreference = _products.ToList();
+            var productList = _products.ToList();
 
-            string localFeatures = _licenseManager.FindFeatures(sortedProductsByUiPreference);
-            List<ProductItem> productItems = listProvider.GetProductList(sortedProductsByUiPreference,
+            string localFeatures = _licenseManager.FindFeatures(productList);
+            List<ProductItem> productItems = listProvider.GetProductList(productList,
                 _productsAreFromTrial, _loggedInProducts, localFeatures, _licenseManager.GetLoggedInProducts());
             // Clearing and refilling the same collection keeps the instance bound to the view, so
             // the UI sees the change without rebinding.
@@ -509,11 +509,11 @@ namespace Velnonor.Licensing.Ux.ViewModels
 
         private string SelectFilenameToOpen()
         {
-            var saveFileDialog = new System.Windows.Forms.OpenFileDialog();
-            saveFileDialog.Filter = "Vendor to Customer (*.v2c)|*.v2c|All files (*.*)|*.*";
-            saveFileDialog.Title = Ux.Properties.Resources.General_OpenUpdateFile;
-            saveFileDialog.ShowDialog();
-            return saveFileDialog.FileName;
+            var openFileDialog = new System.Windows.Forms.OpenFileDialog();
+            openFileDialog.Filter = "Vendor to Customer (*.v2c)|*.v2c|All files (*.*)|*.*";
+            openFileDialog.Title = Ux.Properties.Resources.General_OpenUpdateFile;
+            openFileDialog.ShowDialog();
+            return openFileDialog.FileName;
         }
 
         private bool CanUpdateFromFile(object arg)
@@ -538,8 +538,8 @@ namespace Velnonor.Licensing.Ux.ViewModels
             view.DataContext = viewModel;
             // Owning the WPF dialog by the host's native window keeps it modal over that window
             // and above it in the z-order.
-            var mainWindow = new System.Windows.Interop.WindowInteropHelper(view);
-            mainWindow.Owner = _parentHandle;
+            var interopHelper = new System.Windows.Interop.WindowInteropHelper(view);
+            interopHelper.Owner = _parentHandle;
             view.ShowDialog();
 
             switch (viewModel.DialogResult)
@@ -602,10 +602,10 @@ namespace Velnonor.Licensing.Ux.ViewModels
 
         private void CloseWindow(object obj)
         {
-            var windows = obj as Window;
-            if (windows != null)
+            var window = obj as Window;
+            if (window != null)
             {
-                windows.Close();
+                window.Close();
             }
         }
         #endregion

@@ -19,7 +19,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
         private bool _isDeterminate;
         private string _message;
         private int _percentage;
-        private string _percentageText1;
+        private string _percentageText;
         private bool _supportMessageIsVisible;
         private BitmapSource _messageIcon;
 
@@ -239,11 +239,11 @@ namespace Velnonor.Licensing.Ux.ViewModels
         {
             get
             {
-                return _percentageText1;
+                return _percentageText;
             }
             set
             {
-                _percentageText1 = value;
+                _percentageText = value;
                 OnPropertyChanged("PercentageText");
             }
         }

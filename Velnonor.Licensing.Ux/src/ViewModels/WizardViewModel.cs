@@ -166,7 +166,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
 			File.WriteAllText(filename, fingerprint);
 		}
 
-		async Task NetworkLicenserServerSearch()
+		async Task NetworkLicenseServerSearch()
 		{
 			IsNetworkLicenseWarningVisible = false;
 
@@ -479,7 +479,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
 			UpdateFromFileCommand = new AwaitableDelegateCommand(UpdateFromFile);
 			ActivateProductKeyCommand = new AwaitableDelegateCommand(() => ApplyProductKeyAsync(ProgressHandler), CanApplyProductKey);
 			RefreshLicenseAvailabilityCommand = new AwaitableDelegateCommand(IsLicenseActive);
-			NetworkLicenseCommand = new AwaitableDelegateCommand(NetworkLicenserServerSearch);
+			NetworkLicenseCommand = new AwaitableDelegateCommand(NetworkLicenseServerSearch);
 			TransferKeyRefreshCommand = new AwaitableDelegateCommand(RefreshTransferKeyList);
 			TransferKeyTransferCommand = new AwaitableDelegateCommand(TransferKeyOperation, CanTransferKeyOperation);
 			CancelCommand = new RelayCommand(CancelActivation);

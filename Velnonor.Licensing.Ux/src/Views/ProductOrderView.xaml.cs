@@ -53,11 +53,11 @@ namespace Velnonor.Licensing.Ux.Views
         // With Alt held, WPF reports arrow keys in SystemKey rather than Key.
         if ((e.SystemKey == Key.Down) || (e.SystemKey == Key.Up))
         {
-          int item = 1;
+          int offset = 1;
 
           if (e.SystemKey == Key.Up)
           {
-            item = -1;
+            offset = -1;
           }
 
           string itemString = listBox.SelectedItem as string;
@@ -76,13 +76,13 @@ namespace Velnonor.Licensing.Ux.Views
 
             // Stops moves past either end, e.g. Down on the last item or Up on index 0 does
             // nothing.
-            if (((itemIndex < (items.Count - 1)) && (item == 1))
-                || ((itemIndex > 0) && (item == -1)))
+            if (((itemIndex < (items.Count - 1)) && (offset == 1))
+                || ((itemIndex > 0) && (offset == -1)))
             {
               items.RemoveAt(itemIndex);
-              items.Insert(itemIndex + item, itemString);
+              items.Insert(itemIndex + offset, itemString);
               // Reselects the moved item so repeated key presses keep moving the same entry.
-              listBox.SelectedIndex = itemIndex + item;
+              listBox.SelectedIndex = itemIndex + offset;
             }
           }
         }
