@@ -1080,8 +1080,7 @@ namespace Velnonor.Licensing.Ux
         private int ShowMessage(string message, DialogMode dialogMode = DialogMode.Ok,
             Visibility managerLinkVisibility = Visibility.Collapsed, MessageType messageType = MessageType.Information)
         {
-            int result = InternalShowMessage(message, false, dialogMode, managerLinkVisibility, messageType);
-            return result;
+            return InternalShowMessage(message, false, dialogMode, managerLinkVisibility, messageType);
         }
 
         private int InternalShowMessage(string message, bool askAgainIsVisible, DialogMode dialogMode = DialogMode.Ok,

@@ -25,8 +25,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             var featuresForC2V = GetFeaturesForC2V();
 
             // The second argument is always true for this request.
-            var hostData = _licenseManager.GetHostData(featuresForC2V, true);
-            return hostData;
+            return _licenseManager.GetHostData(featuresForC2V, true);
         }
 
         private List<int> GetFeaturesForC2V()

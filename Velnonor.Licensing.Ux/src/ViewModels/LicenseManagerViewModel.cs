@@ -378,8 +378,7 @@ namespace Velnonor.Licensing.Ux.ViewModels
         {
             var userAppDataFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             var relativePath = string.Format("{0}\\{1}\\LicSettings\\ProductOrder.txt", ApplicationName, ApplicationVersion);
-            var filePath = Path.Combine(userAppDataFolder, relativePath);
-            return filePath;
+            return Path.Combine(userAppDataFolder, relativePath);
         }
 
         private void ClearAndRefreshProductList()

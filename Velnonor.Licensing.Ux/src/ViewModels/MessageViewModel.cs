@@ -129,11 +129,10 @@ namespace Velnonor.Licensing.Ux.ViewModels
         {
             // The HIcon is converted at the icon's own size because the rectangle is empty and no
             // size options are given; SystemIcons owns the handle, so it is not destroyed here.
-            BitmapSource iconSource = Imaging.CreateBitmapSourceFromHIcon(
+            return Imaging.CreateBitmapSourceFromHIcon(
                 icon.Handle,
                 Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
-            return iconSource;
         }
 
         #endregion constructors

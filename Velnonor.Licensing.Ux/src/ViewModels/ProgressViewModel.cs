@@ -108,11 +108,10 @@ namespace Velnonor.Licensing.Ux.ViewModels
         /// <returns></returns>
         private BitmapSource GetIconSource(Icon icon)
         {
-            BitmapSource iconSource = Imaging.CreateBitmapSourceFromHIcon(
+            return Imaging.CreateBitmapSourceFromHIcon(
                 icon.Handle,
                 Int32Rect.Empty,
                 BitmapSizeOptions.FromEmptyOptions());
-            return iconSource;
         }
 
         /// <summary>
