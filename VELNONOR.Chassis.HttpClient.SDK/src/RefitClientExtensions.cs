@@ -36,8 +36,8 @@ namespace VELNONOR.Chassis.HttpClient.SDK
         {
             // The file is read synchronously when the client is registered, not per request, so a
             // missing or unreadable file fails startup rather than the first call.
-            var stream = File.ReadAllBytes(certificate.FileName);
-            clientBuilder.AddCertificate(stream, certificate.Secret);
+            var certificateBytes = File.ReadAllBytes(certificate.FileName);
+            clientBuilder.AddCertificate(certificateBytes, certificate.Secret);
         }
 
         public static IServiceCollection AddRefitClientAuthenticated(this IServiceCollection services, string tokenRequestName, IEnumerable<Type> refitClients, Action<System.Net.Http.HttpClient> configClient, RefitSettings settings = null, CertificateInfo certificate = null)

@@ -14,12 +14,12 @@ namespace VELNONOR.Chassis.Host.StructureMap.Extensions
             // The cast back to T keeps the caller's concrete builder type for chaining.
             return (T) builder.AddBuilderConfigurations(c =>
             {
-                var container = new StructureMapContainerFactory();
+                var containerFactory = new StructureMapContainerFactory();
                 // Runs the caller's configuration before the host populates the container with
                 // registered services.
-                configure(container.Container);
+                configure(containerFactory.Container);
 
-                c.UseServiceProviderFactory(container);
+                c.UseServiceProviderFactory(containerFactory);
             }).AddServices(services => { services.AddHostedService<DisposeHostedService>(); });
         }
     }

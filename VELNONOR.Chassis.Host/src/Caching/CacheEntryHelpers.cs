@@ -33,7 +33,7 @@ internal static class CacheEntryHelpers
         return size;
     }
 
-    internal static long EstimateCachedVaryByRulesySize(CachedVaryByRules? cachedVaryByRules)
+    internal static long EstimateCachedVaryByRulesSize(CachedVaryByRules? cachedVaryByRules)
     {
         if (cachedVaryByRules == null)
         {

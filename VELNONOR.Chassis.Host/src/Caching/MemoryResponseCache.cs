@@ -61,7 +61,7 @@ internal sealed class MemoryResponseCache : IResponseCache
             _cache.Set(key, entry,new MemoryCacheEntryOptions()
             {
                 AbsoluteExpirationRelativeToNow = validFor,
-                Size = CacheEntryHelpers.EstimateCachedVaryByRulesySize(entry as CachedVaryByRules)
+                Size = CacheEntryHelpers.EstimateCachedVaryByRulesSize(entry as CachedVaryByRules)
             });
         }
     }

@@ -21,9 +21,9 @@ internal class ChassisHost : IChassisHost
         => await await RunWithNoHandlingAsync()
             .ContinueWith(async x =>
             {
-                var exitCode = Environment.ExitCode == 0;
+                var isExitCodeUnset = Environment.ExitCode == 0;
 
-                return exitCode
+                return isExitCodeUnset
                     ? await Handling(handler)
                     : Environment.ExitCode;
 

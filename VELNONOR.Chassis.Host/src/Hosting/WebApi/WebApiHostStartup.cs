@@ -258,11 +258,11 @@ public class WebApiHostStartup
             // The health endpoint is mapped apart from the controllers and never has
             // RequireAuthorization applied.
             endpoints.MapHealthChecks(HealthCheckEndpoint);
-            var endpoit = endpoints.MapControllers();
+            var controllerEndpoints = endpoints.MapControllers();
 
             if (HasAuthorization)
             {
-                endpoit.RequireAuthorization();
+                controllerEndpoints.RequireAuthorization();
             }
         });
 
