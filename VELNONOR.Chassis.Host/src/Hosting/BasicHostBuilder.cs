@@ -132,9 +132,7 @@ public class BasicHostBuilder : IBasicHostBuilder
         _hostBuilderConfigurations.ForEach(config => config(builder));
 
         var nativeHost = builder.Build();
-        var host = new ChassisHost(nativeHost);
-
-        return host;
+        return new ChassisHost(nativeHost);
     }
 
     /// <summary>
