@@ -132,7 +132,7 @@ namespace VELNONOR.Licensing.ManagerTool
 
             // A null result means no product was logged in; only a real product gets its events
             // forwarded.
-            Product prod = (Product)_tool.LoginProduct(products, isInteractive, isRequired);
+            Product prod = _tool.LoginProduct(products, isInteractive, isRequired);
             if (prod != null)
             {
                 prod.OnLogout += OnLogout;
