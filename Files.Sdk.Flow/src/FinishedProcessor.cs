@@ -76,16 +76,16 @@ namespace Files.Sdk.Flow.Nanos
 
                             // save progress updates on our in-memory data structure
                             // in background.
-                            Observable.Return(fileFinishedPayload).Update<(FileFinished, IEnumerable<string>), OperationsTable>(this, (payload, operationsQueue) =>
+                            Observable.Return(fileFinishedPayload).Update<(FileFinished, IEnumerable<string>), OperationsTable>(this, (payload, operationsTable) =>
                             {
                                 // save snapshot
                                 if (payload.Item1.Result.IsSuccess)
                                 {
-                                    operationsQueue.RegisterFileFinishedWithSuccess(payload.Item2, payload.Item1.QueueFile.Hash, payload.Item1.QueueFile.Size);
+                                    operationsTable.RegisterFileFinishedWithSuccess(payload.Item2, payload.Item1.QueueFile.Hash, payload.Item1.QueueFile.Size);
                                 }
                                 else
                                 {
-                                    operationsQueue.RegisterFileFinishedWithFailure(payload.Item2, payload.Item1.QueueFile, payload.Item1.Result.Error);
+                                    operationsTable.RegisterFileFinishedWithFailure(payload.Item2, payload.Item1.QueueFile, payload.Item1.Result.Error);
                                 }
                             })
                         )
@@ -101,8 +101,6 @@ namespace Files.Sdk.Flow.Nanos
         {
             return Observable.Return(fileFinishedPayload)
                 .SelectMany(payload => payload.Item2.Select(operationId => (operationId, payload.Item1.Result.Error)))
-                .Select(operationsFileFinishedPayload => operationsFileFinishedPayload)
-                .Select(operationFileFinishedPayload => operationFileFinishedPayload)
                 .Notify(this, operationFileFinishedPayload => new OperationFailure(
                     operationFileFinishedPayload.Error.Message,
                     operationFileFinishedPayload.Error.Failure,
