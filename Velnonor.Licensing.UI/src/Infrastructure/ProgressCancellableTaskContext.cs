@@ -28,7 +28,7 @@ namespace Velnonor.Licensing.UI.Infrastructure
             // method, this one raises Finished.
             var value = await Task.Run(() => _task.Invoke(_taskArgument, progress, _cts),_cts.Token);
             Succeeded = value;
-            OnThresholdReached(new TaskEventArgs(Succeeded));
+            OnFinished(new TaskEventArgs(Succeeded));
             return Succeeded;
         }
         

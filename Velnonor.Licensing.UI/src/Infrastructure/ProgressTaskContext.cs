@@ -26,10 +26,10 @@ namespace Velnonor.Licensing.UI.Infrastructure
             Succeeded = value;
             // Raised after Succeeded is set, so handlers see the final value. It is not raised at
             // all if the delegate throws.
-            OnThresholdReached(new TaskEventArgs(Succeeded));
+            OnFinished(new TaskEventArgs(Succeeded));
             return Succeeded;
         }
-        protected virtual void OnThresholdReached(TaskEventArgs e)
+        protected virtual void OnFinished(TaskEventArgs e)
         {
             Finished?.Invoke(this, e);
         }

@@ -24,11 +24,11 @@ namespace Velnonor.Licensing.Ux.Infrastructure
         public virtual async Task<bool> ExecuteAction(IProgress<ProgressState> progress)
         {
             Succeeded = await Task.Run(() => _task(_taskArgument, progress));
-            OnThresholdReached(new TaskEventArgs(Succeeded));
+            OnFinished(new TaskEventArgs(Succeeded));
             return Succeeded;
         }
 
-        protected virtual void OnThresholdReached(TaskEventArgs e)
+        protected virtual void OnFinished(TaskEventArgs e)
         {
             EventHandler<TaskEventArgs> handler = Finished;
             if (null != handler) handler(this, e);
@@ -65,7 +65,7 @@ namespace Velnonor.Licensing.Ux.Infrastructure
             // If the token is already cancelled before the task starts, the await throws
             // TaskCanceledException instead of returning false.
             Succeeded = await Task.Run(() => _task(_taskArgument, progress, _cts), _cts.Token);
-            OnThresholdReached(new TaskEventArgs(Succeeded));
+            OnFinished(new TaskEventArgs(Succeeded));
             return Succeeded;
         }
     }
