@@ -5,7 +5,7 @@ namespace Velnonor.Licensing.UI.Helpers
 {
     public static class CultureHelper
     {
-        public static CultureInfo GetCultureUInfo(string cultureName)
+        public static CultureInfo GetCultureInfo(string cultureName)
         {
             // Null or empty falls back to the calling thread's UI culture, not to the culture
             // chosen for the application language.
@@ -24,7 +24,7 @@ namespace Velnonor.Licensing.UI.Helpers
         {
             // We need to use specific CultureInfo because localized string derive from language and Current thread culture could be different
             // than application language (current UI thread could have enforcement in RightToLeft mode)
-            return I18n.Properties.Resources.ResourceManager.GetString(name, CultureHelper.GetCultureUInfo(cultureName));
+            return I18n.Properties.Resources.ResourceManager.GetString(name, CultureHelper.GetCultureInfo(cultureName));
         }
 
         public static string GetStringForLanguage(string name)

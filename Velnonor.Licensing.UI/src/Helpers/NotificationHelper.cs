@@ -87,27 +87,27 @@ public static class NotificationHelper
 
         // textData is enumerated by Count, ElementAt and ToArray, so a lazy sequence runs again on
         // each call.
-        var datesCount = textData.Count();
+        var textDataCount = textData.Count();
         // One extra slot beyond the text entries holds the notification date. On the date-parsing
         // path it stays null and formats as empty.
-        var placeHoldersData = new string[datesCount + 1];
+        var placeHoldersData = new string[textDataCount + 1];
         // Relies on the declaration order of NotificationType: every type whose value is at most
         // ProductExpiresSoon takes this path, so reordering the enum changes which types do.
         if (notificationType <= NotificationType.ProductIsAboutToExpire)
         {
-            for (var i = 0; i < datesCount; i++)
+            for (var i = 0; i < textDataCount; i++)
             {
-                var stringDateInformat = textData.ElementAt(i);
+                var textEntry = textData.ElementAt(i);
                 // "u" is the universal sortable pattern (yyyy-MM-dd HH:mm:ssZ). A parsed entry
                 // becomes day, abbreviated month and four-digit year. An unparsable entry is kept
                 // as given.
-                if (DateTime.TryParseExact(stringDateInformat, "u", null, DateTimeStyles.None, out var dateTime))
+                if (DateTime.TryParseExact(textEntry, "u", null, DateTimeStyles.None, out var dateTime))
                 {
                     placeHoldersData[i] = dateTime.ToString("dd MMM yyyy", CurrentCultureInfo);
                 }
                 else
                 {
-                    placeHoldersData[i] = stringDateInformat;
+                    placeHoldersData[i] = textEntry;
                 }
             }
         }

@@ -97,14 +97,14 @@ namespace Velnonor.Licensing.UI.ViewModels
 
                 if (reply.Success)
                 {
-                    var dlgsucc = new PromptDialogControl();
-                    var viewModelsucc = new MessageViewModel(Resources.LicensingWizard_KeyTransfer, MessageType.Information, DialogMode.Ok)
+                    var successDialog = new PromptDialogControl();
+                    var successViewModel = new MessageViewModel(Resources.LicensingWizard_KeyTransfer, MessageType.Information, DialogMode.Ok)
                     {
                         Message = Resources.LicensingWizard_KeyTransferSuccessMessage
                     };
-                    dlgsucc.DataContext = viewModelsucc;
-                    dlgsucc.Owner = Application.Current.MainWindow;
-                    dlgsucc.Show();
+                    successDialog.DataContext = successViewModel;
+                    successDialog.Owner = Application.Current.MainWindow;
+                    successDialog.Show();
                 }
                 else
                 {

@@ -25,7 +25,7 @@ public class NetworkConfigurationViewModel : BaseViewModel
     private bool _accessToRemoteServers;
     private bool _accessFromRemoteClients;
     private string _selectedServer;
-    private string _selectedHost;
+    private string _selectedRestriction;
     private string _accessRestrictionAddress;
     private string _licenseServerAddress;
 
@@ -132,18 +132,18 @@ public class NetworkConfigurationViewModel : BaseViewModel
 
     public string SelectedRestriction
     {
-        get => _selectedHost;
+        get => _selectedRestriction;
         set
         {
-            if (_selectedHost == value) { return; }
+            if (_selectedRestriction == value) { return; }
 
-            _selectedHost = value;
+            _selectedRestriction = value;
             OnPropertyChanged();
             OnPropertyChanged(nameof(IsRemoveSelectedHostEnabled));
         }
     }
 
-    public bool IsRemoveSelectedHostEnabled => !string.IsNullOrEmpty(_selectedHost);
+    public bool IsRemoveSelectedHostEnabled => !string.IsNullOrEmpty(_selectedRestriction);
 
     public string AccessRestrictionAddress
     {
@@ -220,9 +220,9 @@ public class NetworkConfigurationViewModel : BaseViewModel
 
         OpenClientAccCommand = new ActionCommand(OpenAccClient);
 
-        EnableAccessToRemoteServerCommand = new ActionCommand(async () => await ChangeAccesToRemoteHosts(true));
+        EnableAccessToRemoteServerCommand = new ActionCommand(async () => await ChangeAccessToRemoteServers(true));
 
-        DisableAccessToRemoteServerCommand = new ActionCommand(async () => await ChangeAccesToRemoteHosts(false));
+        DisableAccessToRemoteServerCommand = new ActionCommand(async () => await ChangeAccessToRemoteServers(false));
 
         AddServerCommand = new ActionCommand(async () => await AddServer());
 
@@ -230,9 +230,9 @@ public class NetworkConfigurationViewModel : BaseViewModel
 
         OpenHostAccCommand = new ActionCommand(OpenAccHost);
 
-        EnableAccessFromRemoteClientsCommand = new ActionCommand(async () => await ChangeAccesFromRemoteClients(true));
+        EnableAccessFromRemoteClientsCommand = new ActionCommand(async () => await ChangeAccessFromRemoteClients(true));
 
-        DisableAccessFromRemoteClientsCommand = new ActionCommand(async () => await ChangeAccesFromRemoteClients(false));
+        DisableAccessFromRemoteClientsCommand = new ActionCommand(async () => await ChangeAccessFromRemoteClients(false));
 
         AllowHostCommand = new ActionCommand(async () => await AddAccessRestriction(true));
 
@@ -299,7 +299,7 @@ public class NetworkConfigurationViewModel : BaseViewModel
         ProcessStartHelper.OpenURL($"http://localhost:1947/_int_/{AccessRestrictionsSection}.html");
     }
 
-    private async Task ChangeAccesToRemoteHosts(bool enabled)
+    private async Task ChangeAccessToRemoteServers(bool enabled)
     {
         // Skipped during refresh, because setting the bound flags from the reply can fire these
         // commands.
@@ -311,7 +311,7 @@ public class NetworkConfigurationViewModel : BaseViewModel
         await Refresh();
     }
 
-    private async Task ChangeAccesFromRemoteClients(bool enabled)
+    private async Task ChangeAccessFromRemoteClients(bool enabled)
     {
         if (_isRefreshing) { return; }
 

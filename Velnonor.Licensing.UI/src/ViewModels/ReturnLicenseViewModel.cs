@@ -27,9 +27,9 @@ public class ReturnLicenseViewModel : BaseViewModel
 
     public event EventHandler? Closed;
 
-    public ReturnLicenseViewModel(LicensingAppToServerAPI.LicensingAppToServerAPIClient AppToServerClient)
+    public ReturnLicenseViewModel(LicensingAppToServerAPI.LicensingAppToServerAPIClient appToServerClient)
     {
-        _appToServerClient = AppToServerClient;
+        _appToServerClient = appToServerClient;
         CloseCommand = new DelegateCommand(Close);
         ReturnLicenseCommand = new DelegateCommand(ReturnLicense);
     }

@@ -125,7 +125,7 @@ public class OnlineActivationViewModel : BaseViewModel
         ValidKeyNotification = false;
         InvalidProductKeyWarning = false;
         ActivationControlsVisible = true;
-        ToggleProgressBarVisible(false);
+        SetProgressBarVisible(false);
     }
     #endregion
 
@@ -134,7 +134,7 @@ public class OnlineActivationViewModel : BaseViewModel
     /// <summary>
     /// Activation controls and the progress bar are always opposite, so only one is ever shown.
     /// </summary>
-    private void ToggleProgressBarVisible(bool visible)
+    private void SetProgressBarVisible(bool visible)
     {
         ActivationControlsVisible = !visible;
         ActivateProgressBarVisible = visible;
@@ -147,7 +147,7 @@ public class OnlineActivationViewModel : BaseViewModel
     {
         try
         {
-            ToggleProgressBarVisible(true);
+            SetProgressBarVisible(true);
             var request = new ActivateProductKeyRequest() { ProductKey = ProductKey };
 
             // Failures here are only logged; the user sees no warning, only the progress bar going
@@ -173,7 +173,7 @@ public class OnlineActivationViewModel : BaseViewModel
         finally
         {
             // Always restores the controls, even after an exception or a successful navigation.
-            ToggleProgressBarVisible(false);
+            SetProgressBarVisible(false);
         }
     }
 

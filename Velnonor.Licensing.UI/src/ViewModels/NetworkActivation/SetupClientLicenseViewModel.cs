@@ -131,7 +131,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
                     _enableRemoteAccess = value;
                     if (TriggerCheckbox)
                     {
-                        EnableRemoteHostAccessCommand(_enableRemoteAccess);
+                        SetRemoteHostAccess(_enableRemoteAccess);
                     }
                 }
             }
@@ -257,7 +257,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
             OnPropertyChanged(nameof(AddRemoteHostMessage));
         }
         // Enable remote clients machines to get their license from this server
-        private void EnableRemoteHostAccessCommand(bool enable)
+        private void SetRemoteHostAccess(bool enable)
         {
             EnableRemoteAccessRequest request = new EnableRemoteAccessRequest()
             {

@@ -115,7 +115,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
                     _isAccessFromRemote = value;
                     if (TriggerCheckbox)
                     {
-                        EnableAccesFromRemoteClientCommand(_isAccessFromRemote);
+                        SetAccessFromRemoteClient(_isAccessFromRemote);
                     }
                 }
             }
@@ -131,7 +131,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
         // Sets the access mode of the host machine as it receives requests from remote client machines.
         // Enabled - all remote clients can send requests to this host to get this license
         // Disabled - no remote clients can get licenses from this host
-        private void EnableAccesFromRemoteClientCommand(bool enabled)
+        private void SetAccessFromRemoteClient(bool enabled)
         {
             // A bool maps onto only these two modes.
             AccessRestrictionMode accessRestrictionMode = enabled ? AccessRestrictionMode.AnyOne : AccessRestrictionMode.NoOne;
@@ -153,7 +153,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
             RemoveSelectedCommand = new AwaitableDelegateCommand(RemoveSelected);
             RefreshHostPageCommand = new DelegateCommand(RefreshHostPage);
             // Written to the field so that reading the initial state does not send a request back.
-            _isAccessFromRemote = IsEnableAccesFromRemoteClient();
+            _isAccessFromRemote = IsAccessFromRemoteClientEnabled();
             _currentRestrictions = new ObservableCollection<string>();
             GetCurrentRestrictions();
         }
@@ -162,9 +162,9 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
         {
             // Refilled in place, which keeps the instance the view is bound to.
             _currentRestrictions.Clear();
-            GetAccessRestrictionsRequest getServerAddressesRequest = new GetAccessRestrictionsRequest();
-            GetAccessRestrictionsReply getServerAddressesReply = AppToServerClient.GetAccessRestrictions(getServerAddressesRequest);
-            foreach (string host in getServerAddressesReply.Hosts)
+            GetAccessRestrictionsRequest getAccessRestrictionsRequest = new GetAccessRestrictionsRequest();
+            GetAccessRestrictionsReply getAccessRestrictionsReply = AppToServerClient.GetAccessRestrictions(getAccessRestrictionsRequest);
+            foreach (string host in getAccessRestrictionsReply.Hosts)
             {
                 _currentRestrictions.Add(host);
             }
@@ -183,13 +183,13 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
         }
         private async Task RemoveSelectedPrivateAsync()
         {
-            RemoveAccessRestrictionAddressRequest removeServerAddressRequest = new RemoveAccessRestrictionAddressRequest();
+            RemoveAccessRestrictionAddressRequest removeRestrictionsRequest = new RemoveAccessRestrictionAddressRequest();
             foreach (string host in TemporaryCurrentRestrictions)
             {
-                removeServerAddressRequest.HoststoRemove.Add(host);
+                removeRestrictionsRequest.HoststoRemove.Add(host);
             }
-            RemoveAccessRestrictionAddressReply removeServerAddressReply = await AppToServerClient.RemoveAccessRestrictionAddressAsync(removeServerAddressRequest);
-            if (removeServerAddressReply.Success)
+            RemoveAccessRestrictionAddressReply removeRestrictionsReply = await AppToServerClient.RemoveAccessRestrictionAddressAsync(removeRestrictionsRequest);
+            if (removeRestrictionsReply.Success)
             {
                 CurrentRestrictions = TemporaryCurrentRestrictions;
             }
@@ -206,7 +206,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
             OnPropertyChanged(nameof(AccessRestrictionAddress));
             _mediator.Send(new NavigationRequest() { Page = AppPage.HomePage });
         }
-        private bool IsEnableAccesFromRemoteClient()
+        private bool IsAccessFromRemoteClientEnabled()
         {
             IsAccessFromRemoteClientEnabledRequest requestAccess = new IsAccessFromRemoteClientEnabledRequest();
             IsAccessFromRemoteClientEnabledReply replyAccess = AppToServerClient.IsAccessFromRemoteClientEnabled(requestAccess);
@@ -251,7 +251,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
             // Suspends the service call while the checkbox is synced with the server state. The
             // setter raises no notification, so it is raised explicitly below.
             TriggerCheckbox = false;
-            AccessFromRemoteClientEnabled = IsEnableAccesFromRemoteClient();
+            AccessFromRemoteClientEnabled = IsAccessFromRemoteClientEnabled();
             OnPropertyChanged(nameof(AccessFromRemoteClientEnabled));
             TriggerCheckbox = true;
         }
