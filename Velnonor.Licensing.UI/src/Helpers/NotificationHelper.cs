@@ -92,7 +92,7 @@ public static class NotificationHelper
         // path it stays null and formats as empty.
         var placeHoldersData = new string[textDataCount + 1];
         // Relies on the declaration order of NotificationType: every type whose value is at most
-        // ProductExpiresSoon takes this path, so reordering the enum changes which types do.
+        // ProductIsAboutToExpire takes this path, so reordering the enum changes which types do.
         if (notificationType <= NotificationType.ProductIsAboutToExpire)
         {
             for (var i = 0; i < textDataCount; i++)

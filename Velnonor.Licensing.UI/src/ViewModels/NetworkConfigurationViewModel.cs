@@ -272,7 +272,7 @@ public class NetworkConfigurationViewModel : BaseViewModel
         Servers.Clear();
         Servers.AddRange(reply.ServerAddresses.Select(x => x));
 
-        // Only RestrictByAccessRestrictions counts as enabled; any other mode shows as disabled.
+        // Only Secure counts as enabled; any other mode shows as disabled.
         IsAccessFromRemoteClientsEnabled = reply.AccessFromRemoteClients == AccessRestrictionMode.Secure;
         IsAccessToRemoteServersEnabled = reply.AccessToRemoteServers;
 

@@ -210,7 +210,7 @@ namespace Velnonor.Licensing.UI.ViewModels.NetworkActivation
         {
             IsAccessFromRemoteClientEnabledRequest requestAccess = new IsAccessFromRemoteClientEnabledRequest();
             IsAccessFromRemoteClientEnabledReply replyAccess = AppToServerClient.IsAccessFromRemoteClientEnabled(requestAccess);
-            // Any mode other than Enabled reads as off.
+            // Any mode other than AnyOne reads as off.
             return replyAccess.Access == AccessRestrictionMode.AnyOne;
         }
         private async Task AddAllowHostAsync()
