@@ -39,13 +39,11 @@ namespace Velnonor.Licensing.UI.ViewModels
         {
             get
             {
-                Metadata meta = new Metadata
+                return new Metadata
                 {
                     { "velnonor-api-version", this.version },
                     { "velnonor-client-id", this.ClientId.ToString() },
                 };
-
-                return meta;
             }
         }
 

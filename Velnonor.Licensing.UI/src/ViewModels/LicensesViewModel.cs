@@ -295,7 +295,7 @@ public class LicensesViewModel : BaseViewModel, IDisposable
             Trace.WriteLine(ex);
         }
 
-        return await Task.FromResult(isUpdated);
+        return isUpdated;
     }
 
     private Task GetC2V(LicenseViewModel model)

@@ -34,7 +34,6 @@ public class MessageViewModel : BaseViewModel
         // needed.
         ManagerLinkVisibility = Visibility.Hidden;
         AskAgainVisibility = Visibility.Hidden;
-        ManagerLinkVisibility = Visibility.Hidden;
         TextBoxVisibility = Visibility.Hidden;
 
         // Yes and Ok share one handler, so both yield Ok or OkDontAskAgain.

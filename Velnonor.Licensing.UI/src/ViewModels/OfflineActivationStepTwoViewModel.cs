@@ -83,7 +83,7 @@ namespace Velnonor.Licensing.UI.ViewModels
                 };
 
                 // Owning the dialog by the main window keeps it in front of that window.
-                dialog.Owner = dialog.Owner = Application.Current.MainWindow;
+                dialog.Owner = Application.Current.MainWindow;
                 dialog.Show();
             }
         }
