@@ -78,7 +78,7 @@ namespace Velnonor.Licensing.BackgroundApp
             // the show request on and then ends itself.
             if (isAlreadyRunning)
             {
-                UpdateRunnigInstance(showWindow);
+                UpdateRunningInstance(showWindow);
                 return;
             }
 
@@ -130,7 +130,7 @@ namespace Velnonor.Licensing.BackgroundApp
         /// The request goes through the running copy's gRPC API, so its window is the one that
         /// opens. This process is then killed, so nothing after this call runs.
         /// </summary>
-        private void UpdateRunnigInstance(bool showWindow)
+        private void UpdateRunningInstance(bool showWindow)
         {
             if (showWindow)
             {
@@ -311,8 +311,8 @@ namespace Velnonor.Licensing.BackgroundApp
 
         private void RegisterDispatcher()
         {
-            var appManger = ServiceProvider.GetRequiredService<AppManager>();
-            appManger.RegisterApp(this);
+            var appManager = ServiceProvider.GetRequiredService<AppManager>();
+            appManager.RegisterApp(this);
         }
 
         /// <summary>

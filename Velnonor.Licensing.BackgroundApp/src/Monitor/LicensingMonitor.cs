@@ -29,7 +29,7 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
         private long _numberOfTimesTriedToStartService;
         private bool _isTryingToStartService;
         private readonly long _maxNumberOfTimesToTryToStartService = 5;
-        private readonly LicensingAppToServerAPI.LicensingAppToServerAPIClient _appServerToClient;
+        private readonly LicensingAppToServerAPI.LicensingAppToServerAPIClient _appToServerClient;
         private readonly System.Timers.Timer _checkTimer;
 
         public DriverStatus Status => _status;
@@ -51,14 +51,14 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
             INotificationManager notificationManager,
             IRealTimeCachePublisher realTimeCachePublisher,
             IRealTimeCache realTimeCache,
-            IAppToServerFactory appServerFactory,
+            IAppToServerFactory appToServerFactory,
             IMediator mediator)
         {
             _checkTimer = new System.Timers.Timer(TimeSpan.FromSeconds(3).TotalMilliseconds);
             _checkTimer.Elapsed += CheckEvent;
 
             _status = DriverStatus.EmptyDriverStatus;
-            _appServerToClient = appServerFactory.CreateClient();
+            _appToServerClient = appToServerFactory.CreateClient();
             _notificationManager = notificationManager;
 
             _realTimeCachePublisher = realTimeCachePublisher;
@@ -89,7 +89,7 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
             {
                 // This is a blocking call; any exception, whatever its cause, is treated as the
                 // service being unreachable.
-                var result = _appServerToClient.ServerRunningState(new ServerRunningStateRequest());
+                var result = _appToServerClient.ServerRunningState(new ServerRunningStateRequest());
                 isAlive = result.Success;
                 areLicensesInitialized = result.AreLicensesInitialized;
 
@@ -124,8 +124,8 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
 
             //Try to start the service
             SetTryingToStartService(true);
-            await Task.Factory.StartNew(StartLicenseServerServiceAsync);
-            // Counted after the attempt, so the trace in StartLicenseServerServiceAsync shows 0
+            await Task.Factory.StartNew(StartLicenseServerService);
+            // Counted after the attempt, so the trace in StartLicenseServerService shows 0
             // for the first attempt and 4 for the fifth. The read and the write are separate
             // steps, so this is not one atomic increment.
             Interlocked.Exchange(ref _numberOfTimesTriedToStartService, Interlocked.Read(ref _numberOfTimesTriedToStartService)+1);
@@ -138,7 +138,7 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
             OnServiceStateChanged?.Invoke(this, ServiceStatus);
         }
 
-        private void StartLicenseServerServiceAsync()
+        private void StartLicenseServerService()
         {
             TraceUtil.TraceIt($"TryToStartLicenseServerServiceAsync - Attempt [{Interlocked.Read(ref _numberOfTimesTriedToStartService)} / {_maxNumberOfTimesToTryToStartService}]");
             ServiceControllerHelper.TryToStartService("licensing.service", "Licensing Server Service");
@@ -172,7 +172,7 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
         {
             var request = new UpdateLicencesRequest();
             request.LicenseContainers.AddRange(listToUpdate.Select(l => l.ToApiObject()));
-            return await _appServerToClient.UpdateLicencesAsync(request);
+            return await _appToServerClient.UpdateLicencesAsync(request);
         }
 
         /// <summary>
@@ -288,7 +288,7 @@ namespace Velnonor.Licensing.BackgroundApp.Monitor
             // already loaded, and no load is running. Example: after a status of (alive, not
             // initialized), a status of (alive, initialized) clears the cache and starts a load.
             if (Interlocked.Read(ref _isLoadingCache) == 0 && Interlocked.Read(ref _isCacheInitialized) == 0 && state.Alive && state.AreLicensesInitialized)
-                Task.Factory.StartNew(async () => await LoadLicensesAsync(_appServerToClient));
+                Task.Factory.StartNew(async () => await LoadLicensesAsync(_appToServerClient));
             _status = state;
             OnDriverStateChanged?.Invoke(this, _status);
             OnServiceStateChanged?.Invoke(this, ServiceStatus);
