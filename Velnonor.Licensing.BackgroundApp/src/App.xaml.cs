@@ -274,8 +274,7 @@ namespace Velnonor.Licensing.BackgroundApp
             services.AddSingleton<IExperimentalFeatureAPI>(x =>
             {
                 var filePath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "ExperimentalFeatures.txt");
-                var instance = ExperimentalFeatureAPI.Initialize(filePath);
-                return instance;
+                return ExperimentalFeatureAPI.Initialize(filePath);
             });
 
             services.AddSingleton<IRealTimeCache, RealTimeCache>();
@@ -327,8 +326,7 @@ namespace Velnonor.Licensing.BackgroundApp
             mainWindow.DataContext = model;
             MainWindow = mainWindow;
 
-            var mainWindow2 = MainWindow as MainWindow;
-            mainWindow2.Closing += MainWindow_Closing;
+            mainWindow.Closing += MainWindow_Closing;
 
             model.SettingsPanelOpened += (s, e) =>
             {
