@@ -542,9 +542,6 @@ namespace VelnonorTrackerDLL
                                     // r is the measured distance, while az and zen are the azimuth
                                     // and zenith angles the point data reports.
                                     Debug.WriteLine("Bkgnd Pos: r= {0}, az={1}, zen={2}", measurePtData.distance(), measurePtData.azimuth(), measurePtData.zenith());
-                                }
-                                if (measurePtData != null)
-                                {
                                     if (measurePtData.status() == DataInaccurateStatus || measurePtData.status() == DataErrorStatus)
                                     {
                                         Debug.WriteLine("Data Inaccurate or Data Error", measurePtData.time());
