@@ -203,7 +203,7 @@ namespace VELNONOR.DeviceInterface
     private static readonly JVoidMethod _runNoUISelfCompensation280;
     private static readonly JIntMethod _readBufferedAutoCompResult283;
     private static readonly JBooleanMethod _abortNoUIQuickCompensation284;
-    private static readonly JVoidMethod _availableBkndMeasurements285;
+    private static readonly JIntMethod _availableBkndMeasurements285;
     private static readonly JObjectArrayMethod _readBufferedStatusHistory286;
     private static readonly JVoidMethod _stopApplicationFrame287;
     private static readonly JVoidMethod _stopApplicationFrame288;
@@ -470,9 +470,7 @@ namespace VELNONOR.DeviceInterface
       Tracker._runNoUISelfCompensation280 = new JVoidMethod(Tracker.classRef, "runNoUISelfCompensation", "()V", false);
       Tracker._readBufferedAutoCompResult283 = new JIntMethod(Tracker.classRef, "readBufferedAutoCompResult", "()I", false);
       Tracker._abortNoUIQuickCompensation284 = new JBooleanMethod(Tracker.classRef, "abortNoUIQuickCompensation", "()Z", false);
-      // The descriptor ends in V, so this binding returns nothing, and its wrapper below is void
-      // despite the name.
-      Tracker._availableBkndMeasurements285 = new JVoidMethod(Tracker.classRef, "availableBkndMeasurements", "()V", false);
+      Tracker._availableBkndMeasurements285 = new JIntMethod(Tracker.classRef, "availableBkndMeasurements", "()I", false);
       Tracker._readBufferedStatusHistory286 = new JObjectArrayMethod(Tracker.classRef, "readBufferedStatusHistory", "()[Lsmx/tracker/Status;", false);
       // The stopApplicationFrame overloads differ by a trailing boolean: (String, boolean) and
       // (String).
@@ -1015,9 +1013,9 @@ namespace VELNONOR.DeviceInterface
     public bool abortNoUIQuickCompensation() => Tracker._abortNoUIQuickCompensation284.callBoolean((JObjectInterface) this, Array.Empty<object>());
 
     /// <summary>
-    /// Void wrapper: the bound descriptor returns nothing, so no count is returned here.
+    /// The number of background measurements buffered on the tracker.
     /// </summary>
-    public void availableBkndMeasurements() => Tracker._availableBkndMeasurements285.callVoid((JObjectInterface) this, Array.Empty<object>());
+    public int availableBkndMeasurements() => Tracker._availableBkndMeasurements285.callInt((JObjectInterface) this, Array.Empty<object>());
 
     /// <summary>
     /// The element type named by the Java descriptor is Status.

@@ -45,18 +45,18 @@ namespace VELNONOR.DeviceInterface
             if(cb == null) 
             {
                 cb = new NativeCallbackDelegate(nativeCall);
-                JNI.registerNatives(classRef.handle, "nativeEventHandler", "(ILjava/util/EventObject;)V", cb);
+                JNI.registerNatives(classRef.handle, "nativeEventHandler", "(JLjava/util/EventObject;)V", cb);
             }
             if(setPeer == null) 
             {
-                setPeer = new JVoidMethod(classRef, "setPeerPtr", "(I)V", false);
+                setPeer = new JVoidMethod(classRef, "setPeerPtr", "(J)V", false);
             }
             if(setPeer != null) 
             {
                 // The handle is never freed here, so the listener stays reachable for as long as
-                // the process runs; casting to int truncates pointers on 64-bit.
+                // the process runs; it goes as a long so that 64-bit pointers fit.
                 IntPtr jniPtrToListener = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(this));
-                setPeer.callVoid(this, new object[]{(int)jniPtrToListener});
+                setPeer.callVoid(this, new object[]{(long)jniPtrToListener});
             }
         }
 
