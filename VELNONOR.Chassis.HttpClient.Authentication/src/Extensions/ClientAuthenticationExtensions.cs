@@ -114,9 +114,9 @@ namespace VELNONOR.Chassis.HttpClient.Authentication.Extensions
             })
             .ConfigureBackchannelHttpClient().AddTransientHttpErrorPolicy(ConfigureRetryPolicy());
 
-            // The token backchannel has one primary handler, so only the first request's
-            // certificate is attached to it; other certificate credentials share that channel.
-            var defaultTokenRequest = tokenRequests.FirstOrDefault();
+            // The token backchannel has one primary handler, so only the first certificate
+            // request's certificate is attached to it; other certificate credentials share that channel.
+            var defaultTokenRequest = tokenRequests.FirstOrDefault(t => t.Certificate != null);
             if (defaultTokenRequest?.Certificate != null)
             {
                 builder.ConfigurePrimaryHttpMessageHandler(() =>

@@ -4,11 +4,15 @@ using System.Net;
 using System.Net.Http;
 using System.Reactive.Linq;
 using System.Reflection;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Microsoft.ApplicationInsights.Extensibility;
 using GDPR.Core;
+using IdentityModel.AspNetCore.AccessTokenManagement;
+using Microsoft.AspNetCore.HttpsPolicy;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -184,6 +188,59 @@ namespace Velnonor.Tests.Chassis
                 .Build();
             try { Assert.Equal(5, await host.RunAsync()); }
             finally { Environment.ExitCode = 0; }
+        }
+
+        [Fact]
+        public async Task Host_starts_with_an_array_of_controller_assemblies_and_no_versioned_explorer()
+        {
+            // The startup settings are static: null takes back the explorer that earlier hosts set.
+            using var host = new ChassisHostBuilder(new[]
+                {
+                    "--urls", LocalAuthority.FreeUrl(), "--WebApiInfo:Name=orders", "--WebApiInfo:DisplayName=Orders",
+                    "--WebApiInfo:Description=Orders API", "--WebApiInfo:TeamContactName=Team", "--WebApiInfo:TeamContactEmail=team@localhost"
+                })
+                .ForWebApi()
+                .SetControllersFromAssemblies(new[] { typeof(OrdersController).Assembly })
+                .SetVersionedApiExplorer(null)
+                .AddServices(services => services.AddHostedService(p => new TerminateOnStart(
+                    p.GetRequiredService<IHostTerminationTrigger>(), p.GetRequiredService<IHostApplicationLifetime>(), 3)))
+                .Build();
+            try { Assert.Equal(3, await host.RunAsync()); }
+            finally { Environment.ExitCode = 0; }
+        }
+
+        [Fact]
+        public async Task Requests_forwarded_as_https_by_a_local_proxy_are_not_redirected()
+        {
+            var url = LocalAuthority.FreeUrl();
+            using var host = ChassisFixture.DefaultWebApi(url, _fixture.Authority.Url)
+                .AddServices(services => services.Configure<HttpsRedirectionOptions>(options => options.HttpsPort = 443))
+                .Build();
+            _ = host.RunAsync();
+            using var proxy = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+            proxy.DefaultRequestHeaders.Add("X-Forwarded-Proto", "https");
+            HttpResponseMessage response = null;
+            for (var i = 0; i < 100 && response == null; i++)
+            {
+                try { response = await proxy.GetAsync(url + "/api/health"); }
+                catch (HttpRequestException) { await Task.Delay(100); }
+            }
+            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
+        }
+
+        [Fact]
+        public void Token_backchannel_carries_the_certificate_of_a_later_request()
+        {
+            using var rsa = RSA.Create(2048);
+            var pfx = new CertificateRequest("CN=orders-mtls", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1)
+                .CreateSelfSigned(DateTimeOffset.Now, DateTimeOffset.Now.AddDays(1)).Export(X509ContentType.Pfx, "pfx-secret");
+            var services = new ServiceCollection();
+            services.AddAccessTokenManagement(_fixture.Authority.Url, new List<CredentialsTokenRequest>
+                { new("reader", "reader", "secret"), new("mtls", "mtls", "pfx-secret", pfx) });
+            using var provider = services.BuildServiceProvider();
+            var handler = provider.GetRequiredService<IHttpMessageHandlerFactory>().CreateHandler(AccessTokenManagementDefaults.BackChannelHttpClientName);
+            while (handler is DelegatingHandler delegating) handler = delegating.InnerHandler;
+            Assert.Single(Assert.IsType<HttpClientHandler>(handler).ClientCertificates);
         }
 
         [Fact]

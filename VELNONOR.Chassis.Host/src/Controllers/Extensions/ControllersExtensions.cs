@@ -14,10 +14,9 @@ public static class ControllersExtensions
         IList<Assembly>? assemblies,
         Action<MvcOptions>? mvcOptions = null)
     {
-        if (assemblies == null) assemblies = new List<Assembly>();    
+        // A copy, so the caller's list (which may be fixed-size) is left as it was.
+        assemblies = assemblies == null ? new List<Assembly>() : new List<Assembly>(assemblies);
 
-        // Adds to the caller's list, so the entry assembly is appended to the shared static list
-        // on each call.
         assemblies.Add(Assembly.GetEntryAssembly()!);
 
         var mvcBuilder = mvcOptions == null

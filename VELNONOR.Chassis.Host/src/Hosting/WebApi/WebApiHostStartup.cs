@@ -93,8 +93,8 @@ public class WebApiHostStartup
         services.AddControllers(ControllersAssemblies, CreateMvcOptions());
         AddFluentValidationIfNeeded();
         AddApiVersioningIfNeeded();
-        // The versioned explorer supplies IApiVersionDescriptionProvider, which Configure takes as
-        // a parameter, so this action is needed for the host to start.
+        // The versioned explorer supplies IApiVersionDescriptionProvider, which the Swagger UI in
+        // Configure reads.
         AddApiExplorerIfNeeded();
         AddAuthenticationIfNeeded();
         AddAuthorizationIfNeeded();
@@ -203,8 +203,7 @@ public class WebApiHostStartup
 
     public void Configure(
         IApplicationBuilder app,
-        IWebHostEnvironment env,
-        IApiVersionDescriptionProvider provider)
+        IWebHostEnvironment env)
     {
         if (env.IsDevelopment())
         {
@@ -214,18 +213,19 @@ public class WebApiHostStartup
             app.UseDeveloperExceptionPage();
         }
 
-        app.UseHttpsRedirection();
-
-        app.UseRouting();
-
-        // Custom middleware runs after routing and before forwarded headers, CORS and sign-in, so
-        // it sees the selected endpoint but the original scheme and client address.
-        AppConfigureActions.ForEach(configure => configure(app));
-
+        // Forwarded headers come first, so the redirection sees the scheme the proxy received.
         app.UseForwardedHeaders(new ForwardedHeadersOptions
         {
             ForwardedHeaders = ForwardedHeaders.XForwardedFor | ForwardedHeaders.XForwardedProto
         });
+
+        app.UseHttpsRedirection();
+
+        app.UseRouting();
+
+        // Custom middleware runs after routing and before CORS and sign-in, so it sees the
+        // selected endpoint and the forwarded scheme and client address.
+        AppConfigureActions.ForEach(configure => configure(app));
 
         if (CorsPolicyBuilderAction != null)
         {
@@ -273,7 +273,7 @@ public class WebApiHostStartup
             app.UseSwagger();
             app.UseSwaggerUI(options =>
             {
-                foreach (var description in provider.ApiVersionDescriptions)
+                foreach (var description in app.ApplicationServices.GetRequiredService<IApiVersionDescriptionProvider>().ApiVersionDescriptions)
                 {
                     options.SwaggerEndpoint(
                         $"/swagger/{description.GroupName}/swagger.json",
