@@ -72,13 +72,15 @@ namespace Velnonor.Tests.Chassis
         internal ServiceProvider Clients { get; private set; }
         private IChassisHost _host;
 
+        internal static string[] Args(string url, string authority) => new[]
+        {
+            "--urls", url, "--Gatekeeper:AuthorityEndPoint=" + authority, "--AppSecurity:Audience=orders",
+            "--WebApiInfo:Name=orders", "--WebApiInfo:DisplayName=Orders", "--WebApiInfo:Description=Orders API",
+            "--WebApiInfo:TeamContactName=Team", "--WebApiInfo:TeamContactEmail=team@localhost"
+        };
+
         internal static IWebApiHostBuilder DefaultWebApi(string url, string authority) =>
-            new ChassisHostBuilder(new[]
-            {
-                "--urls", url, "--Gatekeeper:AuthorityEndPoint=" + authority, "--AppSecurity:Audience=orders",
-                "--WebApiInfo:Name=orders", "--WebApiInfo:DisplayName=Orders", "--WebApiInfo:Description=Orders API",
-                "--WebApiInfo:TeamContactName=Team", "--WebApiInfo:TeamContactEmail=team@localhost"
-            })
+            new ChassisHostBuilder(Args(url, authority))
             .DefaultWebApi()
             .SetControllersFromAssemblies(new List<Assembly> { typeof(OrdersController).Assembly })
             .AddServices(services =>
@@ -194,11 +196,7 @@ namespace Velnonor.Tests.Chassis
         public async Task Host_starts_with_an_array_of_controller_assemblies_and_no_versioned_explorer()
         {
             // The startup settings are static: null takes back the explorer that earlier hosts set.
-            using var host = new ChassisHostBuilder(new[]
-                {
-                    "--urls", LocalAuthority.FreeUrl(), "--WebApiInfo:Name=orders", "--WebApiInfo:DisplayName=Orders",
-                    "--WebApiInfo:Description=Orders API", "--WebApiInfo:TeamContactName=Team", "--WebApiInfo:TeamContactEmail=team@localhost"
-                })
+            using var host = new ChassisHostBuilder(ChassisFixture.Args(LocalAuthority.FreeUrl(), _fixture.Authority.Url))
                 .ForWebApi()
                 .SetControllersFromAssemblies(new[] { typeof(OrdersController).Assembly })
                 .SetVersionedApiExplorer(null)
